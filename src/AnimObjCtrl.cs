@@ -1,0 +1,178 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Plays a one-shot effect, waits for its longest clip or particle lifetime, records the object as
+/// changed and releases the "reading" state it set on its panel and the nav panel.
+/// </summary>
+public class AnimObjCtrl : MonoBehaviour
+{
+    void Start()
+    {
+        // Must run first: every MyDestroy call below reuses the delayTime computed here.
+        InitAnimState();
+        if (DestroyOnComplete)
+        {
+            // With both flags set, MyDestroy runs twice, so the changed-object record and the
+            // PlayOver release also happen twice.
+            MyDestroy(gameObject, delayTime);
+        }
+
+        if (isPlayOnce)
+        {
+            PlayAudio();
+        }
+
+        // Sets reading on the enclosing panel and the nav panel; each MyDestroy timer later clears
+        // both through PlayOver.
+        MayHintReading();
+    }
+
+    void PlayAudio()
+    {
+        // Removes only the playback components after the delay and keeps the GameObject, so the
+        // effect stays in its final pose.
+        Animation ani = GetComponent<Animation>();
+        if (ani)
+        {
+            MyDestroy(ani, delayTime);
+        }
+
+        Animator ator = GetComponent<Animator>();
+        if (ator)
+        {
+            MyDestroy(ator, delayTime);
+        }
+
+        AudioSource audioSrc = GetComponent<AudioSource>();
+        if (audioSrc)
+        {
+            MyDestroy(audioSrc, delayTime);
+        }
+    }
+
+    void MayHintReading()
+    {
+        // Requires a ProjBasePanelCtrl above this object; without one this throws.
+        ProjBasePanelCtrl panelCtrl = GetComponentInParent<ProjBasePanelCtrl>();
+        panelCtrl.Reading();
+        var uimgr = Singleton<PanelManager>.Instance;
+
+        var navPanel = uimgr.GetPanelCtrl<NavPanelCtrl>(PanelLayer.Message);
+        navPanel.Reading();
+    }
+
+    private void PlayOver(ProjBasePanelCtrl panelCtrl)
+    {
+        panelCtrl.RmReading();
+        
+        var uimgr = Singleton<PanelManager>.Instance;
+        var navPanel = uimgr.GetPanelCtrl<NavPanelCtrl>(PanelLayer.Message);
+        navPanel.RmReading();
+    }
+
+    /// <summary>
+    /// 获取最长的播放动画的时间,设置到 delayTime
+    /// </summary>
+    private void InitAnimState()
+    {
+        //--- particle
+        ParticleSystem[] particles = GetComponentsInChildren<ParticleSystem>();
+        if (particles != null && particles.Length > 0)
+        {
+            // Particles replace the inspector default, so delayTime becomes the longest
+            // startLifetime constantMax across all children.
+            delayTime = 0;
+            foreach (var ps in particles)
+            {
+                float _time = ps.main.startLifetime.constantMax;
+                if (delayTime < _time)
+                {
+                    delayTime = _time;
+                }
+            }
+        }
+
+        //--- animation
+        Animation animation = GetComponent<Animation>();
+        if (animation)
+        {
+            var clip = animation.clip;
+            if (!clip)
+            {
+                clip = animation.GetClip(gameObject.name);
+            }
+
+            if (!clip)
+            {
+                // Returning here skips the Animator check and the 0.1 second padding below.
+                return;
+            }
+
+            if (delayTime < clip.length)
+            {
+                delayTime = clip.length;
+            }
+        }
+
+        //--- animator
+        Animator animator = GetComponent<Animator>();
+        if (animator)
+        {
+            // Reads layer 0 only, as it is on the first frame; later states are not measured.
+            AnimatorStateInfo stateInfo = animator.GetCurrentAnimatorStateInfo(0);
+            float _time = stateInfo.length;
+            if (delayTime < _time)
+            {
+                delayTime = _time;
+            }
+        }
+
+        // Padding so the timer fires after the last frame; for example a 2.0 s clip gives 2.1 s.
+        delayTime += 0.1f;
+    }
+
+    void MyDestroy(UnityEngine.Object obj, float time)
+    {
+        var goJiance = GetComponentInParent<ProjBasePanelCtrl>();
+        // Names are captured now because the timer callback may run after the object is gone.
+        var panelName = goJiance.name;
+        var curName = gameObject.name;
+        var panelCtrl = goJiance;
+        Destroy(obj, time);
+        
+        ETimer.CreateTimer(time, () =>
+        {
+            // The record key is the panel name and the object name, with state "1".
+            GameData.SetChangedObject(panelName,curName,"1");
+            
+            PlayOver(panelCtrl);
+        });
+    }
+
+    [Header("销毁延迟时间")] public float delayTime = 1;
+
+    [Header("是否只播放一次,播放完成后是否销毁组件")]
+    public bool isPlayOnce;
+    [Header("播放完成后是否销毁该对象")]
+    public bool DestroyOnComplete;
+    IEnumerator DelayDo()
+    {
+        ParticleSystem[] ds = transform.GetComponentsInChildren<ParticleSystem>();
+        if (ds != null)
+        {
+            var wTime = new WaitForSeconds(0.05f);
+            foreach (var particleSystem in ds)
+            {
+                // Polls every 0.05 s and exits early if the particle system has been destroyed.
+                while (particleSystem && particleSystem.isPlaying)
+                {
+                    yield return wTime;
+                }
+            }
+        }
+
+        Destroy(gameObject);
+    }
+}

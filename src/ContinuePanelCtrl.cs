@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public class ContinuePanelCtrl : ProjBasePanelCtrl
+{
+    public Button btnConfirm;
+    public Button btnCancel;
+    public Text txtTip;
+
+    public override void Start()
+    {
+        btnConfirm = this.on<Button>("btnConfirm");
+        btnCancel = this.on<Button>("btnCancel");
+        txtTip = this.on<Text>("txtTip");
+    }
+    public void ShowConfirm(string tip, UnityEngine.Events.UnityAction onConfirm, UnityEngine.Events.UnityAction onCancel)
+    {
+        txtTip.text = tip;
+        // Replacing the listeners stops callbacks from an earlier call from firing again.
+        UnityExtensions.ReplaceListener(btnConfirm.onClick, onConfirm);
+        UnityExtensions.ReplaceListener(btnCancel.onClick, onCancel);
+        ot(true);
+    }
+}

@@ -1,0 +1,135 @@
+using Main;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class EnterPanelCtrl : ProjBasePanelCtrl
+{
+    private readonly string tip = "亲,您上次有尚未完成的进度，是否要从头开始进行游戏?";
+    private UnityEngine.UI.Button btnStart;
+    private UnityEngine.UI.Button btnContinue;
+    private UnityEngine.UI.Button btnSoundOn;
+    private UnityEngine.UI.Button btnSoundOff;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        btnStart = this.on<UnityEngine.UI.Button>("btnStart");
+        UnityExtensions.ReplaceListener(btnStart.onClick, new UnityEngine.Events.UnityAction(OnStartClicked));
+        btnContinue = this.on<UnityEngine.UI.Button>("btnContinue");
+        UnityExtensions.ReplaceListener(btnContinue.onClick, new UnityEngine.Events.UnityAction(OnContinueClicked));
+        btnSoundOn = this.on<UnityEngine.UI.Button>("btnSoundOn");
+        UnityExtensions.ReplaceListener(btnSoundOn.onClick, () => { DisableSound(); });
+        btnSoundOff = this.on<UnityEngine.UI.Button>("btnSoundOff");
+        UnityExtensions.ReplaceListener(btnSoundOff.onClick, () => { EnableSound(); });
+    }
+
+    private void EnableSound()
+    {
+        btnSoundOn.gameObject.SetActive(true);
+        btnSoundOff.gameObject.SetActive(false);
+        Singleton<AudioManager>.Instance.SetMute(false);
+    }
+    private void DisableSound()
+    {
+        btnSoundOn.gameObject.SetActive(false);
+        btnSoundOff.gameObject.SetActive(true);
+        Singleton<AudioManager>.Instance.SetMute(true);
+    }
+
+    private void OnStartClicked()
+    {
+        // With no saved stage, Start skips the confirmation; otherwise it asks before wiping the
+        // save.
+        if (string.IsNullOrEmpty(GameData.GetLastStage()))
+        {
+            StartNewGame();
+            return;
+        }
+        ContinuePanelCtrl continuePanel = Singleton<PanelManager>.Instance.pp<ContinuePanelCtrl>(PanelLayer.Message);
+        continuePanel.ShowConfirm(tip, delegate ()
+        {
+            continuePanel.Close(true, false);
+            // The save is cleared before the new game starts, so no old progress is read back into
+            // it.
+            GameData.ClearAll();
+            StartNewGame();
+        }, delegate ()
+        {
+            continuePanel.Close(true, false);
+        });
+    }
+    private void OnContinueClicked()
+    {
+        string text = GameData.GetLastStage();
+        if (string.IsNullOrEmpty(text))
+        {
+            StartNewGame();
+            return;
+        }
+        ResumeGame(text);
+    }
+    private void StartNewGame()
+    {
+        Singleton<AudioManager>.Instance.PlayBgm(GlobalVars.Path_Audio_Music02);
+        Close(true, false);
+        Singleton<GameFlowManager>.Instance.bfy(false);
+        Next.ot(true);
+        Singleton<PanelManager>.Instance.pp<MessagePanelCtrl>(PanelLayer.Message).GotoPlot("Opening", "");
+        Singleton<PanelManager>.Instance.pp<ItemPanelCtrl>(PanelLayer.Message).ot(true);
+    }
+    private void ResumeGame(string stage)
+    {
+        Singleton<AudioManager>.Instance.PlayBgm(GlobalVars.Path_Audio_Music02);
+        Close(true, false);                               
+        Singleton<GameFlowManager>.Instance.bfy(true);
+        Singleton<PanelManager>.Instance.po(stage, PanelLayer.Message).ot(true);
+        List<string> list = GameData.GetItems();
+        ItemPanelCtrl itemPanel = Singleton<PanelManager>.Instance.pp<ItemPanelCtrl>(PanelLayer.Message);
+        itemPanel.ot(true);
+        CluePanelCtrl cluePanel = Singleton<PanelManager>.Instance.pp<CluePanelCtrl>(PanelLayer.Message);
+        // Items are restored in saved order, and each one goes to the usable or clue panel by its
+        // type; ids with no data are skipped.
+        foreach (string itemId in list)
+        {
+            if (!Singleton<PuzzleDataStore>.Instance.vu(itemId, out ItemCOData item))
+                continue;
+            
+            int type = item.ba;
+            if (type == ItemType.Usable.ToInt())
+            {
+                itemPanel.blp(item, true);
+            }
+            else if (type == ItemType.Clue.ToInt())
+            {
+                cluePanel.SetClueItem(item, true);
+            }
+        }
+        // Every panel with recorded object changes is opened so it can reapply the saved
+        // transforms.
+        foreach (string panelName in GameData.GetChangedObjects().Keys)
+        {
+            Singleton<PanelManager>.Instance.po(panelName, PanelLayer.Message).bmz();
+        }
+        foreach (PuzzleCOData puzzleCOData in Singleton<PuzzleDataStore>.Instance.vy().Values)
+        {
+            ProjBasePanelCtrl projBasePanelCtrl = Singleton<PanelManager>.Instance.po(puzzleCOData.bh, PanelLayer.Message);
+            if (!(projBasePanelCtrl == null) && projBasePanelCtrl is BasePzlPanelCtrl)
+            {
+                (projBasePanelCtrl as BasePzlPanelCtrl).bmm();
+            }
+        }
+    }
+    public override void ot(bool show = true)
+    {
+        Singleton<AudioManager>.Instance.PlayBgm(GlobalVars.Path_Audio_Music01);
+        // Showing this panel always turns sound back on, whatever the player chose earlier.
+        EnableSound();
+        base.ot(show);
+    }
+    public override void Close(bool animate = true, bool isClickBg = false)
+    {
+        SingletonMono<BannerAdMgr>.Instance.LoadExpressBannerAd();
+        base.Close(animate, isClickBg);
+    }
+}

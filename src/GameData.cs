@@ -1,0 +1,279 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class GameData
+{
+    
+    #region 静态构造 和相关函数
+    private static List<string> luiItemIds;
+    private static List<string> solvePzlItemIds;
+    private static Dictionary<string, Dictionary<string, string>> changedObjsByKey;
+    private static Dictionary<string, int> btnStateDict;
+    private static Dictionary<string, int> btnValuesDict;
+
+    /// <summary>
+    /// Loads every saved collection once, on first use of GameData.
+    /// </summary>
+    static GameData()
+    {
+        LoadBtnStateDict();
+        LoadBtnValues();
+        LoadItems(ref luiItemIds, "Items");
+        LoadItems(ref solvePzlItemIds, "SolvePzls");
+        LoadChangedObjs();
+    }
+
+    private static void LoadChangedObjs()
+    {
+        // A null result means no save; each loader swaps that for an empty collection so callers
+        // never see null.
+        changedObjsByKey = CusDataMgr.LoadData<Dictionary<string, Dictionary<string, string>>>("ChangedObjs", null);
+        if (changedObjsByKey == null)
+        {
+            changedObjsByKey = new Dictionary<string, Dictionary<string, string>>();
+        }
+    }
+    public static string GetLastStage()
+    {
+        var default_rt_value = "";
+        // An empty string is returned when no stage was saved.
+        return CusDataMgr.LoadData("LastStage", default_rt_value);
+    }
+
+    public static void SetLastStage(string lastStage)
+    {
+        CusDataMgr.SaveData("LastStage", lastStage);
+    }
+    private static void LoadBtnStateDict()
+    {
+        btnStateDict = CusDataMgr.LoadData<Dictionary<string, int>>("BtnStates", null);
+        if (btnStateDict == null)
+        {
+            btnStateDict = new Dictionary<string, int>();
+        }
+    }
+
+    private static void LoadBtnValues()
+    {
+        btnValuesDict = CusDataMgr.LoadData<Dictionary<string, int>>("BtnValues", null);
+        if (btnValuesDict == null)
+        {
+            btnValuesDict = new Dictionary<string, int>();
+        }
+    }
+
+    private static void LoadItems(ref List<string> targetSaveList, string key)
+    {
+        targetSaveList = CusDataMgr.LoadData<List<string>>(key, null);
+        if (targetSaveList == null)
+        {
+            targetSaveList = new List<string>();
+        }
+    }
+
+    /// <summary>
+    /// This overload is not used by the static constructor.
+    /// </summary>
+    private static void LoadItems(ref Dictionary<string, List<string>> targetSaveList, string key)
+    {
+        targetSaveList = CusDataMgr.LoadData<Dictionary<string, List<string>>>
+            (key, null);
+        if (targetSaveList == null)
+        {
+            targetSaveList = new Dictionary<string, List<string>>();
+        }
+    }
+    #endregion
+
+
+    #region 持久性存储相关
+
+    /// <summary>
+    /// Changes from GetBtnStates callers are persisted only by this call.
+    /// </summary>
+    public static void SaveBtnStates()
+    {
+        CusDataMgr.SaveData("BtnStates", btnStateDict);
+    }
+
+    /// <summary>
+    /// </summary>
+    /// <param name="isContinue">不是继续游戏时,清空保存的值</param>
+    /// <returns></returns>
+    public static Dictionary<string, int> GetBtnStates(bool isContinue)
+    {
+        if (!isContinue)
+        {
+            // Clears the dictionary in memory only; the saved copy stays until SaveBtnStates.
+            btnStateDict.Clear();
+        }
+
+        // Returns the live dictionary, so callers edit the saved state directly.
+        return btnStateDict;
+    }
+
+    public static void SaveBtnValues()
+    {
+        CusDataMgr.SaveData("BtnValues", btnValuesDict);
+    }
+
+    /// <summary>
+    /// </summary>
+    /// <param name="isContinue">不是继续游戏时,清空保存的值</param>
+    /// <returns></returns>
+    public static Dictionary<string, int> GetBtnValues(bool isContinue)
+    {
+        if (!isContinue)
+        {
+            btnValuesDict.Clear();
+        }
+
+        return btnValuesDict;
+    }
+
+    public static List<string> GetItems()
+    {
+        return luiItemIds;
+    }
+
+    public static List<string> GetSolvedPuzzles()
+    {
+        return solvePzlItemIds;
+    }
+
+    /// <summary>
+    /// 维护手帐数据
+    /// </summary>
+    /// <param name="luiId"></param>
+    public static void AddItem(string luiId)
+    {
+        // Duplicates are ignored and nothing is saved again.
+        if (luiItemIds.Contains(luiId))
+        {
+            return;
+        }
+        luiItemIds.Add(luiId);
+        CusDataMgr.SaveData("Items", luiItemIds);
+    }
+
+    public static void RemoveItem(string luiItem)
+    {
+        if (!luiItemIds.Contains(luiItem))
+        {
+            return;
+        }
+        // Every change is written at once under the same key it is loaded from.
+        luiItemIds.Remove(luiItem);
+
+        CusDataMgr.SaveData("Items", luiItemIds);
+    }
+
+    /// <summary>
+    /// 维护解谜数据
+    /// </summary>
+    /// <param name="pzlItem"></param>
+    public static void AddSolvedPuzzle(string pzlItem)
+    {
+        if (solvePzlItemIds.Contains(pzlItem))
+            return;
+
+        solvePzlItemIds.Add(pzlItem);
+
+        CusDataMgr.SaveData("SolvePzls", solvePzlItemIds);
+    }
+
+    /// <summary>
+    /// 记录每一个item相关实体 的变化
+    /// </summary>
+    /// <param name="key"></param>
+    /// <param name="goPath"></param>
+    /// <param name="goState"></param>
+    public static void SetChangedObject(string key, string goPath, string goState)
+    {
+        if (!changedObjsByKey.TryGetValue(key, out var objStates))
+        {
+            objStates = new Dictionary<string, string>();
+            // Creates the inner dictionary for a new key; a repeated goPath overwrites its earlier
+            // state.
+            changedObjsByKey[key] = objStates;
+        }
+
+        objStates[goPath] = goState;
+        // Saves the whole nested dictionary on every call.
+        CusDataMgr.SaveData("ChangedObjs", changedObjsByKey);
+    }
+
+    public static Dictionary<string, Dictionary<string, string>> GetChangedObjects()
+    {
+        return changedObjsByKey;
+    }
+    
+    public static Dictionary<string, string>  GetChangedObject(string key)
+    {
+        if (!changedObjsByKey.TryGetValue(key, out var objStates))
+        {
+            // Returns null for an unknown key, unlike the loaders, which give empty collections.
+            return null;
+        }
+        return changedObjsByKey[key];
+    }
+
+    public static void ClearAll()
+    {
+        // btnValuesDict is not cleared here; both stores are then wiped.
+        luiItemIds.Clear();
+        solvePzlItemIds.Clear();
+        changedObjsByKey.Clear();
+        btnStateDict.Clear();
+        PlayerPrefs.DeleteAll();
+
+        CusDataMgr.ClearAllData();
+    }
+    #endregion
+
+    #region 体力相关
+
+    public static void SaveStamina()
+    {
+        // Written to both stores; loading takes the smaller of the two values.
+        CusDataMgr.SaveData("Stamina", StaminaCtrl.Instance.Stamina);
+        // Depends on StaminaCtrl.Instance being set, which happens in its Start.
+        PlayerPrefs.SetInt("Stamina", StaminaCtrl.Instance.Stamina);
+
+    }
+
+    public static int LoadStamina()
+    {
+        var sminaFromPlayerPrefs = PlayerPrefs.GetInt("Stamina", -1);
+        var stminaFromCustomData = CusDataMgr.LoadData("Stamina", -1);
+        // Min of the two; if either is missing (-1) the result is -1 and stamina resets to max.
+        // For example 5 and 8 give 5.
+        return sminaFromPlayerPrefs < stminaFromCustomData ? sminaFromPlayerPrefs : stminaFromCustomData;
+    }
+    #endregion
+
+    #region 
+
+    public static void SetLui(string prePath)
+    {
+        CusDataMgr.SaveData("LUI", prePath);
+    }
+
+    public static string GetLui()
+    {
+        return CusDataMgr.LoadData<string>("LUI", default);
+    }
+
+    public static List<string> GetList(string key)
+    {
+        // Returns null when the key is absent.
+        return CusDataMgr.LoadData<List<string>>(key, default(List<string>));
+
+    }
+
+    public static void SetList(string key, List<string> sl)
+    {
+        CusDataMgr.SaveData(key, sl);
+    }
+    #endregion
+}

@@ -1,0 +1,151 @@
+using DG.Tweening;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Handles the line-connect grid: each accepted press appends the button's value to the shared
+/// answer string and extends the drawn line.
+/// </summary>
+public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
+{
+    private PuzzleState state;
+    private LineRenderer lineRenderer;
+    private List<Vector3> linePoints = new List<Vector3>(9);
+    public override void Init()
+    {
+        state = Singleton<PuzzleState>.Instance;
+    }
+    public void HandleButtonPress(Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle, PuzzleBtnCOData btnData)
+    {
+        int count = btnData.bs;
+        bool skipCheck = puzzle.ch;
+        // Pressing the current last button again is ignored, so a value is never appended twice in
+        // a row.
+        if (state.dz == button)
+        {
+            return;
+        }
+        // Pressing the button before the last one is also ignored, which keeps the line from
+        // doubling back along its last segment.
+        if (state.ea == button)
+        {
+            return;
+        }
+        if (!IsAdjacentToLast(puzzle, btnData))
+        {
+            return;
+        }
+        // The value is appended as its decimal text, so the answer string has one character per
+        // press only while every value is a single digit.
+        state.eb += btnData.bt;
+        AddLinePoint(button);
+        // This shift must come after the adjacency check, because that check reads the current
+        // last button from state.dz.
+        state.ea = state.dz;
+        state.dz = button;
+        if (!skipCheck)
+        {
+            ConfirmPuzzleStep(count, button, panel, puzzle);
+        }
+    }
+    /// <summary>
+    /// 判断点击按钮是否在上一个按钮周围
+    /// </summary>
+    private bool IsAdjacentToLast(PuzzleCOData puzzle, PuzzleBtnCOData btnData)
+    {
+        // The first press of a round has no previous button, so any button may start the line.
+        if (!state.dz)
+        {
+            return true;
+        }
+        int index = btnData.bt;
+        string key = GameHelpers.JoinUnderscore(btnData.bh, state.dz.name);
+        Singleton<PuzzleDataStore>.Instance.vo(key, out var lastBtn);
+        string neighbours = PuzzleUtil.BuildSequenceString(lastBtn.bt, puzzle.bv, puzzle.ci);
+        if (string.IsNullOrEmpty(neighbours))
+        {
+            return false;
+        }
+        // This is a substring test on the concatenated neighbour values, so with multi-digit
+        // values a partial match can count as adjacent.
+        if (neighbours.Contains(index.ToString()))
+        {
+            return true;
+        }
+        return false;
+    }
+    private void AddLinePoint(Button button)
+    {
+        // The LineRenderer is looked up once, from the first pressed button's parents, and reused
+        // after that.
+        if (!lineRenderer)
+        {
+            lineRenderer = button.transform.GetComponentInParent<LineRenderer>();
+            lineRenderer.widthMultiplier = 50f;
+        }
+        linePoints.Add(button.transform.position);
+        lineRenderer.positionCount = linePoints.Count;
+        lineRenderer.SetPositions(linePoints.ToArray());
+    }
+    public void ConfirmPuzzleStep(int count, Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle)
+    {
+        if (CheckResult(puzzle, out bool wrong))
+        {
+            state.bhr(count, button, panel, puzzle);
+            ResetState();
+        }
+        else if (wrong)
+        {
+            state.bhs(count, button, panel, puzzle);
+        }
+    }
+    public bool CheckResult(PuzzleCOData puzzle, out bool wrong)
+    {
+        string puzzleId = puzzle.v;
+        string answer = puzzle.cg;
+        string extraA = puzzle.cn;
+        string extraB = puzzle.cp;
+        return CompareResult(puzzleId, answer, extraA, extraB, out wrong);
+    }
+    private bool CompareResult(string puzzleId, string answer, string extraA, string extraB, out bool wrong)
+    {
+        // A shorter input is still in progress: it is neither right nor wrong yet, so nothing is
+        // reset.
+        wrong = false;
+        if (state.eb.Length < answer.Length)
+        {
+            return false;
+        }
+        // Once the input is as long as the answer, any mismatch clears the line and the input so
+        // the player starts over.
+        if (!(state.eb == answer))
+        {
+            ResetPuzzle();
+            wrong = true;
+            return false;
+        }
+        return true;
+    }
+    public void ResetPuzzle(BasePzlPanelCtrl panel = null)
+    {
+        state.eb = "";
+        state.dz = null;
+        linePoints.Clear();
+        if (!lineRenderer)
+        {
+            return;
+        }
+        lineRenderer.positionCount = 0;
+    }
+    /// <summary>
+    /// Unlike ResetPuzzle, this keeps the drawn line on screen, so a solved puzzle still shows its
+    /// path.
+    /// </summary>
+    public void ResetState(BasePzlPanelCtrl panel = null)
+    {
+        state.eb = "";
+        state.dz = null;
+        linePoints.Clear();
+    }
+}

@@ -1,0 +1,33 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.Events;
+
+class MonoLizerDemo : MonoBehaviour
+{
+    //演示一个普通的类是怎么在里面添加Mono的生命周期函数（Update）和协程的
+    private void Start()
+    {
+        //把DelayedUpdater类的Update作为MonoLizer的UnityAction更新接口
+        var updater = new DelayedUpdater();
+        // Nothing removes the updater again, so its Update keeps being called after this demo
+        // object is destroyed.
+        Singleton<MonoLizer>.Instance.AddUpdate(updater.Update);
+
+        // The coroutine runs on the MonoLizer, so it is not stopped when this object is destroyed.
+        Singleton<MonoLizer>.Instance.StartCoroutine(updater.WaitTwoSeconds());
+    }
+}
+
+class DelayedUpdater
+{
+    public void Update()
+    {
+
+    }
+
+
+    public IEnumerator WaitTwoSeconds()
+    {
+        yield return new WaitForSeconds(2f);
+    }
+}

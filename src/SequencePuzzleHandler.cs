@@ -1,0 +1,111 @@
+using DG.Tweening;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Handles puzzles where each click moves a button to its next value and image, and the values
+/// pressed so far build the answer string.
+/// </summary>
+public class SequencePuzzleHandler : Singleton<SequencePuzzleHandler>, IPuzzleHandler
+{
+    private PuzzleState state;
+    public override void Init()
+    {
+        state = Singleton<PuzzleState>.Instance;
+    }
+
+    public void HandleButtonClick(Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle, PuzzleBtnCOData btnData)
+    {
+        string key = GameHelpers.JoinUnderscore(panel.name, button.name);
+        // The button's current value is kept in state under "panel_button", with the configured
+        // btnData.bt as its starting value.
+        int idx = state.bho(key, btnData.bt);
+        int direction = 0; // 方向
+        int newIdx = 0;
+        int[] values = btnData.bv;
+        string mode = btnData.bw;
+        int count = btnData.bs;
+        bool skipCheck = puzzle.ch;
+        if (!PuzzleUtil.AdvanceIndex(idx, values, ref newIdx, ref direction, mode, ref btnData.IsBackward, btnData.ClickCount))
+        {
+            return;
+        }
+        // In Once mode, a button already on its final value yields no step, so extra clicks add
+        // nothing to the answer.
+        if (btnData.bw == PuzzleMode.Once.ToConfigKey() && newIdx == idx && direction == values.Length - 1)
+        {
+            return;
+        }
+        state.bhn(key, newIdx);
+        // The new value is appended as text, so each value must be one character for lengths to
+        // line up with the answer.
+        state.eb += newIdx;
+        PuzzleUtil.SetButtonSprite(button, direction, btnData.bx, btnData.by);
+        if (!skipCheck)
+        {
+            ConfirmPuzzleStep(count, button, panel, puzzle);
+        }
+    }
+    public void ConfirmPuzzleStep(int count, Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle)
+    {
+        if (CheckResult(puzzle, out bool wrong))
+        {
+            state.bhr(count, button, panel, puzzle);
+            ResetState();
+        }
+        else if (wrong)
+        {
+            state.bhs(count, button, panel, puzzle);
+        }
+    }
+    public bool CheckResult(PuzzleCOData puzzle, out bool wrong)
+    {
+        string puzzleId = puzzle.v;
+        string answer = puzzle.cg;
+        string extraA = puzzle.cn;
+        string extraB = puzzle.cp;
+        return CompareResult(puzzleId, answer, extraA, extraB, out wrong);
+    }
+    private bool CompareResult(string puzzleId, string answer, string extraA, string extraB, out bool wrong)
+    {
+        wrong = false;
+        if (state.eb.Length < answer.Length)
+        {
+            return false;
+        }
+        if (!(state.eb == answer))
+        {
+            // A wrong full-length answer restores every button to its configured start value and
+            // image.
+            LoadSequence(puzzleId);
+            wrong = true;
+            return false;
+        }
+        return true;
+    }
+    public void LoadSequence(string puzzleId)
+    {
+        // The state is cleared before the start values are written back.
+        state.bhw();
+        Singleton<PuzzleDataStore>.Instance.vp(puzzleId, out List<PuzzleBtnCOData> buttons);
+        for (int i = 0; i < buttons.Count; i++)
+        {
+            PuzzleBtnCOData btnData = buttons[i];
+            int value = btnData.bt;
+            string key = GameHelpers.JoinUnderscore(btnData.bh, btnData.bq);
+            state.bhq(key, value);
+            PuzzleUtil.ApplyButtonVisual(Singleton<PanelManager>.Instance.po(btnData.bh, PanelLayer.Message).on<Button>(btnData.bq), value, btnData.bv, btnData.bx, btnData.by);
+        }
+    }
+    public void ResetPuzzle(BasePzlPanelCtrl panel)
+    {
+        // The panel name is used as the puzzle id, so a panel must be named after its puzzle.
+        string name = panel.name;
+        LoadSequence(name);
+    }
+    public void ResetState(BasePzlPanelCtrl panel = null)
+    {
+        state.bhw();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty settings asset type.
+/// </summary>
+public class SoundPrefs : ScriptableObject
+{
+}
