@@ -74,7 +74,7 @@ public class AudioManager : Singleton<AudioManager>
         AudioSource audio = GetIdleSource();
         // The source is picked before the clip loads, so another call may grab the same source in
         // the meantime. When muted, the clip is assigned but not played.
-        Singleton<ResourceLoader>.Instance.LoadAssetAsync<AudioClip>(path, (clip) => { if (clip) { audio.clip = clip; if (isMute) return; audio.Play(); } });
+        Singleton<ResourceLoader>.Instance.StartAsyncLoad<AudioClip>(path, (clip) => { if (clip) { audio.clip = clip; callback?.Invoke(audio); if (isMute) return; audio.Play(); } });
     }
 
     /// <summary>
@@ -106,7 +106,7 @@ public class AudioManager : Singleton<AudioManager>
     public void PlayBgm(string path)
     {
         if (string.IsNullOrEmpty(path)) return;
-        Singleton<ResourceLoader>.Instance.LoadAssetAsync<AudioClip>(path, OnBgmLoaded);
+        Singleton<ResourceLoader>.Instance.StartAsyncLoad<AudioClip>(path, OnBgmLoaded);
     }
 
     private void OnBgmLoaded(AudioClip clip)

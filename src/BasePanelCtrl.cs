@@ -583,13 +583,13 @@ public class BasePanelCtrl : MonoBehaviour
         Close(true, false);
         // The new panel opens immediately on the Message layer, while this one is still fading
         // out.
-        Singleton<PanelManager>.Instance.OpenPanel<T>(PanelLayer.Message).Show(true);
+        Singleton<PanelManager>.Instance.GetPanelCtrl<T>(PanelLayer.Message).Show(true);
     }
 
     public virtual void SwitchTo(string panelName)
     {
         Close(true, false);
-        Singleton<PanelManager>.Instance.OpenPanel(panelName, PanelLayer.Message).Show(true);
+        Singleton<PanelManager>.Instance.GetPanelCtrl(panelName, PanelLayer.Message).Show(true);
     }
 
 

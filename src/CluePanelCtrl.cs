@@ -58,7 +58,7 @@ public class CluePanelCtrl : ProjBasePanelCtrl
         if (value >= 2)
         {
             //显示信息面板
-            Singleton<PanelManager>.Instance.pp<ItemInfoPanelCtrl>(PanelLayer.Message).blb(button.name);
+            Singleton<PanelManager>.Instance.GetPanelCtrl<ItemInfoPanelCtrl>(PanelLayer.Message).ShowItem(button.name);
         }
     }
 
@@ -107,7 +107,7 @@ public class CluePanelCtrl : ProjBasePanelCtrl
     /// </summary>
     public void SetClueItem(ItemCOData item, bool restore)
     {
-        if (item.ba != ItemType.Clue.ToInt())
+        if (item.ItemType != ItemType.Clue.ToInt())
         {
             return;
         }
@@ -116,13 +116,13 @@ public class CluePanelCtrl : ProjBasePanelCtrl
         {
             return;
         }
-        Sprite sprite = Singleton<ResourceLoader>.Instance.nl<Sprite>(item.bc);
+        Sprite sprite = Singleton<ResourceLoader>.Instance.LoadResource<Sprite>(item.Icon);
 
         ShowClue(btnItems[index]);
         btnItems[index].transform.GetChild(0).GetComponent<Image>().sprite = sprite;
         // Renaming the slot to the item id marks it as filled, because free slots are found by the
         // prefix name.
-        btnItems[index].name = item.v;
+        btnItems[index].name = item.Id;
     }
     /// <summary>
     /// 获取首个new clue线索下标

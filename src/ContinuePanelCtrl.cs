@@ -10,9 +10,9 @@ public class ContinuePanelCtrl : ProjBasePanelCtrl
 
     public override void Start()
     {
-        btnConfirm = this.on<Button>("btnConfirm");
-        btnCancel = this.on<Button>("btnCancel");
-        txtTip = this.on<Text>("txtTip");
+        btnConfirm = this.FindChild<Button>("btnConfirm");
+        btnCancel = this.FindChild<Button>("btnCancel");
+        txtTip = this.FindChild<Text>("txtTip");
     }
     public void ShowConfirm(string tip, UnityEngine.Events.UnityAction onConfirm, UnityEngine.Events.UnityAction onCancel)
     {
@@ -20,6 +20,6 @@ public class ContinuePanelCtrl : ProjBasePanelCtrl
         // Replacing the listeners stops callbacks from an earlier call from firing again.
         UnityExtensions.ReplaceListener(btnConfirm.onClick, onConfirm);
         UnityExtensions.ReplaceListener(btnCancel.onClick, onCancel);
-        ot(true);
+        Show(true);
     }
 }

@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class DiskAssetBundleLoader : MonoBehaviour
 {
-    string mBasePath = "E:\\GameDemo\\AssetBundleDemo\\AssetBundles\\StandaloneWindows\\";
+    [SerializeField] string mBasePath = "E:\\GameDemo\\AssetBundleDemo\\AssetBundles\\StandaloneWindows\\";
 
     // Start is called before the first frame update
     IEnumerator Start()

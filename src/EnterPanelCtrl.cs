@@ -1,4 +1,4 @@
-using Main;
+using static Main;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,13 +14,13 @@ public class EnterPanelCtrl : ProjBasePanelCtrl
     protected override void Awake()
     {
         base.Awake();
-        btnStart = this.on<UnityEngine.UI.Button>("btnStart");
+        btnStart = this.FindChild<UnityEngine.UI.Button>("btnStart");
         UnityExtensions.ReplaceListener(btnStart.onClick, new UnityEngine.Events.UnityAction(OnStartClicked));
-        btnContinue = this.on<UnityEngine.UI.Button>("btnContinue");
+        btnContinue = this.FindChild<UnityEngine.UI.Button>("btnContinue");
         UnityExtensions.ReplaceListener(btnContinue.onClick, new UnityEngine.Events.UnityAction(OnContinueClicked));
-        btnSoundOn = this.on<UnityEngine.UI.Button>("btnSoundOn");
+        btnSoundOn = this.FindChild<UnityEngine.UI.Button>("btnSoundOn");
         UnityExtensions.ReplaceListener(btnSoundOn.onClick, () => { DisableSound(); });
-        btnSoundOff = this.on<UnityEngine.UI.Button>("btnSoundOff");
+        btnSoundOff = this.FindChild<UnityEngine.UI.Button>("btnSoundOff");
         UnityExtensions.ReplaceListener(btnSoundOff.onClick, () => { EnableSound(); });
     }
 
@@ -46,7 +46,7 @@ public class EnterPanelCtrl : ProjBasePanelCtrl
             StartNewGame();
             return;
         }
-        ContinuePanelCtrl continuePanel = Singleton<PanelManager>.Instance.pp<ContinuePanelCtrl>(PanelLayer.Message);
+        ContinuePanelCtrl continuePanel = Singleton<PanelManager>.Instance.GetPanelCtrl<ContinuePanelCtrl>(PanelLayer.Message);
         continuePanel.ShowConfirm(tip, delegate ()
         {
             continuePanel.Close(true, false);
@@ -73,32 +73,33 @@ public class EnterPanelCtrl : ProjBasePanelCtrl
     {
         Singleton<AudioManager>.Instance.PlayBgm(GlobalVars.Path_Audio_Music02);
         Close(true, false);
-        Singleton<GameFlowManager>.Instance.bfy(false);
-        Next.ot(true);
-        Singleton<PanelManager>.Instance.pp<MessagePanelCtrl>(PanelLayer.Message).GotoPlot("Opening", "");
-        Singleton<PanelManager>.Instance.pp<ItemPanelCtrl>(PanelLayer.Message).ot(true);
+        Singleton<GameFlowManager>.Instance.StartGame(false);
+        Next.Show(true);
+        GameData.SetLastStage(Next.name);
+        Singleton<PanelManager>.Instance.GetPanelCtrl<MessagePanelCtrl>(PanelLayer.Message).GotoPlot("Opening", "");
+        Singleton<PanelManager>.Instance.GetPanelCtrl<ItemPanelCtrl>(PanelLayer.Message).Show(true);
     }
     private void ResumeGame(string stage)
     {
         Singleton<AudioManager>.Instance.PlayBgm(GlobalVars.Path_Audio_Music02);
         Close(true, false);                               
-        Singleton<GameFlowManager>.Instance.bfy(true);
-        Singleton<PanelManager>.Instance.po(stage, PanelLayer.Message).ot(true);
+        Singleton<GameFlowManager>.Instance.StartGame(true);
+        Singleton<PanelManager>.Instance.GetPanelCtrl(stage, PanelLayer.Message).Show(true);
         List<string> list = GameData.GetItems();
-        ItemPanelCtrl itemPanel = Singleton<PanelManager>.Instance.pp<ItemPanelCtrl>(PanelLayer.Message);
-        itemPanel.ot(true);
-        CluePanelCtrl cluePanel = Singleton<PanelManager>.Instance.pp<CluePanelCtrl>(PanelLayer.Message);
+        ItemPanelCtrl itemPanel = Singleton<PanelManager>.Instance.GetPanelCtrl<ItemPanelCtrl>(PanelLayer.Message);
+        itemPanel.Show(true);
+        CluePanelCtrl cluePanel = Singleton<PanelManager>.Instance.GetPanelCtrl<CluePanelCtrl>(PanelLayer.Message);
         // Items are restored in saved order, and each one goes to the usable or clue panel by its
         // type; ids with no data are skipped.
         foreach (string itemId in list)
         {
-            if (!Singleton<PuzzleDataStore>.Instance.vu(itemId, out ItemCOData item))
+            if (!Singleton<PuzzleDataStore>.Instance.TryGetItem(itemId, out ItemCOData item))
                 continue;
             
-            int type = item.ba;
+            int type = item.ItemType;
             if (type == ItemType.Usable.ToInt())
             {
-                itemPanel.blp(item, true);
+                itemPanel.AddItem(item, true);
             }
             else if (type == ItemType.Clue.ToInt())
             {
@@ -109,23 +110,23 @@ public class EnterPanelCtrl : ProjBasePanelCtrl
         // transforms.
         foreach (string panelName in GameData.GetChangedObjects().Keys)
         {
-            Singleton<PanelManager>.Instance.po(panelName, PanelLayer.Message).bmz();
+            Singleton<PanelManager>.Instance.GetPanelCtrl(panelName, PanelLayer.Message).RestoreChangedObjects();
         }
-        foreach (PuzzleCOData puzzleCOData in Singleton<PuzzleDataStore>.Instance.vy().Values)
+        foreach (PuzzleCOData puzzleCOData in Singleton<PuzzleDataStore>.Instance.GetPuzzleMap().Values)
         {
-            ProjBasePanelCtrl projBasePanelCtrl = Singleton<PanelManager>.Instance.po(puzzleCOData.bh, PanelLayer.Message);
+            ProjBasePanelCtrl projBasePanelCtrl = Singleton<PanelManager>.Instance.GetPanelCtrl(puzzleCOData.PanelName, PanelLayer.Message);
             if (!(projBasePanelCtrl == null) && projBasePanelCtrl is BasePzlPanelCtrl)
             {
-                (projBasePanelCtrl as BasePzlPanelCtrl).bmm();
+                (projBasePanelCtrl as BasePzlPanelCtrl).RestoreSolved();
             }
         }
     }
-    public override void ot(bool show = true)
+    public override void Show(bool show = true)
     {
         Singleton<AudioManager>.Instance.PlayBgm(GlobalVars.Path_Audio_Music01);
         // Showing this panel always turns sound back on, whatever the player chose earlier.
         EnableSound();
-        base.ot(show);
+        base.Show(show);
     }
     public override void Close(bool animate = true, bool isClickBg = false)
     {

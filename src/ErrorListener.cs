@@ -13,6 +13,16 @@ public class ErrorListener : MonoBehaviour
     private Rect rect = new Rect(0, 0, Screen.width, Screen.height);
     private Vector2 scrollPosition = Vector2.zero;
 
+    private void OnEnable()
+    {
+        Application.logMessageReceived += OnLogMessage;
+    }
+
+    private void OnDisable()
+    {
+        Application.logMessageReceived -= OnLogMessage;
+    }
+
     private void OnGUI()
     {
         if (isVisible)

@@ -27,7 +27,7 @@ public static class GameData
     {
         // A null result means no save; each loader swaps that for an empty collection so callers
         // never see null.
-        changedObjsByKey = CusDataMgr.LoadData<Dictionary<string, Dictionary<string, string>>>("ChangedObjs", null);
+        changedObjsByKey = SaveData.Load<Dictionary<string, Dictionary<string, string>>>("ChangedObjs", null);
         if (changedObjsByKey == null)
         {
             changedObjsByKey = new Dictionary<string, Dictionary<string, string>>();
@@ -37,16 +37,16 @@ public static class GameData
     {
         var default_rt_value = "";
         // An empty string is returned when no stage was saved.
-        return CusDataMgr.LoadData("LastStage", default_rt_value);
+        return SaveData.Load("LastStage", default_rt_value);
     }
 
     public static void SetLastStage(string lastStage)
     {
-        CusDataMgr.SaveData("LastStage", lastStage);
+        SaveData.Save("LastStage", lastStage);
     }
     private static void LoadBtnStateDict()
     {
-        btnStateDict = CusDataMgr.LoadData<Dictionary<string, int>>("BtnStates", null);
+        btnStateDict = SaveData.Load<Dictionary<string, int>>("BtnStates", null);
         if (btnStateDict == null)
         {
             btnStateDict = new Dictionary<string, int>();
@@ -55,7 +55,7 @@ public static class GameData
 
     private static void LoadBtnValues()
     {
-        btnValuesDict = CusDataMgr.LoadData<Dictionary<string, int>>("BtnValues", null);
+        btnValuesDict = SaveData.Load<Dictionary<string, int>>("BtnValues", null);
         if (btnValuesDict == null)
         {
             btnValuesDict = new Dictionary<string, int>();
@@ -64,7 +64,7 @@ public static class GameData
 
     private static void LoadItems(ref List<string> targetSaveList, string key)
     {
-        targetSaveList = CusDataMgr.LoadData<List<string>>(key, null);
+        targetSaveList = SaveData.Load<List<string>>(key, null);
         if (targetSaveList == null)
         {
             targetSaveList = new List<string>();
@@ -76,7 +76,7 @@ public static class GameData
     /// </summary>
     private static void LoadItems(ref Dictionary<string, List<string>> targetSaveList, string key)
     {
-        targetSaveList = CusDataMgr.LoadData<Dictionary<string, List<string>>>
+        targetSaveList = SaveData.Load<Dictionary<string, List<string>>>
             (key, null);
         if (targetSaveList == null)
         {
@@ -93,7 +93,7 @@ public static class GameData
     /// </summary>
     public static void SaveBtnStates()
     {
-        CusDataMgr.SaveData("BtnStates", btnStateDict);
+        SaveData.Save("BtnStates", btnStateDict);
     }
 
     /// <summary>
@@ -114,7 +114,7 @@ public static class GameData
 
     public static void SaveBtnValues()
     {
-        CusDataMgr.SaveData("BtnValues", btnValuesDict);
+        SaveData.Save("BtnValues", btnValuesDict);
     }
 
     /// <summary>
@@ -153,7 +153,7 @@ public static class GameData
             return;
         }
         luiItemIds.Add(luiId);
-        CusDataMgr.SaveData("Items", luiItemIds);
+        SaveData.Save("Items", luiItemIds);
     }
 
     public static void RemoveItem(string luiItem)
@@ -165,7 +165,7 @@ public static class GameData
         // Every change is written at once under the same key it is loaded from.
         luiItemIds.Remove(luiItem);
 
-        CusDataMgr.SaveData("Items", luiItemIds);
+        SaveData.Save("Items", luiItemIds);
     }
 
     /// <summary>
@@ -179,7 +179,7 @@ public static class GameData
 
         solvePzlItemIds.Add(pzlItem);
 
-        CusDataMgr.SaveData("SolvePzls", solvePzlItemIds);
+        SaveData.Save("SolvePzls", solvePzlItemIds);
     }
 
     /// <summary>
@@ -200,7 +200,7 @@ public static class GameData
 
         objStates[goPath] = goState;
         // Saves the whole nested dictionary on every call.
-        CusDataMgr.SaveData("ChangedObjs", changedObjsByKey);
+        SaveData.Save("ChangedObjs", changedObjsByKey);
     }
 
     public static Dictionary<string, Dictionary<string, string>> GetChangedObjects()
@@ -227,7 +227,7 @@ public static class GameData
         btnStateDict.Clear();
         PlayerPrefs.DeleteAll();
 
-        CusDataMgr.ClearAllData();
+        SaveData.DeleteAll();
     }
     #endregion
 
@@ -236,7 +236,7 @@ public static class GameData
     public static void SaveStamina()
     {
         // Written to both stores; loading takes the smaller of the two values.
-        CusDataMgr.SaveData("Stamina", StaminaCtrl.Instance.Stamina);
+        SaveData.Save("Stamina", StaminaCtrl.Instance.Stamina);
         // Depends on StaminaCtrl.Instance being set, which happens in its Start.
         PlayerPrefs.SetInt("Stamina", StaminaCtrl.Instance.Stamina);
 
@@ -245,7 +245,7 @@ public static class GameData
     public static int LoadStamina()
     {
         var sminaFromPlayerPrefs = PlayerPrefs.GetInt("Stamina", -1);
-        var stminaFromCustomData = CusDataMgr.LoadData("Stamina", -1);
+        var stminaFromCustomData = SaveData.Load("Stamina", -1);
         // Min of the two; if either is missing (-1) the result is -1 and stamina resets to max.
         // For example 5 and 8 give 5.
         return sminaFromPlayerPrefs < stminaFromCustomData ? sminaFromPlayerPrefs : stminaFromCustomData;
@@ -256,24 +256,24 @@ public static class GameData
 
     public static void SetLui(string prePath)
     {
-        CusDataMgr.SaveData("LUI", prePath);
+        SaveData.Save("LUI", prePath);
     }
 
     public static string GetLui()
     {
-        return CusDataMgr.LoadData<string>("LUI", default);
+        return SaveData.Load<string>("LUI", default);
     }
 
     public static List<string> GetList(string key)
     {
         // Returns null when the key is absent.
-        return CusDataMgr.LoadData<List<string>>(key, default(List<string>));
+        return SaveData.Load<List<string>>(key, default(List<string>));
 
     }
 
     public static void SetList(string key, List<string> sl)
     {
-        CusDataMgr.SaveData(key, sl);
+        SaveData.Save(key, sl);
     }
     #endregion
 }

@@ -29,7 +29,7 @@ public class GameHelpers
         if (!param.Contains("."))
         {
             // Looks the element up by name in the current panel.
-            triggerTrans = triggPanel.Require<Transform>(param);
+            triggerTrans = triggPanel.FindChild<Transform>(param);
             return;
         }
         else
@@ -39,7 +39,7 @@ public class GameHelpers
             var staticPanelName = arr[0];
             var staticElmName = arr[1];
             triggPanel = Singleton<PanelManager>.Instance.GetPanelCtrl(staticPanelName, PanelLayer.Message);
-            triggerTrans = triggPanel.Require<Transform>(staticElmName);
+            triggerTrans = triggPanel.FindChild<Transform>(staticElmName);
             return;
         }
     }
@@ -85,14 +85,14 @@ public class GameHelpers
     {
         // ico comes from the lookup's out parameter; if the lookup leaves it null, the next line
         // throws.
-        Singleton<PuzzleDataStore>.Instance.GetChildByKeyStrId(Singleton<ConstDT>.Instance.luiItem, out ItemCOData ico);
-        return ico.childStrIds;
+        Singleton<PuzzleDataStore>.Instance.TryGetItem(Singleton<ConstDT>.Instance.luiItem, out ItemCOData ico);
+        return ico.RelatedObjs;
     }
 
     public static string[] GetAlternateItemIds()
     {
-        Singleton<PuzzleDataStore>.Instance.GetChildByKeyStrId(Singleton<ConstDT>.Instance.asmbItem, out ItemCOData ico);
-        return ico.childStrIds;
+        Singleton<PuzzleDataStore>.Instance.TryGetItem(Singleton<ConstDT>.Instance.asmbItem, out ItemCOData ico);
+        return ico.RelatedObjs;
     }
     /// <summary>
     /// 返回 : readedLuiId + "_" + path

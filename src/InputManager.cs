@@ -11,7 +11,7 @@ public class InputManager : Singleton<InputManager>
 
     public InputManager()
     {
-        Singleton<MonoLizer>.Instance.AddUpdate(CheckInput);
+        Singleton<MonoLizer>.Instance.AddUpdateCallback(CheckInput);
     }
 
 
@@ -28,8 +28,10 @@ public class InputManager : Singleton<InputManager>
 
     private void CheckKey(KeyCode keyCode)
     {
-        // The key state is read but never used.
-        Input.GetKeyDown(keyCode);
+        if (Input.GetKeyDown(keyCode))
+        {
+            EventCenter.Publish(GetKeySignal(keyCode));
+        }
     }
 
     private GameEvent GetKeySignal(KeyCode keyCode)

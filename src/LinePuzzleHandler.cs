@@ -18,17 +18,17 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
     }
     public void HandleButtonPress(Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle, PuzzleBtnCOData btnData)
     {
-        int count = btnData.bs;
-        bool skipCheck = puzzle.ch;
+        int count = btnData.Phase;
+        bool skipCheck = puzzle.ManualCheck;
         // Pressing the current last button again is ignored, so a value is never appended twice in
         // a row.
-        if (state.dz == button)
+        if (state.LastButton == button)
         {
             return;
         }
         // Pressing the button before the last one is also ignored, which keeps the line from
         // doubling back along its last segment.
-        if (state.ea == button)
+        if (state.PreviousButton == button)
         {
             return;
         }
@@ -38,12 +38,12 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
         }
         // The value is appended as its decimal text, so the answer string has one character per
         // press only while every value is a single digit.
-        state.eb += btnData.bt;
+        state.TypedAnswer += btnData.InitValue;
         AddLinePoint(button);
         // This shift must come after the adjacency check, because that check reads the current
-        // last button from state.dz.
-        state.ea = state.dz;
-        state.dz = button;
+        // last button from state.LastButton.
+        state.PreviousButton = state.LastButton;
+        state.LastButton = button;
         if (!skipCheck)
         {
             ConfirmPuzzleStep(count, button, panel, puzzle);
@@ -55,14 +55,14 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
     private bool IsAdjacentToLast(PuzzleCOData puzzle, PuzzleBtnCOData btnData)
     {
         // The first press of a round has no previous button, so any button may start the line.
-        if (!state.dz)
+        if (!state.LastButton)
         {
             return true;
         }
-        int index = btnData.bt;
-        string key = GameHelpers.JoinUnderscore(btnData.bh, state.dz.name);
-        Singleton<PuzzleDataStore>.Instance.vo(key, out var lastBtn);
-        string neighbours = PuzzleUtil.BuildSequenceString(lastBtn.bt, puzzle.bv, puzzle.ci);
+        int index = btnData.InitValue;
+        string key = GameHelpers.JoinUnderscore(btnData.PanelName, state.LastButton.name);
+        Singleton<PuzzleDataStore>.Instance.TryGetPuzzleBtn(key, out var lastBtn);
+        string neighbours = PuzzleUtil.BuildSequenceString(lastBtn.InitValue, puzzle.ValueRange, puzzle.CountsPerRow);
         if (string.IsNullOrEmpty(neighbours))
         {
             return false;
@@ -92,20 +92,20 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
     {
         if (CheckResult(puzzle, out bool wrong))
         {
-            state.bhr(count, button, panel, puzzle);
+            state.Right(count, button, panel, puzzle);
             ResetState();
         }
         else if (wrong)
         {
-            state.bhs(count, button, panel, puzzle);
+            state.Wrong(count, button, panel, puzzle);
         }
     }
     public bool CheckResult(PuzzleCOData puzzle, out bool wrong)
     {
-        string puzzleId = puzzle.v;
-        string answer = puzzle.cg;
-        string extraA = puzzle.cn;
-        string extraB = puzzle.cp;
+        string puzzleId = puzzle.Id;
+        string answer = puzzle.Answer;
+        string extraA = puzzle.RightTip;
+        string extraB = puzzle.WrongTip;
         return CompareResult(puzzleId, answer, extraA, extraB, out wrong);
     }
     private bool CompareResult(string puzzleId, string answer, string extraA, string extraB, out bool wrong)
@@ -113,13 +113,13 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
         // A shorter input is still in progress: it is neither right nor wrong yet, so nothing is
         // reset.
         wrong = false;
-        if (state.eb.Length < answer.Length)
+        if (state.TypedAnswer.Length < answer.Length)
         {
             return false;
         }
         // Once the input is as long as the answer, any mismatch clears the line and the input so
         // the player starts over.
-        if (!(state.eb == answer))
+        if (!(state.TypedAnswer == answer))
         {
             ResetPuzzle();
             wrong = true;
@@ -129,8 +129,8 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
     }
     public void ResetPuzzle(BasePzlPanelCtrl panel = null)
     {
-        state.eb = "";
-        state.dz = null;
+        state.TypedAnswer = "";
+        state.LastButton = null;
         linePoints.Clear();
         if (!lineRenderer)
         {
@@ -144,8 +144,8 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
     /// </summary>
     public void ResetState(BasePzlPanelCtrl panel = null)
     {
-        state.eb = "";
-        state.dz = null;
+        state.TypedAnswer = "";
+        state.LastButton = null;
         linePoints.Clear();
     }
 }

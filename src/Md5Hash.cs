@@ -132,12 +132,6 @@ public class Md5Hash
             x = 56 - sz - 1;
             mod = fillByte - sz + 64;
         }
-        else if (sz == 56)
-        {
-            x = 0;
-            y = 0;
-            mod = fillByte + 8;
-        }
         else
         {
             x = 64 - sz - 1 + 56;

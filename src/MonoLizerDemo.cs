@@ -11,10 +11,10 @@ class MonoLizerDemo : MonoBehaviour
         var updater = new DelayedUpdater();
         // Nothing removes the updater again, so its Update keeps being called after this demo
         // object is destroyed.
-        Singleton<MonoLizer>.Instance.AddUpdate(updater.Update);
+        Singleton<MonoLizer>.Instance.AddUpdateCallback(updater.Update);
 
         // The coroutine runs on the MonoLizer, so it is not stopped when this object is destroyed.
-        Singleton<MonoLizer>.Instance.StartCoroutine(updater.WaitTwoSeconds());
+        Singleton<MonoLizer>.Instance.StartRoutine(updater.WaitTwoSeconds());
     }
 }
 

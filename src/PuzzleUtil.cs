@@ -160,7 +160,7 @@ public class PuzzleUtil
             return;
         }
         string path = spritePath + spriteNames[index];
-        Sprite sprite = Singleton<ResourceLoader>.Instance.nl<Sprite>(path);
+        Sprite sprite = Singleton<ResourceLoader>.Instance.LoadResource<Sprite>(path);
         button.GetComponent<Image>().sprite = sprite;
     }
     /// <summary>
@@ -298,11 +298,11 @@ public class PuzzleUtil
     /// </summary>
     public static void ApplyPuzzleType(BasePzlPanelCtrl panel, string puzzleId)
     {
-        if (!Singleton<PuzzleDataStore>.Instance.vw(puzzleId, out PuzzleCOData puzzle))
+        if (!Singleton<PuzzleDataStore>.Instance.TryGetPuzzle(puzzleId, out PuzzleCOData puzzle))
         {
             return;
         }
-        var type = puzzle.ce;
+        var type = puzzle.PzlType;
         if (type == "101")
         {
             ApplyValueCombination(panel, puzzle);
@@ -348,12 +348,12 @@ public class PuzzleUtil
         // shows its full path.
         LineRenderer lr = panel.transform.GetComponentInChildren<LineRenderer>();
         lr.widthMultiplier = 50f;
-        string puzzleId = puzzle.v;
-        Singleton<PuzzleDataStore>.Instance.vp(puzzleId, out List<PuzzleBtnCOData> buttons);
+        string puzzleId = puzzle.Id;
+        Singleton<PuzzleDataStore>.Instance.GetPuzzleBtnsByPuzzle(puzzleId, out List<PuzzleBtnCOData> buttons);
         for (int i = 0; i < buttons.Count; i++)
         {
             PuzzleBtnCOData btnData = buttons[i];
-            var button = panel.on<Button>(btnData.bq);
+            var button = panel.FindChild<Button>(btnData.BtnName);
             points.Add(button.transform.position);
             button.interactable = false;
         }
@@ -400,27 +400,27 @@ public class PuzzleUtil
     /// </summary>
     public static void ApplyAllButtons(BasePzlPanelCtrl panel, PuzzleCOData puzzle)
     {
-        string[] obj = puzzle.by;
-        string dir = puzzle.bx;
-        int[] idxList = puzzle.bv;
-        var puzzleId = puzzle.v;
-        var type = puzzle.ce;
-        Singleton<PuzzleDataStore>.Instance.vp(puzzleId, out List<PuzzleBtnCOData> list);
+        string[] obj = puzzle.Sprites;
+        string dir = puzzle.SpriteDir;
+        int[] idxList = puzzle.ValueRange;
+        var puzzleId = puzzle.Id;
+        var type = puzzle.PzlType;
+        Singleton<PuzzleDataStore>.Instance.GetPuzzleBtnsByPuzzle(puzzleId, out List<PuzzleBtnCOData> list);
         for (int i = 0; i < list.Count; i++)
         {
             PuzzleBtnCOData puzzleBtnCoData = list[i];
-            if (puzzleBtnCoData.bv.Length != 0)
+            if (puzzleBtnCoData.ValueRange.Length != 0)
             {
-                idxList = puzzleBtnCoData.bv;
+                idxList = puzzleBtnCoData.ValueRange;
             }
-            if (puzzleBtnCoData.by.Length != 0)
+            if (puzzleBtnCoData.Sprites.Length != 0)
             {
-                dir = puzzleBtnCoData.bx;
-                obj = puzzleBtnCoData.by;
+                dir = puzzleBtnCoData.SpriteDir;
+                obj = puzzleBtnCoData.Sprites;
             }
             // 某个按钮的索引（0、1、2）
-            int idx = puzzleBtnCoData.bu;
-            var btn = panel.on<Button>(puzzleBtnCoData.bq);
+            int idx = puzzleBtnCoData.RightValue;
+            var btn = panel.FindChild<Button>(puzzleBtnCoData.BtnName);
             // Plain order-click buttons keep their images, and every button is locked afterwards.
             if (type != PzlType.OrderClick)
             { 
@@ -431,7 +431,7 @@ public class PuzzleUtil
                 if (type == PzlType.RotateValue2)
                 {
                     // 某个按钮的索引
-                    ApplyOffset(panel, btn, puzzleBtnCoData.bz, puzzleBtnCoData.ca, puzzleBtnCoData.bu);
+                    ApplyOffset(panel, btn, puzzleBtnCoData.ViewObj, puzzleBtnCoData.MoveDistance, puzzleBtnCoData.RightValue);
                 }
             }
             btn.interactable = false;
@@ -441,7 +441,7 @@ public class PuzzleUtil
 
     private static void ApplyOffset(BasePzlPanelCtrl panel, Button button, string targetName, float[] offset, int steps)
     {
-        Transform transform = panel.on<Transform>(targetName);
+        Transform transform = panel.FindChild<Transform>(targetName);
         if (!transform)
         {
             return;
@@ -463,11 +463,11 @@ public class PuzzleUtil
 
     public static void DisableButtons(ProjBasePanelCtrl panel, PuzzleCOData puzzle)
     {
-        string puzzleId = puzzle.v;
-        Singleton<PuzzleDataStore>.Instance.vp(puzzleId, out List<PuzzleBtnCOData> buttons);
+        string puzzleId = puzzle.Id;
+        Singleton<PuzzleDataStore>.Instance.GetPuzzleBtnsByPuzzle(puzzleId, out List<PuzzleBtnCOData> buttons);
         foreach (PuzzleBtnCOData btnData in buttons)
         {
-            panel.on<Button>(btnData.bq).interactable = false;
+            panel.FindChild<Button>(btnData.BtnName).interactable = false;
         }
     }
 }

@@ -19,6 +19,17 @@ public class SceneLoader : Singleton<SceneLoader>
     public void LoadSceneByName(string sceneName, UnityAction func = null)
     {
         SceneManager.LoadScene(sceneName);
+        MonoLizer.Instance.StartRoutine(ReallyLoadSceneByName(sceneName, func));
+    }
+
+    IEnumerator ReallyLoadSceneByName(string sceneName, UnityAction func)
+    {
+        while (SceneManager.GetActiveScene().name != sceneName)
+        {
+            yield return null;
+        }
+        DOTween.Clear(false);
+        func?.Invoke();
     }
 
 

@@ -19,29 +19,29 @@ public class SequencePuzzleHandler : Singleton<SequencePuzzleHandler>, IPuzzleHa
     {
         string key = GameHelpers.JoinUnderscore(panel.name, button.name);
         // The button's current value is kept in state under "panel_button", with the configured
-        // btnData.bt as its starting value.
-        int idx = state.bho(key, btnData.bt);
+        // btnData.InitValue as its starting value.
+        int idx = state.GetButtonValue(key, btnData.InitValue);
         int direction = 0; // 方向
         int newIdx = 0;
-        int[] values = btnData.bv;
-        string mode = btnData.bw;
-        int count = btnData.bs;
-        bool skipCheck = puzzle.ch;
+        int[] values = btnData.ValueRange;
+        string mode = btnData.ValueLoopType;
+        int count = btnData.Phase;
+        bool skipCheck = puzzle.ManualCheck;
         if (!PuzzleUtil.AdvanceIndex(idx, values, ref newIdx, ref direction, mode, ref btnData.IsBackward, btnData.ClickCount))
         {
             return;
         }
         // In Once mode, a button already on its final value yields no step, so extra clicks add
         // nothing to the answer.
-        if (btnData.bw == PuzzleMode.Once.ToConfigKey() && newIdx == idx && direction == values.Length - 1)
+        if (btnData.ValueLoopType == PuzzleMode.Once.ToConfigKey() && newIdx == idx && direction == values.Length - 1)
         {
             return;
         }
-        state.bhn(key, newIdx);
+        state.SetButtonValue(key, newIdx);
         // The new value is appended as text, so each value must be one character for lengths to
         // line up with the answer.
-        state.eb += newIdx;
-        PuzzleUtil.SetButtonSprite(button, direction, btnData.bx, btnData.by);
+        state.TypedAnswer += newIdx;
+        PuzzleUtil.SetButtonSprite(button, direction, btnData.SpriteDir, btnData.Sprites);
         if (!skipCheck)
         {
             ConfirmPuzzleStep(count, button, panel, puzzle);
@@ -51,30 +51,30 @@ public class SequencePuzzleHandler : Singleton<SequencePuzzleHandler>, IPuzzleHa
     {
         if (CheckResult(puzzle, out bool wrong))
         {
-            state.bhr(count, button, panel, puzzle);
+            state.Right(count, button, panel, puzzle);
             ResetState();
         }
         else if (wrong)
         {
-            state.bhs(count, button, panel, puzzle);
+            state.Wrong(count, button, panel, puzzle);
         }
     }
     public bool CheckResult(PuzzleCOData puzzle, out bool wrong)
     {
-        string puzzleId = puzzle.v;
-        string answer = puzzle.cg;
-        string extraA = puzzle.cn;
-        string extraB = puzzle.cp;
+        string puzzleId = puzzle.Id;
+        string answer = puzzle.Answer;
+        string extraA = puzzle.RightTip;
+        string extraB = puzzle.WrongTip;
         return CompareResult(puzzleId, answer, extraA, extraB, out wrong);
     }
     private bool CompareResult(string puzzleId, string answer, string extraA, string extraB, out bool wrong)
     {
         wrong = false;
-        if (state.eb.Length < answer.Length)
+        if (state.TypedAnswer.Length < answer.Length)
         {
             return false;
         }
-        if (!(state.eb == answer))
+        if (!(state.TypedAnswer == answer))
         {
             // A wrong full-length answer restores every button to its configured start value and
             // image.
@@ -87,15 +87,15 @@ public class SequencePuzzleHandler : Singleton<SequencePuzzleHandler>, IPuzzleHa
     public void LoadSequence(string puzzleId)
     {
         // The state is cleared before the start values are written back.
-        state.bhw();
-        Singleton<PuzzleDataStore>.Instance.vp(puzzleId, out List<PuzzleBtnCOData> buttons);
+        state.Clear();
+        Singleton<PuzzleDataStore>.Instance.GetPuzzleBtnsByPuzzle(puzzleId, out List<PuzzleBtnCOData> buttons);
         for (int i = 0; i < buttons.Count; i++)
         {
             PuzzleBtnCOData btnData = buttons[i];
-            int value = btnData.bt;
-            string key = GameHelpers.JoinUnderscore(btnData.bh, btnData.bq);
-            state.bhq(key, value);
-            PuzzleUtil.ApplyButtonVisual(Singleton<PanelManager>.Instance.po(btnData.bh, PanelLayer.Message).on<Button>(btnData.bq), value, btnData.bv, btnData.bx, btnData.by);
+            int value = btnData.InitValue;
+            string key = GameHelpers.JoinUnderscore(btnData.PanelName, btnData.BtnName);
+            state.SetButtonValue(key, value);
+            PuzzleUtil.ApplyButtonVisual(Singleton<PanelManager>.Instance.GetPanelCtrl(btnData.PanelName, PanelLayer.Message).FindChild<Button>(btnData.BtnName), value, btnData.ValueRange, btnData.SpriteDir, btnData.Sprites);
         }
     }
     public void ResetPuzzle(BasePzlPanelCtrl panel)
@@ -106,6 +106,6 @@ public class SequencePuzzleHandler : Singleton<SequencePuzzleHandler>, IPuzzleHa
     }
     public void ResetState(BasePzlPanelCtrl panel = null)
     {
-        state.bhw();
+        state.Clear();
     }
 }

@@ -44,11 +44,11 @@ public class StaminaCtrl : ProjBasePanelCtrl
 
 		Instance = this;
 		
-		img_bar = this.Require<Image>("img_bar");
-		txt_time = this.Require<Text>("txt_time");
-		txt_maxValue = this.Require<Text>("txt_maxValue");
-		txt_value = this.Require<Text>("txt_value");
-		btn_plus = this.Require<Button>("btn_plus");
+		img_bar = this.FindChild<Image>("img_bar");
+		txt_time = this.FindChild<Text>("txt_time");
+		txt_maxValue = this.FindChild<Text>("txt_maxValue");
+		txt_value = this.FindChild<Text>("txt_value");
+		btn_plus = this.FindChild<Button>("btn_plus");
 
 		//检索保存的体力
 		Stamina = GameData.LoadStamina();
@@ -79,7 +79,7 @@ public class StaminaCtrl : ProjBasePanelCtrl
 	{
 		tip = transform.Find("tip").gameObject;
 		var tipTrans = tip.transform;
-		btnAds = this.Require<Button>("btnAds");
+		btnAds = this.FindChild<Button>("btnAds");
 		UnityExtensions.ReplaceListener(btnAds.onClick, () => SingletonMono<RewardAdsMgr>.Instance.ShowRewardAd(this));
 		var interceptMask = tipTrans.Find("tipInterceptMask");
 		if (interceptMask)
@@ -161,9 +161,8 @@ public class StaminaCtrl : ProjBasePanelCtrl
 
 	private IEnumerator CountDownHandle()
 	{
-		// Starts at zero, so the first tick adds the whole time since app start; that may fill
-		// several points at once.
-		float lastSecond = 0;
+		// Counts from when the bar starts counting.
+		float lastSecond = Time.realtimeSinceStartup;
 		var secondDelta = 0;
 		var secondInteger = 0;
 		var loopTime = new WaitForSeconds(1);

@@ -41,7 +41,7 @@ public class TransformTweener : Singleton<TransformTweener>
         {
             time = 1f;
         }
-        Transform transform = ccs.on<Transform>(transName);
+        Transform transform = ccs.FindChild<Transform>(transName);
         Vector3 vector = new Vector3(pos[0], pos[1], 0f);
         // The movement is relative to the current position, so repeating the event keeps moving
         // the object further.
@@ -86,7 +86,7 @@ public class TransformTweener : Singleton<TransformTweener>
         {
             time = 1f;
         }
-        Transform transform = ccs.on<Transform>(transName);
+        Transform transform = ccs.FindChild<Transform>(transName);
         Vector3 vector = new Vector3(pos[0], pos[1], pos[2]);
         // The move is relative to the current world euler angles; RotateMode.Fast takes the
         // shortest path, so turns over 180 degrees go the other way.
@@ -129,7 +129,7 @@ public class TransformTweener : Singleton<TransformTweener>
         {
             time = 1f;
         }
-        Transform transform = ccs.on<Transform>(transName);
+        Transform transform = ccs.FindChild<Transform>(transName);
         // The z scale offset is 0, so only x and y scale change.
         Vector3 vector = new Vector3(pos[0], pos[1]);
         Vector3 endValue = transform.localScale + vector;

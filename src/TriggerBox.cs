@@ -35,11 +35,33 @@ public class TriggerBox : MonoBehaviour
 
 	private void Start()
 	{
-		
+		col = GetComponent<BoxCollider>();
+		goName = gameObject.name;
+		selfBGRoot = transform.parent;
 	}
 
+	/// <summary>
+	/// Fires once: shows and hides its objects, adds the next background from path and removes the
+	/// previous one.
+	/// </summary>
 	private void OnTriggerEnter(Collider other)
 	{
+		col.enabled = false;
+		foreach (var go in appearings)
+		{
+			go.SetActive(true);
+		}
+		foreach (var hiding in hidings)
+		{
+			if (hiding.isDetroy) Destroy(hiding.go);
+			else hiding.go.SetActive(false);
+		}
+		if (!string.IsNullOrEmpty(path))
+		{
+			Instantiate(Resources.Load<GameObject>(BG_PRE_PATH + path), selfBGRoot);
+		}
+		OnBoxTrig?.Invoke();
+		CheckDestroyBG();
 	}
 
 	private readonly string BG_PRE_PATH = "Prefabs/Scenes/Scene03/bg/";

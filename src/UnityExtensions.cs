@@ -155,13 +155,13 @@ public static class UnityExtensions
     }
 
     /// <summary>
-    /// The factor replaces the saturation, not the value, and the original alpha is lost because
+    /// The factor replaces the value (the brightness), and the original alpha is lost because
     /// HSVToRGB returns alpha 1.
     /// </summary>
     public static void SetBrightnessHsv(this Material mat, float factor)
     {
-        Color.RGBToHSV(mat.color, out var H, out var _, out var V);
-        var S = factor;
+        Color.RGBToHSV(mat.color, out var H, out var S, out var _);
+        var V = factor;
         Color color = Color.HSVToRGB(H, S, V);
         mat.color = color;
     }

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// 谜题面板：面板名即谜题 Id，把谜题的按钮交给该类型的处理器
+/// </summary>
+public class BasePzlPanelCtrl : ProjBasePanelCtrl
+{
+    private IPuzzleHandler handler;
+
+    public override void Start()
+    {
+        base.Start();
+        if (!Singleton<PuzzleDataStore>.Instance.TryGetPuzzle(name, out PuzzleCOData puzzle))
+        {
+            return;
+        }
+        UnityAction<Button, BasePzlPanelCtrl, PuzzleCOData, PuzzleBtnCOData> press;
+        if (puzzle.PzlType == PzlType.LineConnect)
+        {
+            handler = Singleton<LinePuzzleHandler>.Instance;
+            press = Singleton<LinePuzzleHandler>.Instance.HandleButtonPress;
+        }
+        else
+        {
+            handler = Singleton<SequencePuzzleHandler>.Instance;
+            press = Singleton<SequencePuzzleHandler>.Instance.HandleButtonClick;
+        }
+        Singleton<PuzzleDataStore>.Instance.GetPuzzleBtnsByPuzzle(name, out List<PuzzleBtnCOData> buttons);
+        foreach (PuzzleBtnCOData btnData in buttons)
+        {
+            Button button = FindChild<Button>(btnData.BtnName);
+            UnityExtensions.ReplaceListener(button.onClick, () =>
+            {
+                btnData.ClickCount++;
+                press(button, this, puzzle, btnData);
+            });
+        }
+    }
+
+    public override void Show(bool isAnimShow = true)
+    {
+        handler?.ResetState(this);
+        base.Show(isAnimShow);
+    }
+
+    /// <summary>
+    /// A solved puzzle is shown in its solved layout.
+    /// </summary>
+    public void RestoreSolved()
+    {
+        if (PuzzleUtil.ContainsItem(name))
+        {
+            PuzzleUtil.ApplyPuzzleType(this, name);
+        }
+    }
+}
