@@ -61,8 +61,7 @@ static class Program
     static void Deliver(string name, Func<GameObject, bool> send)
     {
         GameObject target = Find(name);
-        if (target && !send(target)) Console.WriteLine("nothing to click on " + name);
-        EngineLoop.Step();
+        EngineLoop.Step(() => { if (target && !send(target)) Console.WriteLine("nothing to click on " + name); });
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -16,7 +15,7 @@ public class BasePzlPanelCtrl : ProjBasePanelCtrl
         {
             return;
         }
-        UnityAction<Button, BasePzlPanelCtrl, PuzzleCOData, PuzzleBtnCOData> press;
+        System.Action<Button, BasePzlPanelCtrl, PuzzleCOData, PuzzleBtnCOData> press;
         if (puzzle.PzlType == PzlType.LineConnect)
         {
             handler = Singleton<LinePuzzleHandler>.Instance;

@@ -1,0 +1,194 @@
+// Stand-in for Unity's scene management (UnityEngine.SceneManagement): build list from dataPath/BuildScenes.txt; a load drops every object not kept by DontDestroyOnLoad.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+    public struct Scene : IEquatable<Scene>
+    {
+        internal int m_Handle;
+        internal string m_Name;
+        internal int m_BuildIndex;
+        internal Scene(int handle, string name, int buildIndex) { m_Handle = handle; m_Name = name; m_BuildIndex = buildIndex; }
+
+        public int handle => m_Handle;
+        public string name => m_Name;
+        public int buildIndex => m_BuildIndex;
+        public string path => m_BuildIndex >= 0 ? "Assets/Scenes/" + m_Name + ".unity" : "";
+        public bool isLoaded => m_Handle != 0 && (m_Handle == SceneManager.DontDestroyHandle || SceneManager.IsLoaded(m_Handle));
+        public bool IsValid() => m_Handle != 0;
+        public int rootCount => GetRootGameObjects().Length;
+        public GameObject[] GetRootGameObjects()
+        {
+            var l = new List<GameObject>();
+            foreach (var r in Lifecycle.LiveRoots()) if (r.sceneHandle == m_Handle) l.Add(r);
+            return l.ToArray();
+        }
+        public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
+        public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
+        public bool Equals(Scene o) => m_Handle == o.m_Handle;
+        public override bool Equals(object o) => o is Scene s && Equals(s);
+        public override int GetHashCode() => m_Handle;
+        public override string ToString() => m_Name;
+    }
+
+    public static class SceneManager
+    {
+        internal const int DontDestroyHandle = -1;
+        static int nextHandle;
+        static Scene active;
+        static readonly List<Scene> loaded = new List<Scene>();
+        static bool hasActive;
+        static (int index, LoadSceneMode mode)? pendingLoad;
+        static readonly List<SceneLoadOperation> asyncOps = new List<SceneLoadOperation>();
+        static List<string> buildList;
+        static string buildListFrom;
+
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
+
+        sealed class SceneLoadOperation : AsyncOperation
+        {
+            internal int index; internal LoadSceneMode mode;
+        }
+
+        static List<string> BuildList
+        {
+            get
+            {
+                string path = Path.Combine(Application.dataPath ?? "", "BuildScenes.txt");
+                if (buildList != null && buildListFrom == path) return buildList;
+                buildList = new List<string>(); buildListFrom = path;
+                if (File.Exists(path))
+                    foreach (var line in File.ReadAllLines(path)) { var n = line.Trim(); if (n.Length > 0) buildList.Add(n); }
+                return buildList;
+            }
+        }
+
+        static void EnsureActive()
+        {
+            if (hasActive) return;
+            hasActive = true;
+            var list = BuildList;
+            active = new Scene(++nextHandle, list.Count > 0 ? list[0] : "SampleScene", list.Count > 0 ? 0 : -1);
+            loaded.Clear(); loaded.Add(active);
+        }
+
+        internal static int ActiveHandle { get { EnsureActive(); return active.m_Handle; } }
+        internal static bool IsLoaded(int handle) { foreach (var s in loaded) if (s.m_Handle == handle) return true; return false; }
+        internal static Scene SceneFor(int handle, bool asset)
+        {
+            if (asset) return default;
+            if (handle == DontDestroyHandle) return new Scene(DontDestroyHandle, "DontDestroyOnLoad", -1);
+            foreach (var s in loaded) if (s.m_Handle == handle) return s;
+            return new Scene(handle, "", -1);
+        }
+
+        public static int sceneCount { get { EnsureActive(); return loaded.Count; } }
+        public static int sceneCountInBuildSettings => BuildList.Count;
+        public static Scene GetActiveScene() { EnsureActive(); return active; }
+        public static bool SetActiveScene(Scene scene)
+        {
+            EnsureActive();
+            if (!IsLoaded(scene.m_Handle)) return false;
+            var old = active; active = scene;
+            if (old != active) Each(activeSceneChanged, h => h(old, active));
+            return true;
+        }
+        public static Scene GetSceneAt(int index) { EnsureActive(); return loaded[index]; }
+        public static Scene GetSceneByName(string name) { EnsureActive(); foreach (var s in loaded) if (s.name == name) return s; return default; }
+        public static Scene GetSceneByBuildIndex(int buildIndex) { EnsureActive(); foreach (var s in loaded) if (s.buildIndex == buildIndex) return s; return default; }
+
+        static int IndexOf(string sceneName)
+        {
+            if (string.IsNullOrEmpty(sceneName)) return -1;
+            var list = BuildList;
+            string n = Path.GetFileNameWithoutExtension(sceneName.Replace('\\', '/'));
+            for (int i = 0; i < list.Count; i++) if (list[i] == sceneName || list[i] == n) return i;
+            for (int i = 0; i < list.Count; i++) if (string.Equals(list[i], n, StringComparison.OrdinalIgnoreCase)) return i;
+            return -1;
+        }
+
+        static bool Check(int index, string what)
+        {
+            if (index >= 0 && index < BuildList.Count) return true;
+            Debug.LogError("Scene '" + what + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.\nTo add a scene to the build settings use the menu File->Build Settings...");
+            return false;
+        }
+
+        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { int i = IndexOf(sceneName); if (Check(i, sceneName)) pendingLoad = (i, mode); }
+        public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { if (Check(sceneBuildIndex, sceneBuildIndex.ToString())) pendingLoad = (sceneBuildIndex, mode); }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { int i = IndexOf(sceneName); return Check(i, sceneName) ? StartAsync(i, mode) : null; }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => Check(sceneBuildIndex, sceneBuildIndex.ToString()) ? StartAsync(sceneBuildIndex, mode) : null;
+
+        static AsyncOperation StartAsync(int index, LoadSceneMode mode)
+        {
+            var op = new SceneLoadOperation { index = index, mode = mode };
+            asyncOps.Add(op);
+            return op;
+        }
+
+        // End of frame: a pending LoadScene, then async loads (progress +0.3 a frame up to 0.9, then the switch).
+        internal static void ProcessPending()
+        {
+            if (pendingLoad.HasValue)
+            {
+                var p = pendingLoad.Value; pendingLoad = null;
+                PerformLoad(p.index, p.mode);
+            }
+            foreach (var op in asyncOps.ToArray())
+            {
+                if (op.progress < 0.9f) { op.progress = Math.Min(0.9f, (float)Math.Round(op.progress + 0.3f, 4)); continue; }
+                if (!op.allowSceneActivation) continue;
+                asyncOps.Remove(op);
+                PerformLoad(op.index, op.mode);
+                op.Complete();
+            }
+        }
+
+        static void PerformLoad(int index, LoadSceneMode mode)
+        {
+            EnsureActive();
+            var scene = new Scene(++nextHandle, BuildList[index], index);
+            if (mode == LoadSceneMode.Single)
+            {
+                var old = active;
+                var olds = new List<Scene>(loaded);
+                foreach (var s in olds) Lifecycle.DestroyScene(s.m_Handle);
+                loaded.Clear();
+                loaded.Add(scene);
+                active = scene;
+                Time.levelLoadD = Time.timeD;
+                foreach (var s in olds) Each(sceneUnloaded, h => h(s));
+                Each(activeSceneChanged, h => h(old, scene));
+            }
+            else loaded.Add(scene);
+            Each(sceneLoaded, h => h(scene, mode));
+        }
+
+        static void Each<T>(T handlers, Action<T> call) where T : Delegate
+        {
+            if (handlers == null) return;
+            foreach (T h in handlers.GetInvocationList())
+            {
+                try { call(h); } catch (Exception e) { Debug.LogException(Debug.Unwrap(e)); }
+            }
+        }
+
+        internal static void Reset()
+        {
+            hasActive = false; loaded.Clear(); pendingLoad = null; asyncOps.Clear();
+            buildList = null; buildListFrom = null;
+        }
+    }
+}

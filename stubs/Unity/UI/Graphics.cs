@@ -1,0 +1,158 @@
+// Stand-in for Unity's UI graphics (UnityEngine.UI Graphic, MaskableGraphic, Image, Text, VertexHelper; UnityEngine.CanvasRenderer): no rendering, mesh rebuilt through OnPopulateMesh.
+using System;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public sealed class CanvasRenderer : Component
+    {
+        [SerializeField] private float m_Alpha = 1f;
+        [SerializeField] private Color m_Color = Color.white;
+        public float GetAlpha() { return m_Alpha; }
+        public void SetAlpha(float alpha) { m_Alpha = alpha; }
+        public Color GetColor() { return m_Color; }
+        public void SetColor(Color color) { m_Color = color; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class VertexHelper
+    {
+        private readonly List<Vector3> positions = new List<Vector3>();
+        private readonly List<Color> colors = new List<Color>();
+        private readonly List<Vector2> uvs = new List<Vector2>();
+        private readonly List<int> indices = new List<int>();
+
+        public int currentVertCount { get { return positions.Count; } }
+        public int currentIndexCount { get { return indices.Count; } }
+        public void Clear() { positions.Clear(); colors.Clear(); uvs.Clear(); indices.Clear(); }
+        public void AddVert(Vector3 position) { AddVert(position, Color.white, Vector2.zero); }
+        public void AddVert(Vector3 position, Color color, Vector2 uv0) { positions.Add(position); colors.Add(color); uvs.Add(uv0); }
+        public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
+        public Vector3 GetPosition(int i) { return positions[i]; }
+    }
+
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] private Color m_Color = Color.white;
+        [SerializeField] private bool m_RaycastTarget = true;
+        public int vertexCount { get; private set; }
+        private bool verticesDirty = true;
+        private bool fading;
+        private float fadeFrom, fadeTo, fadeDuration, fadeElapsed;
+        private bool fadeIgnoreTimeScale;
+
+        public virtual Color color { get { return m_Color; } set { m_Color = value; SetVerticesDirty(); } }
+        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+        public bool isDirty { get { return verticesDirty; } }
+
+        public CanvasRenderer canvasRenderer
+        {
+            get
+            {
+                var cr = GetComponent<CanvasRenderer>();
+                return cr ? cr : gameObject.AddComponent<CanvasRenderer>();
+            }
+        }
+
+        public virtual void SetNativeSize() { }
+        public virtual void SetAllDirty() { SetVerticesDirty(); }
+        public virtual void SetLayoutDirty() { }
+        public virtual void SetMaterialDirty() { }
+        public virtual void SetVerticesDirty()
+        {
+            verticesDirty = true;
+            if (isActiveAndEnabled) Rebuild();
+        }
+
+        public void Rebuild()
+        {
+            verticesDirty = false;
+            var vh = new VertexHelper();
+            try { OnPopulateMesh(vh); vertexCount = vh.currentVertCount; }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+
+        protected virtual void OnPopulateMesh(VertexHelper vh)
+        {
+            vh.Clear();
+            var rt = rectTransform;
+            Rect r = rt != null ? rt.rect : new Rect(0, 0, 0, 0);
+            Color c = color;
+            vh.AddVert(new Vector3(r.xMin, r.yMin, 0), c, new Vector2(0, 0));
+            vh.AddVert(new Vector3(r.xMin, r.yMax, 0), c, new Vector2(0, 1));
+            vh.AddVert(new Vector3(r.xMax, r.yMax, 0), c, new Vector2(1, 1));
+            vh.AddVert(new Vector3(r.xMax, r.yMin, 0), c, new Vector2(1, 0));
+            vh.AddTriangle(0, 1, 2);
+            vh.AddTriangle(2, 3, 0);
+        }
+
+        protected virtual void OnEnable() { Rebuild(); }
+
+        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            var cr = canvasRenderer;
+            fading = false;
+            if (duration <= 0f || cr.GetAlpha() == alpha) { cr.SetAlpha(alpha); return; }
+            fadeFrom = cr.GetAlpha(); fadeTo = alpha; fadeDuration = duration; fadeElapsed = 0f;
+            fadeIgnoreTimeScale = ignoreTimeScale; fading = true;
+        }
+
+        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
+        {
+            canvasRenderer.SetColor(targetColor);
+            if (useAlpha) CrossFadeAlpha(targetColor.a, duration, ignoreTimeScale);
+        }
+
+        protected virtual void Update()
+        {
+            if (!fading) return;
+            fadeElapsed += fadeIgnoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+            float k = Mathf.Clamp01(fadeElapsed / fadeDuration);
+            canvasRenderer.SetAlpha(fadeFrom + (fadeTo - fadeFrom) * k);
+            if (k >= 1f) fading = false;
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        [SerializeField] private bool m_Maskable = true;
+        public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private Type m_Type = Type.Simple;
+        [SerializeField] private float m_FillAmount = 1f;
+        [SerializeField] private bool m_PreserveAspect;
+
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; SetAllDirty(); } }
+        public Sprite overrideSprite { get { return m_Sprite; } set { sprite = value; } }
+        public Type type { get { return m_Type; } set { m_Type = value; SetVerticesDirty(); } }
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); SetVerticesDirty(); } }
+        public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; SetVerticesDirty(); } }
+
+        public override void SetNativeSize()
+        {
+            var rt = rectTransform;
+            if (!m_Sprite || rt == null) return;
+            rt.sizeDelta = new Vector2(m_Sprite.rect.width, m_Sprite.rect.height);
+            SetAllDirty();
+        }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] private string m_Text = "";
+        [SerializeField] private int m_FontSize = 14;
+
+        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; SetVerticesDirty(); } }
+        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; SetVerticesDirty(); } }
+    }
+}
