@@ -99,6 +99,20 @@ namespace UnityEngine
             return fieldCache[type] = list.ToArray();
         }
 
+        /// <summary>Unity's serializer never leaves a serialized array, list, UnityEvent or [Serializable] class field null.</summary>
+        internal static void FillSerializedDefaults(object c)
+        {
+            for (var t = c.GetType(); !StopType(t); t = t.BaseType)
+                foreach (var f in t.GetFields(Flags))
+                {
+                    if (f.IsStatic || f.IsInitOnly || f.DeclaringType != t || f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    var ft = f.FieldType;
+                    if (ft.IsArray && CanSerialize(ft)) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if ((typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(ft) || (CanSerialize(ft) && !typeof(Object).IsAssignableFrom(ft) && ft != typeof(string))) && !ft.IsAbstract && !ft.IsValueType && !ft.IsPrimitive)
+                        f.SetValue(c, Activator.CreateInstance(ft, true));
+                }
+        }
+
         internal static bool CanSerialize(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal)) return true;

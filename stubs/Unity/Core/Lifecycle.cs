@@ -170,6 +170,7 @@ namespace UnityEngine
             Component c;
             try { c = (Component)Activator.CreateInstance(type, true); }
             catch (Exception e) { Debug.LogException(Debug.Unwrap(e)); return null; }
+            Cloner.FillSerializedDefaults(c);
             go.AttachRaw(c);
             if (c is MonoBehaviour mb && runLifecycle && go.IsLive)
             {

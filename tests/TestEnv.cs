@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh world for each test: no objects, no singletons, an empty save folder.
+/// </summary>
+public static class TestEnv
+{
+    public static string SaveDir;
+
+    public static void Fresh()
+    {
+        EngineLoop.Reset();
+        foreach (Type type in typeof(Main).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+        {
+            for (Type t = type.BaseType; t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(Singleton<>) || t.GetGenericTypeDefinition() == typeof(SingletonMono<>)))
+                {
+                    t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                }
+            }
+        }
+        EventCenter.Clear();
+        SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(SaveDir);
+        Application.persistentDataPath = SaveDir;
+        Restart();
+    }
+
+    /// <summary>
+    /// GameData reads the save once, in its static constructor; running it again is a restart.
+    /// </summary>
+    public static void Restart()
+    {
+        typeof(GameData).TypeInitializer.Invoke(null, null);
+    }
+
+    /// <summary>
+    /// The start scene as the player builds it: one GameObject carrying Main.
+    /// </summary>
+    public static void Boot()
+    {
+        Fresh();
+        new GameObject("Main").AddComponent<Main>();
+        EngineLoop.Run(0.5f);
+    }
+
+    public static T Panel<T>() where T : ProjBasePanelCtrl
+    {
+        return Singleton<PanelManager>.Instance.GetPanelCtrl<T>(PanelLayer.Message);
+    }
+
+    /// <summary>
+    /// The first active object whose path ends with the given name or path.
+    /// </summary>
+    public static GameObject Find(string pathEnd)
+    {
+        return EngineLoop.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>(false))
+            .FirstOrDefault(t => t.gameObject.activeInHierarchy && PathOf(t).EndsWith("/" + pathEnd))?.gameObject;
+    }
+
+    static string PathOf(Transform t) => t.parent ? PathOf(t.parent) + "/" + t.name : "/" + t.name;
+
+    /// <summary>
+    /// A click as the player delivers it, inside the next frame.
+    /// </summary>
+    public static void Click(string pathEnd)
+    {
+        GameObject target = Find(pathEnd);
+        Assert.True(target != null, "no active " + pathEnd);
+        EngineLoop.Step(() => PointerInput.Click(target));
+    }
+}
