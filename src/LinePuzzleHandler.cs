@@ -131,6 +131,7 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
     {
         state.TypedAnswer = "";
         state.LastButton = null;
+        state.PreviousButton = null;
         linePoints.Clear();
         if (!lineRenderer)
         {
@@ -146,6 +147,7 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
     {
         state.TypedAnswer = "";
         state.LastButton = null;
+        state.PreviousButton = null;
         linePoints.Clear();
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -40,7 +41,12 @@ public static class TestEnv
     /// </summary>
     public static void Restart()
     {
-        typeof(GameData).TypeInitializer.Invoke(null, null);
+        // Invoking the type initializer through reflection does not run it again; a call emitted in IL does.
+        var restart = new DynamicMethod("restart", null, null, typeof(GameData).Module, true);
+        ILGenerator il = restart.GetILGenerator();
+        il.Emit(OpCodes.Call, typeof(GameData).TypeInitializer);
+        il.Emit(OpCodes.Ret);
+        restart.Invoke(null, null);
     }
 
     /// <summary>
