@@ -17,8 +17,7 @@ public class DiskAssetBundleLoader : MonoBehaviour
         
         AssetBundle myLoadedAssetBundle = AssetBundle.LoadFromFile(Path.Combine(new string[] { mBasePath + "cc" }));
         GameObject cube = myLoadedAssetBundle.LoadAsset<GameObject>("cube");
-        Instantiate(cube);
-        StartCoroutine(UpdateCube(myLoadedAssetBundle, cube));
+        StartCoroutine(UpdateCube(myLoadedAssetBundle, Instantiate(cube)));
         AssetBundle myLoadedAssetBundle2 = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath, "StandaloneWindows"));
         // The bundle named after the platform folder holds the AssetBundleManifest. Bundles that
         // "capsule" depends on are loaded first so its assets' references resolve when it is

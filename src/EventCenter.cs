@@ -2,12 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Global static event table. Each key holds only one listener type, fixed by the first
-/// subscription.
+/// Global static event table. Events without an argument are kept apart from those with one; with
+/// an argument, each key holds only one listener type, fixed by the first subscription.
 /// </summary>
 public class EventCenter : Singleton<EventCenter>
 {
     private static Dictionary<GameEvent, GameActionBase> dic = new Dictionary<GameEvent, GameActionBase>();
+    private static Dictionary<GameEvent, GameActionBase> parameterlessDic = new Dictionary<GameEvent, GameActionBase>();
 
     public static void Subscribe<T>(GameEvent gameEvent, UnityEngine.Events.UnityAction<T> action)
     {
@@ -24,13 +25,13 @@ public class EventCenter : Singleton<EventCenter>
 
     public static void Subscribe2(GameEvent gameEvent, UnityEngine.Events.UnityAction action)
     {
-        if (dic.ContainsKey(gameEvent))
+        if (parameterlessDic.ContainsKey(gameEvent))
         {
-            (dic[gameEvent] as ParameterlessGameAction).Callback += action;
+            (parameterlessDic[gameEvent] as ParameterlessGameAction).Callback += action;
         }
         else
         {
-            dic.Add(gameEvent, new ParameterlessGameAction(action));
+            parameterlessDic.Add(gameEvent, new ParameterlessGameAction(action));
         }
     }
 
@@ -55,16 +56,16 @@ public class EventCenter : Singleton<EventCenter>
 
     public static void Unsubscribe2(GameEvent gameEvent, UnityEngine.Events.UnityAction action)
     {
-        if (dic.ContainsKey(gameEvent))
+        if (parameterlessDic.ContainsKey(gameEvent))
         {
             if (action == null)
             {
                 // 清除这个key下面的所有事件
-                (dic[gameEvent] as ParameterlessGameAction).Callback = null;
+                (parameterlessDic[gameEvent] as ParameterlessGameAction).Callback = null;
             }
             else
             {
-                (dic[gameEvent] as ParameterlessGameAction).Callback -= action;
+                (parameterlessDic[gameEvent] as ParameterlessGameAction).Callback -= action;
             }
 
         }
@@ -82,9 +83,9 @@ public class EventCenter : Singleton<EventCenter>
 
     public static void Publish(GameEvent gameEvent)
     {
-        if (dic.ContainsKey(gameEvent))
+        if (parameterlessDic.ContainsKey(gameEvent))
         {
-            UnityEngine.Events.UnityAction action = (dic[gameEvent] as ParameterlessGameAction).Callback;
+            UnityEngine.Events.UnityAction action = (parameterlessDic[gameEvent] as ParameterlessGameAction).Callback;
             // Invoking through a local copy keeps this safe if the last listener is removed before
             // the call.
             action?.Invoke();
@@ -97,5 +98,6 @@ public class EventCenter : Singleton<EventCenter>
     public static void Clear()
     {
         dic.Clear();
+        parameterlessDic.Clear();
     }
 }

@@ -42,9 +42,7 @@ public class ObjectEventCenter : Singleton<EventCenter>
     {
         if (dic.ContainsKey(gameEvent))
         {
-            // Publishing after every listener has been removed throws, because the stored delegate
-            // is null.
-            dic[gameEvent](data);
+            dic[gameEvent]?.Invoke(data);
         }
     }
 

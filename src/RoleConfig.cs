@@ -7,6 +7,6 @@ public class RoleConfig : ConfigTable<RoleRow, RoleConfig>
 {
     public RoleConfig()
     {
-        LoadCSV("Config/csv/Role.csv");
+        LoadCSV("Config/csv/Role");
     }
 }

@@ -72,6 +72,7 @@ namespace UnityEngine
                 Component nc;
                 try { nc = (Component)Activator.CreateInstance(c.GetType(), true); }
                 catch (Exception e) { Debug.LogException(Debug.Unwrap(e)); continue; }
+                FillSerializedDefaults(nc);
                 if (c is Behaviour b) ((Behaviour)nc).m_Enabled = b.m_Enabled;
                 go.AttachRaw(nc);
                 map[c] = nc;
