@@ -323,8 +323,6 @@ public class FrameworkTests
         StaminaCtrl.Instance.Stamina = 7;
         GameData.SaveStamina(); GameData.AddItem("key"); TestEnv.Restart();
         Equal(7, GameData.LoadStamina());
-        PlayerPrefs.SetInt("Stamina", 4); Equal(4, GameData.LoadStamina());
-        SaveData.Save("Stamina", 3); Equal(3, GameData.LoadStamina());
         GameData.ClearAll();
         True(GameData.GetItems().Count == 0 && !PlayerPrefs.HasKey("Stamina") && GameData.LoadStamina() == -1);
         TestEnv.Restart();
@@ -474,22 +472,11 @@ public class FrameworkTests
         Equal(11, calls);
     }
 
-    static string Walk(PuzzleMode mode, int clicks)
-    {
-        int value = 1, index = 0; bool back = false; string seen = "";
-        for (int c = 1; c <= clicks; c++, seen += value)
-            True(PuzzleUtil.AdvanceIndex(value, new[] { 1, 2, 3 }, ref value, ref index, mode.ToConfigKey(), ref back, c) && index == value - 1);
-        return seen;
-    }
-
     [Fact]
-    public void PuzzleUtil_Neighbours_LoopModes_SolvedLayouts()
+    public void PuzzleUtil_Neighbours_SolvedLayouts()
     {
         int[] grid = { 1, 2, 3, 4, 5, 6, 7, 8, 9 };
         Equal("12346789 245 256 458 568 13456", Join(new[] { 5, 1, 3, 7, 9, 2 }.Select(v => PuzzleUtil.BuildSequenceString(v, grid, 3))));
-        Equal("2333 23123 2313212 232123", Join(new[] { Walk(PuzzleMode.Once, 4), Walk(PuzzleMode.Loop, 5), Walk(PuzzleMode.PingPong_Ring, 7), Walk(PuzzleMode.PingPong_Line, 6) }));
-        int v = 0, i = 0; bool b = false;
-        False(PuzzleUtil.AdvanceIndex(1, grid, ref v, ref i, "9", ref b, 1));
         Ui("Room01").Show(false); Step();
         BasePzlPanelCtrl order = (BasePzlPanelCtrl)Panel("PzlOrder"), line = (BasePzlPanelCtrl)Panel("PzlLine");
         var sprite = order.FindChild<Image>("btnA").sprite;

@@ -368,7 +368,6 @@ public class GameTests
     public void Stamina_CountdownStartsWhenTheBarStarts_NotAtProgramStart()
     {
         TestEnv.Fresh();
-        TestEnv.Restart();
         SaveData.Save("Stamina", 10);
         PlayerPrefs.SetInt("Stamina", 10);
         TestEnv.Restart();

@@ -8,9 +8,9 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic }
+    public enum Ease { Linear, OutQuad }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast }
 
     public abstract class Tween
     {
@@ -22,22 +22,6 @@ namespace DG.Tweening
         internal Action startup;
         internal Action<float> apply;
         internal Action finish;
-
-        public void Kill(bool complete = false)
-        {
-            if (!active) return;
-            active = false;
-            DOTween.tweens.Remove(this);
-            if (!complete || target == null) return;
-            try { Finish(); } catch (Exception e) { Debug.LogException(e); return; }
-            InvokeComplete();
-        }
-
-        internal void Finish()
-        {
-            if (!started) { started = true; startup?.Invoke(); }
-            finish();
-        }
 
         internal void InvokeComplete()
         {
@@ -100,20 +84,11 @@ namespace DG.Tweening
 
         internal static float Evaluate(Ease ease, float x)
         {
-            const float H = MathF.PI / 2f;
             float u = 1f - x;
             switch (ease)
             {
                 case Ease.Linear: return x;
-                case Ease.InSine: return 1f - MathF.Cos(x * H);
-                case Ease.OutSine: return MathF.Sin(x * H);
-                case Ease.InOutSine: return (1f - MathF.Cos(MathF.PI * x)) / 2f;
-                case Ease.InQuad: return x * x;
-                case Ease.InOutQuad: return x < 0.5f ? 2f * x * x : 1f - 2f * u * u;
-                case Ease.InCubic: return x * x * x;
-                case Ease.OutCubic: return 1f - u * u * u;
-                case Ease.InOutCubic: return x < 0.5f ? 4f * x * x * x : 1f - 4f * u * u * u;
-                default: return 1f - u * u; // OutQuad, and Unset = the default ease
+                default: return 1f - u * u; // OutQuad, the default ease
             }
         }
     }
@@ -138,16 +113,10 @@ namespace DG.Tweening
             return DOTween.Add(target, duration, () =>
             {
                 start = target.eulerAngles;
-                if (mode == RotateMode.Fast)
-                    delta = new Vector3(ShortestDelta(start.x, endValue.x), ShortestDelta(start.y, endValue.y), ShortestDelta(start.z, endValue.z));
-                else if (mode == RotateMode.FastBeyond360)
-                    delta = new Vector3(endValue.x - start.x, endValue.y - start.y, endValue.z - start.z);
-                else
-                    delta = endValue; // *AxisAdd: endValue is added to the current angles
+                delta = new Vector3(ShortestDelta(start.x, endValue.x), ShortestDelta(start.y, endValue.y), ShortestDelta(start.z, endValue.z));
             },
             t => target.eulerAngles = new Vector3(start.x + delta.x * t, start.y + delta.y * t, start.z + delta.z * t),
-            () => target.eulerAngles = mode == RotateMode.Fast || mode == RotateMode.FastBeyond360
-                ? endValue : new Vector3(start.x + delta.x, start.y + delta.y, start.z + delta.z));
+            () => target.eulerAngles = endValue);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
@@ -156,9 +125,6 @@ namespace DG.Tweening
             return DOTween.Add(target, duration, () => start = target.localScale,
                 t => target.localScale = Lerp(start, endValue, t), () => target.localScale = endValue);
         }
-
-        public static Tweener DOScale(this Transform target, float endValue, float duration) =>
-            DOScale(target, new Vector3(endValue, endValue, endValue), duration);
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
@@ -179,13 +145,7 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            t.ease = ease == Ease.Unset ? Ease.OutQuad : ease;
-            return t;
-        }
-
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onComplete = action;
+            t.ease = ease;
             return t;
         }
     }

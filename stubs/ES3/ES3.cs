@@ -47,13 +47,6 @@ public static class ES3
         Write(root);
     }
 
-    public static T Load<T>(string key)
-    {
-        if (!Read().TryGetPropertyValue(key, out var entry) || entry == null)
-            throw new KeyNotFoundException("Key \"" + key + "\" was not found in file \"" + FileName + "\".");
-        return Convert<T>(entry);
-    }
-
     public static T Load<T>(string key, T defaultValue)
     {
         return Read().TryGetPropertyValue(key, out var entry) && entry != null ? Convert<T>(entry) : defaultValue;
@@ -84,10 +77,5 @@ public static class ES3
         var keys = new List<string>();
         foreach (var p in Read()) keys.Add(p.Key);
         return keys.ToArray();
-    }
-
-    public static void DeleteFile()
-    {
-        if (File.Exists(FilePath)) File.Delete(FilePath);
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         static EngineLoop() { CoreSetup.Ensure(); }
 
         public static float FrameSeconds { get => frameSeconds; set { if (value > 0f) frameSeconds = value; } }
-        public static bool QuitRequested { get; internal set; }
         public static IReadOnlyList<GameObject> RootObjects => Lifecycle.LiveRoots();
 
         internal static event Action Ticked;
@@ -34,7 +33,6 @@ namespace UnityEngine
 
                 Time.inFixedStep = true;
                 try { Lifecycle.RunMessage("FixedUpdate"); } finally { Time.inFixedStep = false; }
-                Time.fixedD = Time.timeD;
                 Lifecycle.RunStarts();
                 if (input != null) Guard(input);
                 Lifecycle.RunMessage("Update");
@@ -46,7 +44,6 @@ namespace UnityEngine
                 Lifecycle.RunMessage("OnGUI");
                 Guard(GUI.EndPass);
 
-                CoroutineRunner.TickEndOfFrame();
                 Lifecycle.ProcessDestroys();
                 SceneManagement.SceneManager.ProcessPending();
                 Lifecycle.Compact();
@@ -65,8 +62,6 @@ namespace UnityEngine
         public static void Quit()
         {
             Lifecycle.RunQuit();
-            Application.RaiseQuitting();
-            QuitRequested = true;
         }
 
         public static void Reset()
@@ -79,7 +74,6 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
             Resources.ClearCache();
             PlayerPrefs.ResetCache();
-            QuitRequested = false;
             Raise(Resetting);
         }
 

@@ -160,7 +160,7 @@ namespace UnityEngine
                     return null;
                 }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (var req in new[] { rc.m_Type0 })
                 {
                     if (req == null) continue;
                     if (req == typeof(RectTransform)) EnsureRect(go);
@@ -363,7 +363,7 @@ namespace UnityEngine
                     var m = Messages.Find(mb.GetType(), "Start");
                     if (m == null) continue;
                     var r = Messages.Call(mb, m);
-                    if (r is IEnumerator e && !mb.destroyed && mb.m_GameObject.activeInHierarchy) CoroutineRunner.Start(mb, e, "Start");
+                    if (r is IEnumerator e && !mb.destroyed && mb.m_GameObject.activeInHierarchy) CoroutineRunner.Start(mb, e);
                 }
                 if (!any) return;
             }

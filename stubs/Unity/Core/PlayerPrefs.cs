@@ -40,8 +40,6 @@ namespace UnityEngine
                     switch (t.GetString())
                     {
                         case "int": data[p.Name] = val.GetInt32(); break;
-                        case "float": data[p.Name] = val.GetSingle(); break;
-                        case "string": data[p.Name] = val.GetString() ?? ""; break;
                     }
                 }
             }
@@ -64,8 +62,6 @@ namespace UnityEngine
                         switch (kv.Value)
                         {
                             case int i: w.WriteString("type", "int"); w.WriteNumber("value", i); break;
-                            case float f: w.WriteString("type", "float"); w.WriteNumber("value", f); break;
-                            default: w.WriteString("type", "string"); w.WriteString("value", kv.Value as string ?? ""); break;
                         }
                         w.WriteEndObject();
                     }
@@ -77,18 +73,9 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Data[key] = value; Write(); }
-        public static void SetFloat(string key, float value) { Data[key] = value; Write(); }
-        public static void SetString(string key, string value) { Data[key] = value ?? ""; Write(); }
-        public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => key != null && Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => key != null && Data.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
-        public static string GetString(string key, string defaultValue) => key != null && Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => key != null && Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (key != null && Data.Remove(key)) Write(); }
         public static void DeleteAll() { Data.Clear(); Write(); }
-        public static void Save() { var _ = Data; Write(); }
 
         internal static void ResetCache() { data = null; loadedFrom = null; }
     }

@@ -6,7 +6,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene : IEquatable<Scene>
     {
@@ -15,21 +15,8 @@ namespace UnityEngine.SceneManagement
         internal int m_BuildIndex;
         internal Scene(int handle, string name, int buildIndex) { m_Handle = handle; m_Name = name; m_BuildIndex = buildIndex; }
 
-        public int handle => m_Handle;
         public string name => m_Name;
         public int buildIndex => m_BuildIndex;
-        public string path => m_BuildIndex >= 0 ? "Assets/Scenes/" + m_Name + ".unity" : "";
-        public bool isLoaded => m_Handle != 0 && (m_Handle == SceneManager.DontDestroyHandle || SceneManager.IsLoaded(m_Handle));
-        public bool IsValid() => m_Handle != 0;
-        public int rootCount => GetRootGameObjects().Length;
-        public GameObject[] GetRootGameObjects()
-        {
-            var l = new List<GameObject>();
-            foreach (var r in Lifecycle.LiveRoots()) if (r.sceneHandle == m_Handle) l.Add(r);
-            return l.ToArray();
-        }
-        public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-        public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
         public bool Equals(Scene o) => m_Handle == o.m_Handle;
         public override bool Equals(object o) => o is Scene s && Equals(s);
         public override int GetHashCode() => m_Handle;
@@ -49,8 +36,6 @@ namespace UnityEngine.SceneManagement
         static string buildListFrom;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         sealed class SceneLoadOperation : AsyncOperation
         {
@@ -80,29 +65,8 @@ namespace UnityEngine.SceneManagement
         }
 
         internal static int ActiveHandle { get { EnsureActive(); return active.m_Handle; } }
-        internal static bool IsLoaded(int handle) { foreach (var s in loaded) if (s.m_Handle == handle) return true; return false; }
-        internal static Scene SceneFor(int handle, bool asset)
-        {
-            if (asset) return default;
-            if (handle == DontDestroyHandle) return new Scene(DontDestroyHandle, "DontDestroyOnLoad", -1);
-            foreach (var s in loaded) if (s.m_Handle == handle) return s;
-            return new Scene(handle, "", -1);
-        }
 
-        public static int sceneCount { get { EnsureActive(); return loaded.Count; } }
-        public static int sceneCountInBuildSettings => BuildList.Count;
         public static Scene GetActiveScene() { EnsureActive(); return active; }
-        public static bool SetActiveScene(Scene scene)
-        {
-            EnsureActive();
-            if (!IsLoaded(scene.m_Handle)) return false;
-            var old = active; active = scene;
-            if (old != active) Each(activeSceneChanged, h => h(old, active));
-            return true;
-        }
-        public static Scene GetSceneAt(int index) { EnsureActive(); return loaded[index]; }
-        public static Scene GetSceneByName(string name) { EnsureActive(); foreach (var s in loaded) if (s.name == name) return s; return default; }
-        public static Scene GetSceneByBuildIndex(int buildIndex) { EnsureActive(); foreach (var s in loaded) if (s.buildIndex == buildIndex) return s; return default; }
 
         static int IndexOf(string sceneName)
         {
@@ -128,8 +92,6 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { int i = IndexOf(sceneName); return Check(i, sceneName) ? StartAsync(i, mode) : null; }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => Check(sceneBuildIndex, sceneBuildIndex.ToString()) ? StartAsync(sceneBuildIndex, mode) : null;
 
         static AsyncOperation StartAsync(int index, LoadSceneMode mode)
         {
@@ -149,7 +111,6 @@ namespace UnityEngine.SceneManagement
             foreach (var op in asyncOps.ToArray())
             {
                 if (op.progress < 0.9f) { op.progress = Math.Min(0.9f, (float)Math.Round(op.progress + 0.3f, 4)); continue; }
-                if (!op.allowSceneActivation) continue;
                 asyncOps.Remove(op);
                 PerformLoad(op.index, op.mode);
                 op.Complete();
@@ -160,19 +121,10 @@ namespace UnityEngine.SceneManagement
         {
             EnsureActive();
             var scene = new Scene(++nextHandle, BuildList[index], index);
-            if (mode == LoadSceneMode.Single)
-            {
-                var old = active;
-                var olds = new List<Scene>(loaded);
-                foreach (var s in olds) Lifecycle.DestroyScene(s.m_Handle);
-                loaded.Clear();
-                loaded.Add(scene);
-                active = scene;
-                Time.levelLoadD = Time.timeD;
-                foreach (var s in olds) Each(sceneUnloaded, h => h(s));
-                Each(activeSceneChanged, h => h(old, scene));
-            }
-            else loaded.Add(scene);
+            foreach (var s in loaded.ToArray()) Lifecycle.DestroyScene(s.m_Handle);
+            loaded.Clear();
+            loaded.Add(scene);
+            active = scene;
             Each(sceneLoaded, h => h(scene, mode));
         }
 

@@ -17,8 +17,6 @@ namespace UnityEngine
         AnimationClip current;
         float startedAt;
 
-        public bool isPlaying => current != null && Time.time - startedAt < current.length;
-
         public AnimationClip GetClip(string name)
         {
             if (clips != null)
@@ -28,8 +26,6 @@ namespace UnityEngine
         }
 
         public bool Play() => Play(clip);
-        public bool Play(string name) => Play(GetClip(name));
-        public void Stop() { current = null; }
 
         bool Play(AnimationClip c)
         {

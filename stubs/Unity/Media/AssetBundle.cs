@@ -111,8 +111,6 @@ namespace UnityEngine
     {
         internal readonly Dictionary<string, List<string>> deps = new Dictionary<string, List<string>>();
 
-        public string[] GetAllAssetBundles() => new List<string>(deps.Keys).ToArray();
-
         public string[] GetAllDependencies(string assetBundleName)
         {
             var result = new List<string>();

@@ -7,37 +7,23 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
 
-        bool playing, paused;
-        float startedAt, pausedAt;
+        bool playing;
+        float startedAt;
 
-        float Elapsed => paused ? pausedAt : Time.unscaledTime - startedAt;
+        float Elapsed => Time.unscaledTime - startedAt;
 
         public bool isPlaying
         {
             get
             {
-                if (!playing || paused || clip == null) return false;
+                if (!playing || clip == null) return false;
                 return loop || Elapsed < clip.length;
             }
         }
 
-        public float time
-        {
-            get
-            {
-                if (!playing || clip == null) return 0f;
-                float t = Elapsed, len = clip.length;
-                if (loop && len > 0f) t %= len;
-                return t < len ? t : len;
-            }
-            set { if (paused) pausedAt = value; else startedAt = Time.unscaledTime - value; }
-        }
-
-        public void Play() { playing = true; paused = false; startedAt = Time.unscaledTime; }
-        public void Stop() { playing = false; paused = false; }
-        public void Pause() { if (!playing || paused) return; pausedAt = Elapsed; paused = true; }
+        public void Play() { playing = true; startedAt = Time.unscaledTime; }
+        public void Stop() { playing = false; }
 
         void OnEnable() { if (playOnAwake && clip != null) Play(); }
         void OnDisable() { Stop(); }

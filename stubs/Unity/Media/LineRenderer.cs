@@ -22,12 +22,6 @@ namespace UnityEngine
             System.Array.Copy(points, positions, System.Math.Min(points.Length, positions.Length));
         }
 
-        public void SetPosition(int index, Vector3 position)
-        {
-            if (index < 0 || index >= positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
-            positions[index] = position;
-        }
-
         public Vector3 GetPosition(int index)
         {
             if (index < 0 || index >= positions.Length) { Debug.LogError("LineRenderer.GetPosition index out of bounds!"); return new Vector3(0f, 0f, 0f); }

@@ -26,7 +26,6 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
             public MinMaxCurve startLifetime { get => ps.startLifetime; set => ps.startLifetime = value; }
-            public float duration { get => ps.duration; set => ps.duration = value; }
         }
 
         [Serializable]
@@ -36,8 +35,6 @@ namespace UnityEngine
             public float constantMax;
             public MinMaxCurve(float constant) { constantMin = constant; constantMax = constant; }
             public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
-            public float constant { get => constantMax; set { constantMin = value; constantMax = value; } }
-            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Playables
 {
-    public enum DirectorUpdateMode { DSPClock, GameTime, UnscaledGameTime, Manual }
+    public enum DirectorUpdateMode { GameTime, UnscaledGameTime }
 
     public enum PlayState { Paused, Playing }
 
@@ -17,7 +17,6 @@ namespace UnityEngine.Playables
         public PlayState state => playState;
 
         public event Action<PlayableDirector> played;
-        public event Action<PlayableDirector> paused;
         public event Action<PlayableDirector> stopped;
 
         public void Play()
@@ -25,13 +24,6 @@ namespace UnityEngine.Playables
             if (time >= duration) time = 0;
             playState = PlayState.Playing;
             played?.Invoke(this);
-        }
-
-        public void Pause()
-        {
-            if (playState != PlayState.Playing) return;
-            playState = PlayState.Paused;
-            paused?.Invoke(this);
         }
 
         public void Stop()
@@ -44,8 +36,7 @@ namespace UnityEngine.Playables
         void Update()
         {
             if (playState != PlayState.Playing) return;
-            // Manual mode is advanced by the caller only; DSP clock and unscaled game time ignore timeScale.
-            if (timeUpdateMode == DirectorUpdateMode.Manual) return;
+            // Unscaled game time ignores timeScale.
             time += timeUpdateMode == DirectorUpdateMode.GameTime ? Time.deltaTime : Time.unscaledDeltaTime;
             if (time >= duration) { time = duration; Stop(); }
         }

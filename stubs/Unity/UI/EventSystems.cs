@@ -17,23 +17,16 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
-    public class BaseEventData
-    {
-        public bool used { get; private set; }
-        public GameObject selectedObject { get; set; }
-        public void Use() { used = true; }
-        public void Reset() { used = false; }
-    }
+    public class BaseEventData { }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
 
         public int pointerId { get; set; } = -1;
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public InputButton button { get; set; } = InputButton.Left;
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
@@ -43,8 +36,6 @@ namespace UnityEngine.EventSystems
         public float clickTime { get; set; }
         public bool eligibleForClick { get; set; }
         public bool dragging { get; set; }
-        public bool useDragThreshold { get; set; } = true;
-        public bool IsPointerMoving() { return delta.x != 0f || delta.y != 0f; }
 
         public override string ToString() { return "position " + position + ", delta " + delta + ", button " + button + ", clickCount " + clickCount; }
     }

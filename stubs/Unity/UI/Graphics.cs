@@ -8,11 +8,8 @@ namespace UnityEngine
     public sealed class CanvasRenderer : Component
     {
         [SerializeField] private float m_Alpha = 1f;
-        [SerializeField] private Color m_Color = Color.white;
         public float GetAlpha() { return m_Alpha; }
         public void SetAlpha(float alpha) { m_Alpha = alpha; }
-        public Color GetColor() { return m_Color; }
-        public void SetColor(Color color) { m_Color = color; }
     }
 }
 
@@ -26,12 +23,9 @@ namespace UnityEngine.UI
         private readonly List<int> indices = new List<int>();
 
         public int currentVertCount { get { return positions.Count; } }
-        public int currentIndexCount { get { return indices.Count; } }
         public void Clear() { positions.Clear(); colors.Clear(); uvs.Clear(); indices.Clear(); }
-        public void AddVert(Vector3 position) { AddVert(position, Color.white, Vector2.zero); }
         public void AddVert(Vector3 position, Color color, Vector2 uv0) { positions.Add(position); colors.Add(color); uvs.Add(uv0); }
         public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
-        public Vector3 GetPosition(int i) { return positions[i]; }
     }
 
     public abstract class Graphic : UIBehaviour
@@ -47,7 +41,6 @@ namespace UnityEngine.UI
         public virtual Color color { get { return m_Color; } set { m_Color = value; SetVerticesDirty(); } }
         public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public bool isDirty { get { return verticesDirty; } }
 
         public CanvasRenderer canvasRenderer
         {
@@ -58,10 +51,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void SetNativeSize() { }
         public virtual void SetAllDirty() { SetVerticesDirty(); }
-        public virtual void SetLayoutDirty() { }
-        public virtual void SetMaterialDirty() { }
         public virtual void SetVerticesDirty()
         {
             verticesDirty = true;
@@ -101,12 +91,6 @@ namespace UnityEngine.UI
             fadeIgnoreTimeScale = ignoreTimeScale; fading = true;
         }
 
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            canvasRenderer.SetColor(targetColor);
-            if (useAlpha) CrossFadeAlpha(targetColor.a, duration, ignoreTimeScale);
-        }
-
         protected virtual void Update()
         {
             if (!fading) return;
@@ -117,28 +101,21 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        [SerializeField] private bool m_Maskable = true;
-        public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
-    }
+    public abstract class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Simple }
 
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Type m_Type = Type.Simple;
         [SerializeField] private float m_FillAmount = 1f;
-        [SerializeField] private bool m_PreserveAspect;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; SetAllDirty(); } }
-        public Sprite overrideSprite { get { return m_Sprite; } set { sprite = value; } }
         public Type type { get { return m_Type; } set { m_Type = value; SetVerticesDirty(); } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); SetVerticesDirty(); } }
-        public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; SetVerticesDirty(); } }
 
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             var rt = rectTransform;
             if (!m_Sprite || rt == null) return;
@@ -150,9 +127,7 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] private string m_Text = "";
-        [SerializeField] private int m_FontSize = 14;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; SetVerticesDirty(); } }
-        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; SetVerticesDirty(); } }
     }
 }

@@ -50,13 +50,6 @@ namespace UnityEngine
         internal static bool TakePress(string text) { return pressed.Remove(text ?? ""); }
 
         public static void Label(Rect position, string text) { Record("Label", text); }
-        public static void Box(Rect position, string text) { Record("Box", text); }
-
-        public static bool Button(Rect position, string text)
-        {
-            Record("Button", text);
-            return enabled && TakePress(text);
-        }
 
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
         {
@@ -80,8 +73,6 @@ namespace UnityEngine
             return GUI.Window(id, screenRect, func, text);
         }
 
-        public static void Label(string text, params GUILayoutOption[] options) { GUI.Record("Label", text); }
-        public static void Box(string text, params GUILayoutOption[] options) { GUI.Record("Box", text); }
 
         public static bool Button(string text, params GUILayoutOption[] options)
         {
@@ -90,24 +81,12 @@ namespace UnityEngine
         }
 
         public static string TextArea(string text, params GUILayoutOption[] options) { GUI.Record("TextArea", text); return text; }
-        public static string TextField(string text, params GUILayoutOption[] options) { GUI.Record("TextField", text); return text; }
 
-        public static void Space(float pixels) { }
-        public static void FlexibleSpace() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
 
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
-        public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption("MinWidth", minWidth); }
         public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption("MaxWidth", maxWidth); }
-        public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption("MinHeight", minHeight); }
-        public static GUILayoutOption MaxHeight(float maxHeight) { return new GUILayoutOption("MaxHeight", maxHeight); }
-        public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption("ExpandWidth", expand ? 1 : 0); }
-        public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption("ExpandHeight", expand ? 1 : 0); }
     }
 }
