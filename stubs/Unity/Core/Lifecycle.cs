@@ -275,14 +275,7 @@ namespace UnityEngine
             switch (obj)
             {
                 case GameObject go: DestroyGameObject(go); break;
-                case Transform t:
-                    if (t.m_GameObject != null && t.m_GameObject.m_Transform != t) { t.destroyed = true; break; }
-                    Debug.LogError("Can't destroy Transform component of '" + t.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead. Destroying the transform component is not allowed.");
-                    break;
                 case Component c: DestroyComponent(c); break;
-                case ScriptableObject so:
-                    Messages.Invoke(so, "OnDisable"); Messages.Invoke(so, "OnDestroy"); so.destroyed = true; break;
-                default: obj.destroyed = true; break;
             }
         }
 
