@@ -18,11 +18,9 @@ public class FrameworkTests
     public FrameworkTests()
     {
         TestEnv.Fresh();
-        TestEnv.Restart();
         Main.GlobalVars = Resources.Load<GlobalVarsSO>("GlobalVars");
     }
 
-    // TestEnv.Restart does not re-run GameData's static constructor on .NET 10; this does.
     static List<string> Logged(Action act)
     {
         var log = new List<string>();
@@ -137,23 +135,17 @@ public class FrameworkTests
     }
 
     [Fact]
-    public void ObjectEventCenter_TablesPerInstance()
+    public void ObjectEventCenter_TablesPerInstance_PublishWithNoListenerLeft()
     {
         ObjectEventCenter one = new ObjectEventCenter(), other = new ObjectEventCenter();
         var got = new List<object>();
-        one.Subscribe(GameEvent.BossOn, got.Add); one.Subscribe(GameEvent.BossOn, o => got.Add("second"));
+        UnityAction<object> second = o => got.Add("second");
+        one.Subscribe(GameEvent.BossOn, got.Add); one.Subscribe(GameEvent.BossOn, second);
         one.Publish(GameEvent.BossOn, 7); other.Publish(GameEvent.BossOn, 8);
-        one.Clear(); one.Publish(GameEvent.BossOn, 9);
-        Equal("7 second", Join(got));
-    }
-
-    [Fact]
-    public void ObjectEventCenter_PublishAfterLastUnsubscribe_DoesNothing()
-    {
-        var table = new ObjectEventCenter();
-        UnityAction<object> a = o => { };
-        table.Subscribe(GameEvent.BossOn, a); table.Unsubscribe(GameEvent.BossOn, a);
-        table.Publish(GameEvent.BossOn, 1);
+        one.Unsubscribe(GameEvent.BossOn, got.Add); one.Publish(GameEvent.BossOn, 9);
+        one.Unsubscribe(GameEvent.BossOn, second); one.Publish(GameEvent.BossOn, 10);
+        one.Clear(); one.Publish(GameEvent.BossOn, 11);
+        Equal("7 second second", Join(got));
     }
 
     [Fact]

@@ -1,19 +1,19 @@
 // Stand-in for Unity's asset classes (UnityEngine ScriptableObject, Texture, Texture2D, Sprite, TextAsset, AudioClip, Material): data only, no pixels or samples.
 using System;
-using System.IO;
 using System.Text;
 
 namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            var so = (T)CreateRaw(typeof(T));
+            if (so != null) SendCreated(so);
+            return so;
+        }
         internal static ScriptableObject CreateRaw(Type type)
         {
-            if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
-            {
-                Debug.LogError("Instance of " + (type == null ? "null" : type.Name) + " couldn't be created because it is not a ScriptableObject.");
-                return null;
-            }
             try { return (ScriptableObject)Activator.CreateInstance(type, true); }
             catch (Exception e) { Debug.LogException(Debug.Unwrap(e)); return null; }
         }
@@ -27,22 +27,19 @@ namespace UnityEngine
     public class Texture : Object
     {
         internal int m_Width, m_Height;
-        public virtual int width { get => m_Width; set => m_Width = value; }
-        public virtual int height { get => m_Height; set => m_Height = value; }
+        public virtual int width => m_Width;
+        public virtual int height => m_Height;
     }
 
     public class Texture2D : Texture
     {
         internal Texture2D() { }
 
-        // Reads width and height from a PNG header; false if the bytes are not a PNG.
-        internal static bool ReadPngSize(byte[] b, out int w, out int h)
+        // Reads width and height from a PNG header.
+        internal static void ReadPngSize(byte[] b, out int w, out int h)
         {
-            w = h = 0;
-            if (b == null || b.Length < 24 || b[0] != 0x89 || b[1] != (byte)'P' || b[2] != (byte)'N' || b[3] != (byte)'G') return false;
             w = (b[16] << 24) | (b[17] << 16) | (b[18] << 8) | b[19];
             h = (b[20] << 24) | (b[21] << 16) | (b[22] << 8) | b[23];
-            return true;
         }
     }
 
@@ -53,18 +50,13 @@ namespace UnityEngine
         internal Sprite() { }
         public Rect rect => m_Rect;
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            if (texture == null) { Debug.LogError("Sprite.Create: texture is null"); return null; }
-            return new Sprite { m_Rect = rect, name = texture.name };
-        }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { m_Rect = rect, name = texture.name };
     }
 
     public class TextAsset : Object
     {
-        internal byte[] m_Bytes = new byte[0];
-        internal TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
+        internal byte[] m_Bytes;
+        internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public byte[] bytes => (byte[])m_Bytes.Clone();
         public string text
         {
@@ -75,7 +67,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(b, skip, b.Length - skip);
             }
         }
-        public override string ToString() => text;
     }
 
     public sealed class AudioClip : Object
@@ -88,35 +79,25 @@ namespace UnityEngine
         internal static AudioClip FromWav(string name, byte[] b)
         {
             var clip = new AudioClip { name = name };
-            try
+            int pos = 12, byteRate = 0; long dataBytes = -1;
+            while (pos + 8 <= b.Length)
             {
-                if (b.Length < 12 || Encoding.ASCII.GetString(b, 0, 4) != "RIFF" || Encoding.ASCII.GetString(b, 8, 4) != "WAVE")
+                string id = Encoding.ASCII.GetString(b, pos, 4);
+                int size = BitConverter.ToInt32(b, pos + 4);
+                int body = pos + 8;
+                if (id == "fmt ")
                 {
-                    Debug.LogWarning("Not a WAV file: " + name);
-                    return clip;
+                    byteRate = BitConverter.ToInt32(b, body + 8);
                 }
-                int pos = 12, byteRate = 0; long dataBytes = -1;
-                while (pos + 8 <= b.Length)
+                else if (id == "data")
                 {
-                    string id = Encoding.ASCII.GetString(b, pos, 4);
-                    int size = BitConverter.ToInt32(b, pos + 4);
-                    int body = pos + 8;
-                    if (id == "fmt " && body + 16 <= b.Length)
-                    {
-                        byteRate = BitConverter.ToInt32(b, body + 8);
-                    }
-                    else if (id == "data")
-                    {
-                        dataBytes = Math.Min(size < 0 ? long.MaxValue : size, b.Length - body);
-                        break;
-                    }
-                    if (size < 0) break;
-                    pos = body + size + (size & 1);
+                    dataBytes = Math.Min(size, b.Length - body);
+                    break;
                 }
-                if (dataBytes >= 0 && byteRate > 0)
-                    clip.m_Length = (float)((double)dataBytes / byteRate);
+                pos = body + size + (size & 1);
             }
-            catch (Exception e) { Debug.LogWarning("Bad WAV header in " + name + ": " + e.Message); }
+            if (dataBytes >= 0 && byteRate > 0)
+                clip.m_Length = (float)((double)dataBytes / byteRate);
             return clip;
         }
     }

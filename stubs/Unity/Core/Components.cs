@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -11,35 +10,26 @@ namespace UnityEngine
         internal GameObject m_GameObject;
 
         public GameObject gameObject => m_GameObject;
-        public Transform transform => m_GameObject?.m_Transform;
-        public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
+        public Transform transform => m_GameObject.m_Transform;
+        public override string name { get => m_GameObject.name; set => m_GameObject.name = value; }
 
-        public T GetComponent<T>() => m_GameObject != null ? m_GameObject.GetComponent<T>() : default;
-        public T[] GetComponents<T>() => m_GameObject != null ? m_GameObject.GetComponents<T>() : new T[0];
+        public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject != null ? m_GameObject.GetComponentInChildren<T>(includeInactive) : default;
+        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject != null ? m_GameObject.GetComponentsInChildren<T>(includeInactive) : new T[0];
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { if (m_GameObject != null) m_GameObject.GetComponentsInChildren(includeInactive, results); else results.Clear(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_GameObject.GetComponentsInChildren(includeInactive, results);
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
-        public T GetComponentInParent<T>(bool includeInactive) => m_GameObject != null ? m_GameObject.GetComponentInParent<T>(includeInactive) : default;
+        public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
     }
 
     public class Behaviour : Component
     {
         internal bool m_Enabled = true;
 
-        public bool enabled
-        {
-            get => m_Enabled;
-            set
-            {
-                if (m_Enabled == value) return;
-                m_Enabled = value;
-                if (this is MonoBehaviour mb) Lifecycle.EnabledChanged(mb);
-            }
-        }
-        public bool isActiveAndEnabled => m_Enabled && !destroyed && m_GameObject != null && m_GameObject.activeInHierarchy;
+        public bool enabled => m_Enabled;
+        public bool isActiveAndEnabled => m_Enabled && !destroyed && m_GameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -49,15 +39,13 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) { Debug.LogException(new NullReferenceException("routine is null")); return null; }
             if (!CanRunCoroutine()) return null;
             return CoroutineRunner.Start(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = Messages.FindAny(GetType(), methodName, value);
+            var m = Messages.FindAny(GetType(), methodName, null);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -65,15 +53,14 @@ namespace UnityEngine
             }
             if (!CanRunCoroutine()) return null;
             IEnumerator e;
-            try { e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }); }
+            try { e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { null }); }
             catch (Exception ex) { Debug.LogException(ex); return null; }
-            if (e == null) return null;
             return CoroutineRunner.Start(this, e);
         }
 
         bool CanRunCoroutine()
         {
-            if (destroyed || m_GameObject == null || !m_GameObject.activeInHierarchy)
+            if (destroyed || !m_GameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return false;

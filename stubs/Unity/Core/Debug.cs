@@ -19,11 +19,9 @@ namespace UnityEngine
         public static void LogError(object message) => Emit(LogType.Error, message);
         public static void LogError(object message, Object context) => Emit(LogType.Error, message);
 
-        public static void LogException(Exception exception) => LogException(exception, null);
-        public static void LogException(Exception exception, Object context)
+        public static void LogException(Exception exception)
         {
             exception = Unwrap(exception);
-            if (exception == null) { Emit(LogType.Exception, "Exception: (null)"); return; }
             Application.Raise(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
         }
 
@@ -35,7 +33,7 @@ namespace UnityEngine
 
         static void Emit(LogType type, object message)
         {
-            string text = message == null ? "Null" : message is Object o && o == null && !(o is null) ? "null" : message.ToString();
+            string text = message == null ? "Null" : message.ToString();
             string stack = type == LogType.Error ? StackText() : "";
             Application.Raise(text, stack, type);
         }
@@ -43,9 +41,7 @@ namespace UnityEngine
         static string StackText()
         {
             var sb = new StringBuilder();
-            var frames = new StackTrace(2, false).GetFrames();
-            if (frames == null) return "";
-            foreach (var f in frames)
+            foreach (var f in new StackTrace(2, false).GetFrames())
             {
                 var m = f.GetMethod();
                 if (m == null || m.DeclaringType == null) continue;
@@ -64,35 +60,15 @@ namespace UnityEngine
 
         static string m_DataPath = TrimEnd(AppContext.BaseDirectory);
         static string m_PersistentDataPath = Path.Combine(TrimEnd(AppContext.BaseDirectory), "PersistentData");
-        static int raising;
 
         public static string dataPath => m_DataPath;
         public static string streamingAssetsPath => Path.Combine(m_DataPath, "StreamingAssets");
         public static string persistentDataPath { get => m_PersistentDataPath; set => m_PersistentDataPath = TrimEnd(value); }
         public static bool isPlaying => true;
 
-        static string TrimEnd(string p) => string.IsNullOrEmpty(p) ? p : p.TrimEnd('/', '\\');
+        static string TrimEnd(string p) => p.TrimEnd('/', '\\');
 
-        internal static void Raise(string condition, string stackTrace, LogType type)
-        {
-            if (raising > 4) { Console.Error.WriteLine("[log recursion] " + type + ": " + condition); return; }
-            raising++;
-            try
-            {
-                Call(logMessageReceived, condition, stackTrace, type);
-            }
-            finally { raising--; }
-        }
-
-        static void Call(LogCallback cb, string condition, string stackTrace, LogType type)
-        {
-            if (cb == null) return;
-            foreach (LogCallback h in cb.GetInvocationList())
-            {
-                try { h(condition, stackTrace, type); }
-                catch (Exception e) { Console.Error.WriteLine("Exception in logMessageReceived handler: " + Debug.Unwrap(e)); }
-            }
-        }
+        internal static void Raise(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
     }
 
     public static class Screen

@@ -1,7 +1,6 @@
 // Stand-in for Unity's GameObject (UnityEngine): hierarchy node owning components; active flags drive the lifecycle.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -24,7 +23,7 @@ namespace UnityEngine
             m_Transform = new Transform();
             AttachRaw(m_Transform);
             Lifecycle.RegisterRoot(this);
-            if (components != null) foreach (var t in components) AddComponent(t);
+            foreach (var t in components) AddComponent(t);
         }
 
         // Unregistered node (prefab assets, clones under construction).
@@ -50,7 +49,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        [Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         internal GameObject Root { get { var g = this; while (g.parentGo != null) g = g.parentGo; return g; } }

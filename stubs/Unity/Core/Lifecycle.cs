@@ -112,7 +112,6 @@ namespace UnityEngine
 
         internal static IEnumerable<Object> FindAll(Type type, bool includeInactive)
         {
-            if (type == null) yield break;
             var all = new List<GameObject>();
             foreach (var r in LiveRoots()) Collect(r, all);
             foreach (var g in all)
@@ -137,21 +136,14 @@ namespace UnityEngine
             var rt = new RectTransform();
             rt.CopyValuesFrom(old);
             rt.m_GameObject = go;
-            int i = go.components.IndexOf(old);
-            if (i >= 0) go.components[i] = rt; else go.components.Insert(0, rt);
+            go.components[go.components.IndexOf(old)] = rt;
             go.m_Transform = rt;
             old.destroyed = true;
         }
 
         internal static Component AddComponent(GameObject go, Type type, bool runLifecycle)
         {
-            if (go is null || go.destroyed) { Debug.LogError("AddComponent on a destroyed GameObject"); return null; }
-            if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters)
-            {
-                Debug.LogError("AddComponent asking for invalid type " + (type == null ? "null" : type.FullName));
-                return null;
-            }
-            if (type == typeof(Transform)) return go.m_Transform;
+            if (go.destroyed) { Debug.LogError("AddComponent on a destroyed GameObject"); return null; }
             if (type == typeof(RectTransform)) { EnsureRect(go); return go.m_Transform; }
             for (var t = type; t != null && t != typeof(Component); t = t.BaseType)
                 if (t.IsDefined(typeof(DisallowMultipleComponent), false) && go.GetComponent(t) != null)
@@ -160,12 +152,7 @@ namespace UnityEngine
                     return null;
                 }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0 })
-                {
-                    if (req == null) continue;
-                    if (req == typeof(RectTransform)) EnsureRect(go);
-                    else if (go.GetComponent(req) == null && !req.IsAbstract) AddComponent(go, req, runLifecycle);
-                }
+                if (go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0, runLifecycle);
             if (NeedsRect(type)) EnsureRect(go);
             Component c;
             try { c = (Component)Activator.CreateInstance(type, true); }
@@ -184,7 +171,7 @@ namespace UnityEngine
         static void WakeAndEnable(MonoBehaviour mb)
         {
             if (!mb.awoken) { mb.awoken = true; Messages.Invoke(mb, "Awake"); }
-            if (mb.destroyed || mb.m_GameObject == null || !mb.m_GameObject.activeInHierarchy) return;
+            if (mb.destroyed || !mb.m_GameObject.activeInHierarchy) return;
             if (mb.m_Enabled && !mb.onEnableCalled) { mb.onEnableCalled = true; Messages.Invoke(mb, "OnEnable"); }
         }
 
@@ -211,28 +198,13 @@ namespace UnityEngine
             foreach (var ch in go.children.ToArray()) if (ch.m_ActiveSelf && ch.parentGo == go && !ch.destroyed) Deactivate(ch);
         }
 
-        internal static void EnabledChanged(MonoBehaviour mb)
-        {
-            var go = mb.m_GameObject;
-            if (mb.destroyed || go == null || !go.IsLive || !go.activeInHierarchy) return;
-            if (mb.m_Enabled) WakeAndEnable(mb);
-            else if (mb.onEnableCalled) { mb.onEnableCalled = false; Messages.Invoke(mb, "OnDisable"); }
-        }
-
         // ---- hierarchy ----
         internal static void Reparent(GameObject go, GameObject newParent, bool worldStays)
         {
-            if (go is null || go.destroyed) return;
-            if (ReferenceEquals(newParent, go.parentGo) && (newParent != null || go.inRoots || go.isAsset)) return;
-            if (go.isAsset || (newParent != null && newParent.isAsset))
-            {
-                Debug.LogError("Setting the parent of a transform which resides in a Prefab Asset is disabled to prevent data corruption (GameObject: '" + go.name + "').");
-                return;
-            }
-            for (var p = newParent; p != null; p = p.parentGo)
-                if (p == go) { Debug.LogError("Cannot make '" + go.name + "' a child of itself."); return; }
+            if (go.destroyed) return;
+            if (ReferenceEquals(newParent, go.parentGo) && (newParent != null || go.inRoots)) return;
             var t = go.m_Transform;
-            bool wasLive = go.IsLive, was = go.activeInHierarchy;
+            bool was = go.activeInHierarchy;
             Vector3 wp = default, ws = default; Quaternion wr = default;
             if (worldStays) { wp = t.position; wr = t.rotation; ws = t.lossyScale; }
             int handle = go.Root.sceneHandle;
@@ -248,7 +220,6 @@ namespace UnityEngine
                 t.m_LocalScale = new Vector3(ps.x == 0 ? ws.x : ws.x / ps.x, ps.y == 0 ? ws.y : ws.y / ps.y, ps.z == 0 ? ws.z : ws.z / ps.z);
             }
             if (!go.IsLive) return;
-            if (!wasLive) RegisterTree(go);
             bool now = go.activeInHierarchy;
             if (!was && now) Activate(go);
             else if (was && !now) Deactivate(go);
@@ -271,7 +242,7 @@ namespace UnityEngine
 
         internal static void DestroyNow(Object obj)
         {
-            if (obj is null || obj.destroyed) return;
+            if (obj.destroyed) return;
             switch (obj)
             {
                 case GameObject go: DestroyGameObject(go); break;
@@ -309,13 +280,13 @@ namespace UnityEngine
         static void DestroyComponent(Component c)
         {
             var go = c.m_GameObject;
-            if (c is MonoBehaviour mb && go != null && go.IsLive)
+            if (c is MonoBehaviour mb && go.IsLive)
             {
                 if (mb.onEnableCalled) { mb.onEnableCalled = false; Messages.Invoke(mb, "OnDisable"); }
                 CoroutineRunner.StopAll(mb);
                 if (mb.awoken && !mb.destroyed) Messages.Invoke(mb, "OnDestroy");
             }
-            go?.components.Remove(c);
+            go.components.Remove(c);
             c.destroyed = true;
             if (c is MonoBehaviour m2) CoroutineRunner.StopAll(m2);
         }
@@ -332,7 +303,7 @@ namespace UnityEngine
         }
 
         // ---- per-frame dispatch ----
-        static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.started && mb.onEnableCalled && mb.m_Enabled && mb.m_GameObject != null && mb.m_GameObject.activeInHierarchy;
+        static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.started && mb.onEnableCalled && mb.m_Enabled && mb.m_GameObject.activeInHierarchy;
 
         internal static void RunMessage(string name)
         {

@@ -8,7 +8,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single = 0 }
 
-    public struct Scene : IEquatable<Scene>
+    public struct Scene
     {
         internal int m_Handle;
         internal string m_Name;
@@ -17,10 +17,6 @@ namespace UnityEngine.SceneManagement
 
         public string name => m_Name;
         public int buildIndex => m_BuildIndex;
-        public bool Equals(Scene o) => m_Handle == o.m_Handle;
-        public override bool Equals(object o) => o is Scene s && Equals(s);
-        public override int GetHashCode() => m_Handle;
-        public override string ToString() => m_Name;
     }
 
     public static class SceneManager
@@ -28,27 +24,25 @@ namespace UnityEngine.SceneManagement
         internal const int DontDestroyHandle = -1;
         static int nextHandle;
         static Scene active;
-        static readonly List<Scene> loaded = new List<Scene>();
         static bool hasActive;
-        static (int index, LoadSceneMode mode)? pendingLoad;
+        static int? pendingLoad;
         static readonly List<SceneLoadOperation> asyncOps = new List<SceneLoadOperation>();
         static List<string> buildList;
-        static string buildListFrom;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         sealed class SceneLoadOperation : AsyncOperation
         {
-            internal int index; internal LoadSceneMode mode;
+            internal int index;
         }
 
         static List<string> BuildList
         {
             get
             {
-                string path = Path.Combine(Application.dataPath ?? "", "BuildScenes.txt");
-                if (buildList != null && buildListFrom == path) return buildList;
-                buildList = new List<string>(); buildListFrom = path;
+                if (buildList != null) return buildList;
+                string path = Path.Combine(Application.dataPath, "BuildScenes.txt");
+                buildList = new List<string>();
                 if (File.Exists(path))
                     foreach (var line in File.ReadAllLines(path)) { var n = line.Trim(); if (n.Length > 0) buildList.Add(n); }
                 return buildList;
@@ -61,22 +55,13 @@ namespace UnityEngine.SceneManagement
             hasActive = true;
             var list = BuildList;
             active = new Scene(++nextHandle, list.Count > 0 ? list[0] : "SampleScene", list.Count > 0 ? 0 : -1);
-            loaded.Clear(); loaded.Add(active);
         }
 
         internal static int ActiveHandle { get { EnsureActive(); return active.m_Handle; } }
 
         public static Scene GetActiveScene() { EnsureActive(); return active; }
 
-        static int IndexOf(string sceneName)
-        {
-            if (string.IsNullOrEmpty(sceneName)) return -1;
-            var list = BuildList;
-            string n = Path.GetFileNameWithoutExtension(sceneName.Replace('\\', '/'));
-            for (int i = 0; i < list.Count; i++) if (list[i] == sceneName || list[i] == n) return i;
-            for (int i = 0; i < list.Count; i++) if (string.Equals(list[i], n, StringComparison.OrdinalIgnoreCase)) return i;
-            return -1;
-        }
+        static int IndexOf(string sceneName) => BuildList.IndexOf(sceneName);
 
         static bool Check(int index, string what)
         {
@@ -85,17 +70,14 @@ namespace UnityEngine.SceneManagement
             return false;
         }
 
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { int i = IndexOf(sceneName); if (Check(i, sceneName)) pendingLoad = (i, mode); }
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { if (Check(sceneBuildIndex, sceneBuildIndex.ToString())) pendingLoad = (sceneBuildIndex, mode); }
+        public static void LoadScene(string sceneName) { int i = IndexOf(sceneName); if (Check(i, sceneName)) pendingLoad = i; }
+        public static void LoadScene(int sceneBuildIndex) { if (Check(sceneBuildIndex, sceneBuildIndex.ToString())) pendingLoad = sceneBuildIndex; }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { int i = IndexOf(sceneName); return Check(i, sceneName) ? StartAsync(i, mode) : null; }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { int i = IndexOf(sceneName); return Check(i, sceneName) ? StartAsync(i) : null; }
 
-        static AsyncOperation StartAsync(int index, LoadSceneMode mode)
+        static AsyncOperation StartAsync(int index)
         {
-            var op = new SceneLoadOperation { index = index, mode = mode };
+            var op = new SceneLoadOperation { index = index };
             asyncOps.Add(op);
             return op;
         }
@@ -105,27 +87,25 @@ namespace UnityEngine.SceneManagement
         {
             if (pendingLoad.HasValue)
             {
-                var p = pendingLoad.Value; pendingLoad = null;
-                PerformLoad(p.index, p.mode);
+                int index = pendingLoad.Value; pendingLoad = null;
+                PerformLoad(index);
             }
             foreach (var op in asyncOps.ToArray())
             {
                 if (op.progress < 0.9f) { op.progress = Math.Min(0.9f, (float)Math.Round(op.progress + 0.3f, 4)); continue; }
                 asyncOps.Remove(op);
-                PerformLoad(op.index, op.mode);
+                PerformLoad(op.index);
                 op.Complete();
             }
         }
 
-        static void PerformLoad(int index, LoadSceneMode mode)
+        static void PerformLoad(int index)
         {
             EnsureActive();
             var scene = new Scene(++nextHandle, BuildList[index], index);
-            foreach (var s in loaded.ToArray()) Lifecycle.DestroyScene(s.m_Handle);
-            loaded.Clear();
-            loaded.Add(scene);
+            Lifecycle.DestroyScene(active.m_Handle);
             active = scene;
-            Each(sceneLoaded, h => h(scene, mode));
+            Each(sceneLoaded, h => h(scene, LoadSceneMode.Single));
         }
 
         static void Each<T>(T handlers, Action<T> call) where T : Delegate
@@ -139,8 +119,8 @@ namespace UnityEngine.SceneManagement
 
         internal static void Reset()
         {
-            hasActive = false; loaded.Clear(); pendingLoad = null; asyncOps.Clear();
-            buildList = null; buildListFrom = null;
+            hasActive = false; pendingLoad = null; asyncOps.Clear();
+            buildList = null;
         }
     }
 }

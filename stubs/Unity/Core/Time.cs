@@ -15,11 +15,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime => frameUnscaledDelta;
         public static float realtimeSinceStartup => (float)realD;
         public static int frameCount { get; private set; }
-        public static float timeScale
-        {
-            get => m_TimeScale;
-            set { if (value < 0f) { Debug.LogError("Time.timeScale is out of range. The value cannot be less than 0."); return; } m_TimeScale = value; }
-        }
+        public static float timeScale { get => m_TimeScale; set => m_TimeScale = value; }
 
         internal static void Advance(float frameSeconds)
         {

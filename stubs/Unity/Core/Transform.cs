@@ -17,14 +17,9 @@ namespace UnityEngine
         public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value.normalized; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 
-        public Transform parent { get => gameObject?.parentGo?.m_Transform; set => SetParent(value, true); }
+        public Transform parent { get => gameObject.parentGo?.m_Transform; set => SetParent(value, true); }
         public int childCount => gameObject.children.Count;
-        public Transform GetChild(int index)
-        {
-            var ch = gameObject.children;
-            if (index < 0 || index >= ch.Count) throw new UnityException("Transform child out of bounds");
-            return ch[index].m_Transform;
-        }
+        public Transform GetChild(int index) => gameObject.children[index].m_Transform;
 
         public Vector3 position
         {
@@ -59,18 +54,15 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers) => localRotation = m_LocalRotation * Quaternion.Euler(eulers);
 
         public void SetParent(Transform p) => SetParent(p, true);
-        public void SetParent(Transform p, bool worldPositionStays) => Lifecycle.Reparent(gameObject, p != null && p ? p.gameObject : null, worldPositionStays);
+        public void SetParent(Transform p, bool worldPositionStays) => Lifecycle.Reparent(gameObject, p != null ? p.gameObject : null, worldPositionStays);
 
         public Transform Find(string n)
         {
-            if (n == null) return null;
             var cur = gameObject;
             foreach (var part in n.Split('/'))
             {
-                if (part.Length == 0) continue;
                 GameObject next = null;
-                if (part == "..") next = cur.parentGo;
-                else foreach (var ch in cur.children) if (!ch.destroyed && ch.name == part) { next = ch; break; }
+                foreach (var ch in cur.children) if (!ch.destroyed && ch.name == part) { next = ch; break; }
                 if (next == null) return null;
                 cur = next;
             }
@@ -126,10 +118,5 @@ namespace UnityEngine
             base.CopyValuesFrom(src);
             if (src is RectTransform r) { m_AnchorMin = r.m_AnchorMin; m_AnchorMax = r.m_AnchorMax; m_SizeDelta = r.m_SizeDelta; m_Pivot = r.m_Pivot; }
         }
-    }
-
-    public class UnityException : Exception
-    {
-        public UnityException(string message) : base(message) { }
     }
 }
