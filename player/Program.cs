@@ -90,7 +90,7 @@ static class Program
         var button = t.GetComponent<Button>();
         if (button) parts.Add(button.interactable ? "[button]" : "[button, disabled]");
         foreach (var audio in t.GetComponents<AudioSource>())
-            if (audio.isPlaying) parts.Add($"audio={audio.clip.name} volume={audio.volume:0.00}");
+            if (audio.isPlaying) parts.Add($"audio={audio.clip.name} volume={audio.volume:0.00}" + (audio.mute ? " muted" : ""));
         Console.WriteLine(string.Join(" ", parts));
         for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);
     }

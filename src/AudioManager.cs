@@ -51,7 +51,9 @@ public class AudioManager : Singleton<AudioManager>
     /// <param name="mute">判别开启关闭</param>
     public void SetMute(bool mute)
     {
-        // Only the music volume changes here. Sound effects that are already playing keep playing.
+        // Only the music is muted here; muting its source also silences a fade that is still running.
+        // Sound effects that are already playing keep playing.
+        this.BGM.mute = mute;
         if (mute)
         {
             isMute = true;

@@ -71,11 +71,12 @@ public class GameTests
     public void SoundButtons_MuteAndUnmuteTheMusic()
     {
         Boot();
-        EngineLoop.Run(2);
         TestEnv.Click("btnSoundOn");
-        Assert.Equal(0f, Bgm.volume);
+        EngineLoop.Run(2);
+        Assert.True(Bgm.mute, "the opening fade-in must not bring the music back");
         Assert.Null(Find("btnSoundOn"));
         TestEnv.Click("btnSoundOff");
+        Assert.False(Bgm.mute);
         Assert.Equal(Main.GlobalVars.Volume_BGM, Bgm.volume, 3);
         Assert.NotNull(Find("btnSoundOn"));
         Assert.Null(Find("btnSoundOff"));

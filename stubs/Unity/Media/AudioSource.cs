@@ -6,6 +6,7 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
+        public bool mute;
         public bool playOnAwake = true;
 
         bool playing;
