@@ -32,6 +32,12 @@ public class BasePzlPanelCtrl : ProjBasePanelCtrl
             Button button = FindChild<Button>(btnData.BtnName);
             UnityExtensions.ReplaceListener(button.onClick, () =>
             {
+                // Every puzzle types into the one PuzzleState, so a press on another puzzle starts afresh.
+                if (Singleton<PuzzleState>.Instance.LastPanel != this)
+                {
+                    handler.ResetState(this);
+                    Singleton<PuzzleState>.Instance.LastPanel = this;
+                }
                 btnData.ClickCount++;
                 press(button, this, puzzle, btnData);
             });

@@ -8,6 +8,10 @@ public class PuzzleState : Singleton<PuzzleState>
     public string TypedAnswer = "";
     public Button LastButton;
     public Button PreviousButton;
+    /// <summary>
+    /// The puzzle pressed last; the typed answer belongs to it.
+    /// </summary>
+    public BasePzlPanelCtrl LastPanel;
 
     public int GetButtonValue(string key, int initValue)
     {

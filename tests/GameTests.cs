@@ -224,6 +224,14 @@ public class GameTests
     }
 
     [Fact]
+    public void Puzzles_APressOnTheOtherPuzzle_StartsThisOneAfresh()
+    {
+        NewGame();
+        Clicks("PzlOrder/btnB", "grid/btn1", "grid/btn2", "grid/btn3", "grid/btn6", "grid/btn9");
+        Assert.Contains("PzlLine", GameData.GetSolvedPuzzles());
+    }
+
+    [Fact]
     public void OrderPuzzle_WrongFullAnswer_PutsButtonsBack_ThenRightAnswerSolves()
     {
         NewGame();
