@@ -44,12 +44,6 @@ public class BasePzlPanelCtrl : ProjBasePanelCtrl
         }
     }
 
-    public override void Show(bool isAnimShow = true)
-    {
-        handler?.ResetState(this);
-        base.Show(isAnimShow);
-    }
-
     /// <summary>
     /// A solved puzzle is shown in its solved layout.
     /// </summary>

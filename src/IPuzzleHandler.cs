@@ -1,5 +1,5 @@
 /// <summary>
-/// A puzzle type's handler: the puzzle panel clears its typed answer through it when it is shown.
+/// A puzzle type's handler: a puzzle panel clears the typed answer through it when the player turns to it.
 /// </summary>
 public interface IPuzzleHandler
 {
