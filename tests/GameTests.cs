@@ -19,21 +19,9 @@ public class GameTests
         foreach (string p in paths) TestEnv.Click(p);
     }
 
-    static void Boot() => BootOnSave(() => { });
-
-    /// <summary>The player started on the save that prepare leaves.</summary>
-    static void BootOnSave(Action prepare)
-    {
-        TestEnv.Fresh();
-        prepare();
-        TestEnv.Restart();
-        new GameObject("Main").AddComponent<Main>();
-        EngineLoop.Run(0.5f);
-    }
-
     static void NewGame(bool readPlot = true)
     {
-        Boot();
+        TestEnv.Boot();
         TestEnv.Click("btnStart");
         EngineLoop.Run(0.5f);
         if (readPlot) Clicks("btnNext", "btnNext", "btnNext");
@@ -41,7 +29,7 @@ public class GameTests
 
     static void Continue(params string[] items)
     {
-        BootOnSave(() =>
+        TestEnv.Boot(() =>
         {
             GameData.SetLastStage("Room01");
             foreach (string item in items) GameData.AddItem(item);
@@ -55,7 +43,7 @@ public class GameTests
     [Fact]
     public void Boot_ShowsEntryScreenWithOpeningMusicFadingIn()
     {
-        Boot();
+        TestEnv.Boot();
         Assert.NotNull(Find("EnterPanel/btnStart"));
         Assert.NotNull(Find("EnterPanel/btnContinue"));
         Assert.Equal("bgm_01", Bgm.clip.name);
@@ -70,7 +58,7 @@ public class GameTests
     [Fact]
     public void SoundButtons_MuteAndUnmuteTheMusic()
     {
-        Boot();
+        TestEnv.Boot();
         TestEnv.Click("btnSoundOn");
         EngineLoop.Run(2);
         Assert.True(Bgm.mute, "the opening fade-in must not bring the music back");
@@ -99,7 +87,7 @@ public class GameTests
     [Fact]
     public void NewGame_WithSave_AsksFirst_CancelKeepsIt_ConfirmWipesIt()
     {
-        BootOnSave(() => { GameData.SetLastStage("Room01"); GameData.AddItem("key"); GameData.AddSolvedPuzzle("PzlOrder"); });
+        TestEnv.Boot(() => { GameData.SetLastStage("Room01"); GameData.AddItem("key"); GameData.AddSolvedPuzzle("PzlOrder"); });
         TestEnv.Click("btnStart");
         Assert.StartsWith("亲,您上次有尚未完成的进度", Txt("ContinuePanel/txtTip"));
         TestEnv.Click("btnCancel");
@@ -139,7 +127,7 @@ public class GameTests
     [Fact]
     public void Continue_WithoutSave_StartsNewGame()
     {
-        Boot();
+        TestEnv.Boot();
         TestEnv.Click("btnContinue");
         EngineLoop.Run(0.5f);
         Assert.NotNull(Find("Room01/bg"));
@@ -163,7 +151,7 @@ public class GameTests
     [Fact]
     public void GotoPlot_ShowsOnlyThatPlot_ThenOpensThePanelAfterIt()
     {
-        Boot();
+        TestEnv.Boot();
         TestEnv.Panel<MessagePanelCtrl>().GotoPlot("Ending", "Room01");
         EngineLoop.Step();
         Assert.Equal("门开了，我终于逃了出来。", Txt("MessagePanel/txtMessage"));
@@ -322,7 +310,7 @@ public class GameTests
     [Fact]
     public void StaminaBar_ShowsValueMaxAndCountdown()
     {
-        Boot();
+        TestEnv.Boot();
         Assert.Equal("20", Txt("Stamina/txt_value"));
         Assert.Equal("/20", Txt("Stamina/txt_maxValue"));
         Assert.Equal("05:00", Txt("Stamina/txt_time"));
@@ -333,7 +321,7 @@ public class GameTests
     [Fact]
     public void Stamina_EachPeriodAddsAPoint_UpToMax()
     {
-        Boot();
+        TestEnv.Boot();
         Stamina.ConsumeStamina(2);
         Assert.Equal("18", Txt("Stamina/txt_value"));
         EngineLoop.Run(305);
@@ -348,7 +336,7 @@ public class GameTests
     [Fact]
     public void Stamina_AtZero_RefusesAndShowsTip_AdsAddPlusAmount_SavedInBothStores()
     {
-        Boot();
+        TestEnv.Boot();
         Assert.True(CanConsume());
         Assert.Null(Find("tipStamina"));
         Stamina.ConsumeStamina(25);
@@ -367,9 +355,9 @@ public class GameTests
     [Fact]
     public void Stamina_ReadBackAsTheSmallerOfBothStores()
     {
-        BootOnSave(() => { SaveData.Save("Stamina", 5); PlayerPrefs.SetInt("Stamina", 3); });
+        TestEnv.Boot(() => { SaveData.Save("Stamina", 5); PlayerPrefs.SetInt("Stamina", 3); });
         Assert.Equal("3", Txt("Stamina/txt_value"));
-        BootOnSave(() => SaveData.Save("Stamina", 5));
+        TestEnv.Boot(() => SaveData.Save("Stamina", 5));
         Assert.Equal("20", Txt("Stamina/txt_value"));
     }
 

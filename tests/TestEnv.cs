@@ -50,11 +50,17 @@ public static class TestEnv
     }
 
     /// <summary>
-    /// The start scene as the player builds it: one GameObject carrying Main.
+    /// The start scene as the player builds it: one GameObject carrying Main, started on the save that
+    /// prepareSave leaves.
     /// </summary>
-    public static void Boot()
+    public static void Boot(Action prepareSave = null)
     {
         Fresh();
+        if (prepareSave != null)
+        {
+            prepareSave();
+            Restart();
+        }
         new GameObject("Main").AddComponent<Main>();
         EngineLoop.Run(0.5f);
     }
