@@ -45,13 +45,20 @@ public class BasePzlPanelCtrl : ProjBasePanelCtrl
     }
 
     /// <summary>
-    /// A solved puzzle is shown in its solved layout.
+    /// A solved puzzle is shown in its solved layout, an unsolved one with each button at its saved value.
     /// </summary>
-    public void RestoreSolved()
+    public void RestoreLayout()
     {
         if (PuzzleUtil.ContainsItem(name))
         {
             PuzzleUtil.ApplyPuzzleType(this, name);
+            return;
+        }
+        Singleton<PuzzleDataStore>.Instance.GetPuzzleBtnsByPuzzle(name, out List<PuzzleBtnCOData> buttons);
+        foreach (PuzzleBtnCOData btnData in buttons)
+        {
+            int value = Singleton<PuzzleState>.Instance.GetButtonValue(GameHelpers.JoinUnderscore(btnData.PanelName, btnData.BtnName), btnData.InitValue);
+            PuzzleUtil.ApplyButtonVisual(FindChild<Button>(btnData.BtnName), value, btnData.ValueRange, btnData.SpriteDir, btnData.Sprites);
         }
     }
 }

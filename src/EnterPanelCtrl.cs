@@ -117,7 +117,7 @@ public class EnterPanelCtrl : ProjBasePanelCtrl
             ProjBasePanelCtrl projBasePanelCtrl = Singleton<PanelManager>.Instance.GetPanelCtrl(puzzleCOData.PanelName, PanelLayer.Message);
             if (!(projBasePanelCtrl == null) && projBasePanelCtrl is BasePzlPanelCtrl)
             {
-                (projBasePanelCtrl as BasePzlPanelCtrl).RestoreSolved();
+                (projBasePanelCtrl as BasePzlPanelCtrl).RestoreLayout();
             }
         }
     }

@@ -125,6 +125,21 @@ public class GameTests
     }
 
     [Fact]
+    public void Continue_ShowsAnUnsolvedPuzzleAtItsSavedValues()
+    {
+        TestEnv.Boot(() =>
+        {
+            GameData.SetLastStage("Room01");
+            GameData.GetBtnValues(true)["PzlOrder_btnA"] = 2;
+            GameData.GetBtnValues(true)["PzlOrder_btnB"] = 3;
+            GameData.SaveBtnValues();
+        });
+        TestEnv.Click("btnContinue");
+        EngineLoop.Run(0.5f);
+        Assert.Equal(new[] { "n2", "n3", "n1", "n1" }, "ABCD".Select(c => SpriteOf("PzlOrder/btn" + c)));
+    }
+
+    [Fact]
     public void Continue_WithoutSave_StartsNewGame()
     {
         TestEnv.Boot();
