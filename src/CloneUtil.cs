@@ -16,7 +16,7 @@ public class CloneUtil : MonoBehaviour
         object res;
         System.Type type = obj.GetType();
         //如果是字符串或值类型则直接返回
-        if (type.IsValueType)
+        if (type.IsValueType || type == typeof(string))
         {
             res = (object)obj;
         }

@@ -388,6 +388,7 @@ public class FrameworkTests
             True(c.Child != src.Child && c.Values != src.Values);
         }
         Null(CloneUtil.CloneObject(null));
+        Equal("lever", CloneUtil.CloneObject("lever"));
     }
 
     [Fact]
