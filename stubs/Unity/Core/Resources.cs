@@ -34,11 +34,13 @@ namespace UnityEngine
         public static T[] LoadAll<T>(string path) where T : Object
         {
             var result = new List<T>();
-            var files = new List<string>(Directory.GetFiles(ResolveDir(Normalize(path)), "*", SearchOption.AllDirectories));
+            string dir = ResolveDir(Normalize(path));
+            if (dir == null) return result.ToArray();
+            var files = new List<string>(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
             files.Sort(StringComparer.Ordinal);
             var kind = KindFor(typeof(T));
             foreach (var file in files)
-                if (KindOf(file) == kind) result.Add((T)LoadFile(file, kind));
+                if (file.EndsWith(Ext(kind)) && LoadFile(file, kind) is T asset) result.Add(asset);
             return result.ToArray();
         }
 
@@ -83,13 +85,6 @@ namespace UnityEngine
                 case Kind.Sprite: return ".png";
                 default: return ".wav";
             }
-        }
-
-        static Kind? KindOf(string file)
-        {
-            if (file.EndsWith(".prefab.json")) return Kind.Prefab;
-            if (file.EndsWith(".wav")) return Kind.Audio;
-            return null;
         }
 
         static string ResolveDir(string rel)
