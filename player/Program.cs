@@ -32,24 +32,14 @@ static class Program
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
             Console.WriteLine("> " + line.Trim());
-            string rest = string.Join(" ", words.Skip(1));
             switch (words[0])
             {
                 case "wait": EngineLoop.Run(Number(words[1])); break;
                 case "frame": EngineLoop.Frames(words.Length > 1 ? int.Parse(words[1]) : 1); break;
                 case "click": Deliver(words[1], go => PointerInput.Click(go)); break;
-                case "drag": Deliver(words[1], go => PointerInput.Drag(go, new Vector2(Number(words[2]), Number(words[3])))); break;
-                case "key": Input.Press(words[1]); EngineLoop.Step(); break;
-                case "gui": foreach (string drawn in GUI.Drawn) Console.WriteLine(drawn); break;
-                case "guiclick": GUI.Press(rest); EngineLoop.Step(); break;
-                case "trigger":
-                    GameObject box = Find(words[1]), other = Find(words[2]);
-                    if (box && other) box.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
-                    EngineLoop.Step();
-                    break;
                 case "tree": foreach (GameObject root in EngineLoop.RootObjects) Print(root.transform, 0); break;
                 case "quit": EngineLoop.Quit(); return 0;
-                default: Console.WriteLine("commands: wait S, frame N, click NAME, drag NAME DX DY, key NAME, gui, guiclick TEXT, trigger NAME OTHER, tree, quit"); break;
+                default: Console.WriteLine("commands: wait S, frame N, click NAME, tree, quit"); break;
             }
         }
         EngineLoop.Quit();
