@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -36,7 +37,7 @@ public class ConfigTable<T1, T2> : Singleton<T2> where T1 : ConfigRow, new() whe
             //字段行
             string[] fields = sr.ReadLine().Split(',');
             // Each CSV column name is mapped to a public field of T1. A name with no matching
-            // field gives a null entry.
+            // field gives a null entry, and that column is skipped.
             FieldInfo[] info = new FieldInfo[fields.Length];
             for (int i = 0; i < fields.Length; i++)
             {
@@ -44,10 +45,11 @@ public class ConfigTable<T1, T2> : Singleton<T2> where T1 : ConfigRow, new() whe
             }
 
             string line = null;
-            // Every remaining line becomes a row, so a blank line at the end of the file also goes
-            // through parsing.
+            // Every remaining line that is not blank becomes a row.
             while ((line = sr.ReadLine()) != null)
             {
+                if (line.Trim().Length == 0)
+                    continue;
                 T1 obj = new T1();
                 ParseObj(obj, info, line);
                 _confCache[obj.Id] = obj;
@@ -87,7 +89,10 @@ public class ConfigTable<T1, T2> : Singleton<T2> where T1 : ConfigRow, new() whe
             // A line with more values than header columns runs past the info array.
             FieldInfo fi = info[i];
             string propStr = propStrs[i];
-            if (fi.FieldType == typeof(string))
+            if (fi == null)
+            { //没有对应字段的列
+            }
+            else if (fi.FieldType == typeof(string))
             { //字符串
                 fi.SetValue(obj, propStr);
             }
@@ -97,7 +102,7 @@ public class ConfigTable<T1, T2> : Singleton<T2> where T1 : ConfigRow, new() whe
             }
             else if (fi.FieldType == typeof(float))
             { //浮点数
-                fi.SetValue(obj, float.Parse(propStr));
+                fi.SetValue(obj, float.Parse(propStr, CultureInfo.InvariantCulture));
             }
             else if (fi.FieldType == typeof(bool))
             { //布尔

@@ -10,7 +10,7 @@ public class DesCrypto
     /// <summary>加密字符串</summary>
     /// <param name="str">要加密的字符串</param>
     /// <param name="key">密钥，且必须为8位</param>
-    /// <returns></returns>
+    /// <returns>加密失败时返回null</returns>
     public static string EncryptDes(string str, string key)
     {
         try
@@ -33,14 +33,14 @@ public class DesCrypto
         }
         catch
         {
-            return str;
+            return null;
         }
     }
 
     /// <summary>解密字符串</summary>
     /// <param name="str">要解密的字符串</param>
     /// <param name="key">密钥，且必须为8位</param>
-    /// <returns></returns>
+    /// <returns>解密失败时返回null</returns>
     public static string DecryptDes(string str, string key)
     {
         try
@@ -61,7 +61,7 @@ public class DesCrypto
         }
         catch
         {
-            return str;
+            return null;
         }
     }
 
@@ -73,8 +73,8 @@ public class DesCrypto
     public static void EncryptFile(string originFile, string encryptFile, byte[] keyBytes, byte[] ivBytes)
     {
         //转换为字节流
-        FileStream originStream = new FileStream(originFile, FileMode.Open, FileAccess.Read);
-        FileStream encryptStream = new FileStream(encryptFile, FileMode.OpenOrCreate, FileAccess.Write);
+        using FileStream originStream = new FileStream(originFile, FileMode.Open, FileAccess.Read);
+        using FileStream encryptStream = new FileStream(encryptFile, FileMode.OpenOrCreate, FileAccess.Write);
         encryptStream.SetLength(0);
         //创建文本长度缓存
         Byte[] bytearrayinput = new byte[100];
@@ -105,8 +105,8 @@ public class DesCrypto
     public static void DecryptFile(string encryptFile, string decryptFile, byte[] keyBytes, byte[] ivBytes)
     {
         //转换为字节流
-        FileStream encryptStream = new FileStream(encryptFile, FileMode.Open, FileAccess.Read);
-        FileStream decryptStream = new FileStream(decryptFile, FileMode.OpenOrCreate, FileAccess.Write);
+        using FileStream encryptStream = new FileStream(encryptFile, FileMode.Open, FileAccess.Read);
+        using FileStream decryptStream = new FileStream(decryptFile, FileMode.OpenOrCreate, FileAccess.Write);
         decryptStream.SetLength(0);
         //创建文本长度缓存
         Byte[] bytearrayinput = new byte[100];

@@ -303,12 +303,7 @@ public class Md5Hash
     /// <returns>返回Md5码</returns>
     public static string HashString(string str)
     {
-        char[] chars = str.ToCharArray();
-        byte[] bytes = new byte[chars.Length];
-        for (int i = 0; i < chars.Length; i++)
-        {
-            bytes[i] = (byte)chars[i];
-        }
+        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(str);
         return ToHexString(ComputeHash(bytes), false);
     }
 

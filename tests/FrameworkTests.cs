@@ -289,6 +289,21 @@ public class FrameworkTests
         Equal(("张三", "主角", "李四"), (roles["1"].Name, roles["1"].Remark, roles["2"].Name));
         Equal(("1 2 3", "6"), (Join(roles["1"].Values), Join(roles["3"].Values)));
         Null(roles["9"]);
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { Equal(("7", 1.5f), ScaleTable.Parse("7,no column,1.5")); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+    }
+
+    public class ScaleRow : ConfigRow { public float Scale; }
+    public class ScaleTable : ConfigTable<ScaleRow, ScaleTable>
+    {
+        public static (string, float) Parse(string line)
+        {
+            var row = new ScaleRow();
+            Instance.ParseObj(row, new[] { typeof(ScaleRow).GetField("Id"), null, typeof(ScaleRow).GetField("Scale") }, line);
+            return (row.Id, row.Scale);
+        }
     }
 
     [Fact]
@@ -326,7 +341,7 @@ public class FrameworkTests
     {
         string text = "密室 escape 2232", enc = DesCrypto.EncryptDes(text, "12345678-more"), file = Path.Combine(TestEnv.SaveDir, "f");
         True(enc != text && DesCrypto.DecryptDes(enc, "12345678") == text);
-        Equal((enc, text), (DesCrypto.DecryptDes(enc, "87654321"), DesCrypto.EncryptDes(text, "short")));
+        Equal((null, null), (DesCrypto.DecryptDes(enc, "87654321"), DesCrypto.EncryptDes(text, "short")));
         byte[] data = Encoding.UTF8.GetBytes(enc + text + enc), key = Encoding.ASCII.GetBytes("abcdefgh");
         File.WriteAllBytes(file, data);
         DesCrypto.EncryptFile(file, file + ".des", key, key); DesCrypto.DecryptFile(file + ".des", file + ".out", key, key);
@@ -374,19 +389,27 @@ public class FrameworkTests
     {
         public int Id; public int[] Values; public Node Child; public List<string> Names;
         public string Name { get; set; }
+        public Dictionary<string, int> Counts;
     }
+    public class Tag { public int Id; public List<string> Names; public string Name { get; set; } }
 
     [Fact]
     public void CloneUtil_DeepCopyAndCopyMembers()
     {
-        var src = new Node { Id = 1, Name = "a", Values = new[] { 1, 2 }, Child = new Node { Id = 2 } };
+        var src = new Node { Id = 1, Name = "a", Values = new[] { 1, 2 }, Child = new Node { Id = 2 }, Names = new List<string> { "x", "y" }, Counts = new() { ["k"] = 3 } };
+        src.Child.Child = src;
         var target = new Node { Id = 9 };
         CloneUtil.CopyMembers(src, target);
         foreach (var c in new[] { (Node)CloneUtil.CloneObject(src), target })
         {
-            Equal((1, "a", "1 2", 2), (c.Id, c.Name, Join(c.Values), c.Child.Id));
-            True(c.Child != src.Child && c.Values != src.Values);
+            Equal((1, "a", "1 2", 2, "x y", 3), (c.Id, c.Name, Join(c.Values), c.Child.Id, Join(c.Names), c.Counts["k"]));
+            True(c.Child != src.Child && c.Values != src.Values && c.Names != src.Names && c.Counts != src.Counts);
         }
+        var copy = (Node)CloneUtil.CloneObject(src);
+        Same(copy, copy.Child.Child);
+        var tag = new Tag();
+        CloneUtil.CopyMembers(src, tag);
+        Equal((1, "a", "x y"), (tag.Id, tag.Name, Join(tag.Names)));
         Null(CloneUtil.CloneObject(null));
         Equal("lever", CloneUtil.CloneObject("lever"));
     }
