@@ -24,8 +24,8 @@ public class AnimObjCtrl : MonoBehaviour
             PlayAudio();
         }
 
-        // Sets reading on the enclosing panel and the nav panel; each MyDestroy timer later clears
-        // both through PlayOver.
+        // Sets reading on the enclosing panel and the nav panel; a timer clears both through
+        // PlayOver after delayTime, as each MyDestroy timer does.
         MayHintReading();
     }
 
@@ -61,6 +61,7 @@ public class AnimObjCtrl : MonoBehaviour
 
         var navPanel = uimgr.GetPanelCtrl<NavPanelCtrl>(PanelLayer.Message);
         navPanel.Reading();
+        ETimer.CreateTimer(delayTime, () => PlayOver(panelCtrl));
     }
 
     private void PlayOver(ProjBasePanelCtrl panelCtrl)
@@ -104,13 +105,7 @@ public class AnimObjCtrl : MonoBehaviour
                 clip = animation.GetClip(gameObject.name);
             }
 
-            if (!clip)
-            {
-                // Returning here skips the Animator check and the 0.1 second padding below.
-                return;
-            }
-
-            if (delayTime < clip.length)
+            if (clip && delayTime < clip.length)
             {
                 delayTime = clip.length;
             }

@@ -42,6 +42,11 @@ public class BasePanelCtrl : MonoBehaviour
     bool isOpen;
 
     /// <summary>
+    /// 关闭动画是否正在播放
+    /// </summary>
+    bool isClosing;
+
+    /// <summary>
     /// Holds the panel's open flag. Show and Close check it, so a repeated call is ignored.
     /// </summary>
     public bool EventBus
@@ -482,6 +487,9 @@ public class BasePanelCtrl : MonoBehaviour
         // there is none, or when the field already points at the shared one.
         if (btnInterceptMask && btnInterceptMask != InterceptMask)
             return;
+        // The shared mask goes with a panel that is destroyed while holding it; a new one is made.
+        if (!InterceptMask)
+            CreateInterceptMask();
         btnInterceptMask = InterceptMask;
         btnInterceptMask.transform.SetParent(panelTransform, false);
         // As the first child it renders behind the panel's widgets, yet still catches clicks that
@@ -517,6 +525,11 @@ public class BasePanelCtrl : MonoBehaviour
         {
             FadeIn();
         }
+        else if (FadeMask)
+        {
+            // A close with the fade left the mask opaque.
+            UnityExtensions.SetAlpha(FadeMask, 0f);
+        }
     }
 
     /// <summary>
@@ -540,14 +553,14 @@ public class BasePanelCtrl : MonoBehaviour
     /// <param name="isDestory">是否销毁面板</param>
     public virtual void Close(bool isAnimClose = true, bool isDestory = false)
     {
-        // EventBus stays true until the fade ends, so a Close during the fade runs again.
-        if (!EventBus)
+        // EventBus stays true until the fade ends; a Close during the fade is ignored.
+        if (!EventBus || isClosing)
             return;
         //根据关闭的方式来选择是否需要动画
         if (isAnimClose)
         {
             FadeOut();
-            StartCoroutine(CloseRoutine(isDestory));
+            isClosing = StartCoroutine(CloseRoutine(isDestory)) != null;
         }
         else
         {
@@ -573,6 +586,7 @@ public class BasePanelCtrl : MonoBehaviour
     {
         //等待面板的动画播放结束后，在执行关闭面板的操作
         yield return new WaitForSeconds(fadeDuration);
+        isClosing = false;
         FadeMaskFadeOutCallback(isDestory);
     }
     /// <summary>

@@ -220,11 +220,12 @@ public static class GameData
 
     public static void ClearAll()
     {
-        // btnValuesDict is not cleared here; both stores are then wiped.
+        // Clears the data in memory, then wipes both stores.
         luiItemIds.Clear();
         solvePzlItemIds.Clear();
         changedObjsByKey.Clear();
         btnStateDict.Clear();
+        btnValuesDict.Clear();
         PlayerPrefs.DeleteAll();
 
         SaveData.DeleteAll();

@@ -74,7 +74,7 @@ public class TransformTweener : Singleton<TransformTweener>
             {
                 float.Parse(array2[0].Trim()),
                 float.Parse(array2[1].Trim()),
-                int.Parse(array2[2].Trim()),
+                float.Parse(array2[2].Trim()),
             };
             time = float.Parse(array[2].Trim());
         }

@@ -91,7 +91,8 @@ public class TriggerBox : MonoBehaviour
 			preGo = selfBGRoot.Find(bgName + "(Clone)");
 		}
 		// Destroys the previous background after 3 seconds.
-		Destroy(preGo.gameObject,3);
+		if (preGo)
+			Destroy(preGo.gameObject,3);
 	}
 	#endregion
 

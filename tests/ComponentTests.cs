@@ -91,6 +91,20 @@ public class ComponentTests : IDisposable
         Assert.False(TipShown(TestEnv.Panel<NavPanelCtrl>()));
     }
 
+    [Fact]
+    public void Effect_WithNeitherFlag_ReleasesTheTipsAfterItsClip_RecordsNothing()
+    {
+        TestEnv.Boot();
+        var fx = Effect("FxPanel3", false, false);
+        fx.AddComponent<Animation>().clip = new AnimationClip { length = 1f };
+        var nav = TestEnv.Panel<NavPanelCtrl>();
+        EngineLoop.Run(1.05f);
+        Assert.True(TipShown(fx.transform.parent) && TipShown(nav));
+        EngineLoop.Run(0.1f);
+        Assert.False(TipShown(fx.transform.parent) || TipShown(nav));
+        Assert.True(fx.GetComponent<Animation>() && GameData.GetChangedObject("FxPanel3") == null);
+    }
+
     // Job 11
     [Fact]
     public void Tweens_MoveTurnScaleOverTime_RecordEndState_RestoredOnFreshPanel()

@@ -214,6 +214,8 @@ public class FrameworkTests
         p.Close(true); Run(0.15f);
         True(Shown(p, "btnConfirm") && p.FadeMask.color.a > 0.2f && p.FadeMask.color.a < 0.8f);
         Run(0.25f); False(Shown(p, "btnConfirm"));
+        p.Show(false);
+        True(Shown(p, "btnConfirm") && p.FadeMask.color.a == 0f);
     }
 
     [Fact]
@@ -232,6 +234,9 @@ public class FrameworkTests
         False(Shown(info, "txtName"));
         info.Show(false); info.SwitchTo("ContinuePanel"); Run(0.5f);
         True(Shown(cont, "btnConfirm") && !Shown(info, "txtName"));
+        cont.Close(false, true); Step();
+        info.Show(false);
+        True(BasePanelCtrl.InterceptMask && BasePanelCtrl.InterceptMask.transform.parent == info.transform);
     }
 
     [Fact]
