@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -37,9 +38,11 @@ public class MonoLizer : Singleton<MonoLizer>
         return _monoLizer.StartCoroutine(enumerator);
     }
 
-    public Coroutine StartRoutineByName(string methodName)
+    public Coroutine StartRoutineByName(string methodName, object owner)
     {
-        return _monoLizer.StartCoroutine(methodName);
+        // The coroutine method is looked up on its owner; the host only runs it.
+        MethodInfo method = owner.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        return _monoLizer.StartCoroutine((IEnumerator)method.Invoke(owner, null));
     }
 
 

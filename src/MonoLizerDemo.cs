@@ -4,17 +4,24 @@ using UnityEngine.Events;
 
 class MonoLizerDemo : MonoBehaviour
 {
+    DelayedUpdater updater;
+
     //演示一个普通的类是怎么在里面添加Mono的生命周期函数（Update）和协程的
     private void Start()
     {
         //把DelayedUpdater类的Update作为MonoLizer的UnityAction更新接口
-        var updater = new DelayedUpdater();
-        // Nothing removes the updater again, so its Update keeps being called after this demo
-        // object is destroyed.
+        updater = new DelayedUpdater();
+        // OnDestroy removes the updater again.
         Singleton<MonoLizer>.Instance.AddUpdateCallback(updater.Update);
 
         // The coroutine runs on the MonoLizer, so it is not stopped when this object is destroyed.
         Singleton<MonoLizer>.Instance.StartRoutine(updater.WaitTwoSeconds());
+    }
+
+    private void OnDestroy()
+    {
+        if (updater != null)
+            Singleton<MonoLizer>.Instance.RemoveUpdateCallback(updater.Update);
     }
 }
 

@@ -24,6 +24,8 @@ public class SceneLoader : Singleton<SceneLoader>
 
     IEnumerator ReallyLoadSceneByName(string sceneName, UnityAction func)
     {
+        // LoadScene takes effect on the next frame, also when it reloads the active scene.
+        yield return null;
         while (SceneManager.GetActiveScene().name != sceneName)
         {
             yield return null;
@@ -50,9 +52,9 @@ public class SceneLoader : Singleton<SceneLoader>
 
     IEnumerator ReallyLoadSceneAsyncIndex(int sceneIndex, UnityAction func)
     {
-        // LoadScene takes effect on a later frame, so poll until the new scene is active. If
-        // sceneIndex is already the active scene, this exits at once and the callback runs before
-        // the reload.
+        // LoadScene takes effect on the next frame, also when it reloads the active scene, so wait
+        // for that frame, then poll until the new scene is active.
+        yield return null;
         while (SceneManager.GetActiveScene().buildIndex != sceneIndex)
         {
             //下一帧在判断一次

@@ -155,14 +155,14 @@ public static class UnityExtensions
     }
 
     /// <summary>
-    /// The factor replaces the value (the brightness), and the original alpha is lost because
-    /// HSVToRGB returns alpha 1.
+    /// The factor replaces the value (the brightness); the original alpha is kept.
     /// </summary>
     public static void SetBrightnessHsv(this Material mat, float factor)
     {
         Color.RGBToHSV(mat.color, out var H, out var S, out var _);
         var V = factor;
         Color color = Color.HSVToRGB(H, S, V);
+        color.a = mat.color.a;
         mat.color = color;
     }
 

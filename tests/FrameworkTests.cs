@@ -51,7 +51,11 @@ public class FrameworkTests
         Scenes.LoadFirstScene(); Frames(3);
         seen.Add(Active);
         Scenes.LoadSceneByIndex(1, () => seen.Add(Active)); Frames(3);
-        Equal("Scene_02 Scene_01 Scene_02", Join(seen));
+        temp = new GameObject("temp");
+        Step(() => Scenes.LoadSceneByIndex(1, () => seen.Add(temp == null ? "reloaded" : "old"))); Frames(3);
+        temp = new GameObject("temp");
+        Step(() => Scenes.LoadSceneByName("Scene_02", () => seen.Add(temp == null ? "reloaded" : "old"))); Frames(3);
+        Equal("Scene_02 Scene_01 Scene_02 reloaded reloaded", Join(seen));
     }
 
     [Fact]
@@ -170,13 +174,17 @@ public class FrameworkTests
         {
             new GameObject("demo").AddComponent(Type.GetType("MonoLizerDemo, Game"));
             Singleton<MonoLizer>.Instance.AddUpdateCallback(tick);
-            Singleton<MonoLizer>.Instance.StartRoutine(After(1f, () => done = true)); Frames(3);
+            Singleton<MonoLizer>.Instance.StartRoutine(After(1f, () => done = true));
+            Singleton<MonoLizer>.Instance.StartRoutineByName(nameof(RunByName), this); Frames(3);
             Singleton<MonoLizer>.Instance.RemoveUpdateCallback(tick);
             SceneManager.LoadScene("Scene_02"); Run(3f);
         });
-        True(ticks == 3 && done);
+        True(ticks == 3 && done && ranByName);
         Empty(log);
     }
+
+    bool ranByName;
+    IEnumerator RunByName() { ranByName = true; yield break; }
 
     [Fact]
     public void MonoEventCaller_LifecycleEvents()
@@ -467,13 +475,13 @@ public class FrameworkTests
     [Fact]
     public void SetBrightnessHsv_SetsValueKeepsSaturation()
     {
-        foreach (var c in new[] { new Color(0.8f, 0.4f, 0.2f), new Color(0.1f, 0.2f, 0.6f) })
+        foreach (var c in new[] { new Color(0.8f, 0.4f, 0.2f), new Color(0.1f, 0.2f, 0.6f, 0.5f) })
         {
             var mat = new Material((Shader)null) { color = c };
             mat.SetBrightnessHsv(0.5f);
             Color.RGBToHSV(c, out float h0, out float s0, out _);
             Color.RGBToHSV(mat.color, out float h, out float s, out float v);
-            Equal($"{h0:0.000} {s0:0.000} 0.500", $"{h:0.000} {s:0.000} {v:0.000}");
+            Equal($"{h0:0.000} {s0:0.000} 0.500 {c.a}", $"{h:0.000} {s:0.000} {v:0.000} {mat.color.a}");
         }
     }
 
