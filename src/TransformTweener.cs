@@ -1,4 +1,5 @@
 using DG.Tweening;
+using System.Globalization;
 using UnityEngine;
 
 public class TransformTweener : Singleton<TransformTweener>
@@ -26,11 +27,11 @@ public class TransformTweener : Singleton<TransformTweener>
             });
             pos = new float[]
             {
-                float.Parse(array2[0].Trim()),
-                float.Parse(array2[1].Trim())
+                float.Parse(array2[0].Trim(), CultureInfo.InvariantCulture),
+                float.Parse(array2[1].Trim(), CultureInfo.InvariantCulture)
             };
             // Missing fields cause index or parse exceptions; nothing in this method catches them.
-            time = float.Parse(array[2].Trim());
+            time = float.Parse(array[2].Trim(), CultureInfo.InvariantCulture);
         }
         if (pos.Length != 2)
         {
@@ -72,11 +73,11 @@ public class TransformTweener : Singleton<TransformTweener>
             });
             pos = new float[]
             {
-                float.Parse(array2[0].Trim()),
-                float.Parse(array2[1].Trim()),
-                float.Parse(array2[2].Trim()),
+                float.Parse(array2[0].Trim(), CultureInfo.InvariantCulture),
+                float.Parse(array2[1].Trim(), CultureInfo.InvariantCulture),
+                float.Parse(array2[2].Trim(), CultureInfo.InvariantCulture),
             };
-            time = float.Parse(array[2].Trim());
+            time = float.Parse(array[2].Trim(), CultureInfo.InvariantCulture);
         }
         if (pos.Length != 3)
         {
@@ -116,10 +117,10 @@ public class TransformTweener : Singleton<TransformTweener>
             });
             pos = new float[]
             {
-                float.Parse(array2[0].Trim()),
-                float.Parse(array2[1].Trim())
+                float.Parse(array2[0].Trim(), CultureInfo.InvariantCulture),
+                float.Parse(array2[1].Trim(), CultureInfo.InvariantCulture)
             };
-            time = float.Parse(array[2].Trim());
+            time = float.Parse(array[2].Trim(), CultureInfo.InvariantCulture);
         }
         if (pos.Length != 2)
         {

@@ -153,7 +153,10 @@ public class ComponentTests : IDisposable
         Assert.InRange(door.localPosition.x, 1f, 9.9f);
         EngineLoop.Run(0.3f);
         Assert.Equal(10f, door.localPosition.x);
-        Singleton<TransformTweener>.Instance.MoveBy(panel, "door;10,0;0.2");
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { Singleton<TransformTweener>.Instance.MoveBy(panel, "door;10,0;0.2"); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         EngineLoop.Run(0.3f);
         Assert.Equal(20f, door.localPosition.x);
     }
