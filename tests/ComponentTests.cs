@@ -153,10 +153,7 @@ public class ComponentTests : IDisposable
         Assert.InRange(door.localPosition.x, 1f, 9.9f);
         EngineLoop.Run(0.3f);
         Assert.Equal(10f, door.localPosition.x);
-        var culture = System.Globalization.CultureInfo.CurrentCulture;
-        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-        try { Singleton<TransformTweener>.Instance.MoveBy(panel, "door;10,0;0.2"); }
-        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        TestEnv.InDecimalCommaLocale(() => Singleton<TransformTweener>.Instance.MoveBy(panel, "door;10,0;0.2"));
         EngineLoop.Run(0.3f);
         Assert.Equal(20f, door.localPosition.x);
     }

@@ -302,10 +302,7 @@ public class FrameworkTests
         Equal(("张三", "主角", "李四"), (roles["1"].Name, roles["1"].Remark, roles["2"].Name));
         Equal(("1 2 3", "6"), (Join(roles["1"].Values), Join(roles["3"].Values)));
         Null(roles["9"]);
-        var culture = System.Globalization.CultureInfo.CurrentCulture;
-        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-        try { Equal(("7", 1.5f), ScaleTable.Parse("7,no column,1.5")); }
-        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        TestEnv.InDecimalCommaLocale(() => Equal(("7", 1.5f), ScaleTable.Parse("7,no column,1.5")));
     }
 
     public class ScaleRow : ConfigRow { public float Scale; }

@@ -16,6 +16,17 @@ public static class TestEnv
 {
     public static string SaveDir;
 
+    /// <summary>
+    /// Runs the action on a system whose locale writes decimals with a comma.
+    /// </summary>
+    public static void InDecimalCommaLocale(Action act)
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { act(); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+    }
+
     public static void Fresh()
     {
         EngineLoop.Reset();
