@@ -9,7 +9,7 @@ public class EcentCenterDemo : MonoBehaviour
     private void Start()
     {
         //普通的事件
-        EventCenter.Subscribe2(GameEvent.PlayerDead, OnPlayerDead);
+        EventCenter.Subscribe(GameEvent.PlayerDead, OnPlayerDead);
 
         //传参的事件
         EventCenter.Subscribe<SomePlayer>(GameEvent.PlayerDead, OnPlayerDeadWithPlayer);
@@ -27,7 +27,7 @@ public class EcentCenterDemo : MonoBehaviour
 
     private void OnDestroy()
     {
-        EventCenter.Unsubscribe2(GameEvent.PlayerDead, OnPlayerDead);
+        EventCenter.Unsubscribe(GameEvent.PlayerDead, OnPlayerDead);
         EventCenter.Unsubscribe<SomePlayer>(GameEvent.PlayerDead, OnPlayerDeadWithPlayer);
     }
 }

@@ -23,7 +23,7 @@ public class EventCenter : Singleton<EventCenter>
         }
     }
 
-    public static void Subscribe2(GameEvent gameEvent, UnityEngine.Events.UnityAction action)
+    public static void Subscribe(GameEvent gameEvent, UnityEngine.Events.UnityAction action)
     {
         if (parameterlessDic.ContainsKey(gameEvent))
         {
@@ -54,7 +54,7 @@ public class EventCenter : Singleton<EventCenter>
         }
     }
 
-    public static void Unsubscribe2(GameEvent gameEvent, UnityEngine.Events.UnityAction action)
+    public static void Unsubscribe(GameEvent gameEvent, UnityEngine.Events.UnityAction action)
     {
         if (parameterlessDic.ContainsKey(gameEvent))
         {

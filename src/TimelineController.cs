@@ -25,14 +25,14 @@ public class TimelineController : MonoBehaviour
             Play();
             return;
         }
-        else EventCenter.Subscribe2(GameEvent.BossOn, OnBossOn);
+        else EventCenter.Subscribe(GameEvent.BossOn, OnBossOn);
         Vector3 tempV = Vector3.zero;
         transform.position = new Vector3(tempV.x,transform.position.y,tempV.z);
     }
 
     void OnDestroy()
     {        
-        EventCenter.Unsubscribe2(GameEvent.BossOn, OnBossOn);
+        EventCenter.Unsubscribe(GameEvent.BossOn, OnBossOn);
     }
 
     void Play()

@@ -466,8 +466,8 @@ public class ComponentTests : IDisposable
     {
         TestEnv.Fresh();
         var seen = new List<GameEvent>();
-        EventCenter.Subscribe2(GameEvent.KeyDown_Fire, () => seen.Add(GameEvent.KeyDown_Fire));
-        EventCenter.Subscribe2(GameEvent.KeyDown_W, () => seen.Add(GameEvent.KeyDown_W));
+        EventCenter.Subscribe(GameEvent.KeyDown_Fire, () => seen.Add(GameEvent.KeyDown_Fire));
+        EventCenter.Subscribe(GameEvent.KeyDown_W, () => seen.Add(GameEvent.KeyDown_W));
         Singleton<InputManager>.Instance.IsEnabled = true;
         Input.Press("Fire1");
         EngineLoop.Step();
@@ -481,8 +481,8 @@ public class ComponentTests : IDisposable
     {
         TestEnv.Fresh();
         int published = 0;
-        EventCenter.Subscribe2(GameEvent.KeyDown_Fire, () => published++);
-        EventCenter.Subscribe2(GameEvent.KeyDown_W, () => published++);
+        EventCenter.Subscribe(GameEvent.KeyDown_Fire, () => published++);
+        EventCenter.Subscribe(GameEvent.KeyDown_W, () => published++);
         _ = Singleton<InputManager>.Instance;
         EngineLoop.Step();
         Input.Press("Fire1");

@@ -127,11 +127,11 @@ public class FrameworkTests
         UnityAction<int> a = i => got.Add("a" + i), b = i => got.Add("b" + i);
         UnityAction p = () => got.Add("p"), q = () => got.Add("q");
         void Fire(int n) { EventCenter.Publish(W, n); EventCenter.Publish(F); }
-        EventCenter.Subscribe(W, a); EventCenter.Subscribe(W, b); EventCenter.Subscribe2(F, p); EventCenter.Subscribe2(F, q);
+        EventCenter.Subscribe(W, a); EventCenter.Subscribe(W, b); EventCenter.Subscribe(F, p); EventCenter.Subscribe(F, q);
         Fire(1);
-        EventCenter.Unsubscribe(W, a); EventCenter.Unsubscribe2(F, p);
+        EventCenter.Unsubscribe(W, a); EventCenter.Unsubscribe(F, p);
         Fire(2);
-        EventCenter.Unsubscribe<int>(W, null); EventCenter.Unsubscribe2(F, null);
+        EventCenter.Unsubscribe<int>(W, null); EventCenter.Unsubscribe(F, null);
         Fire(3);
         EventCenter.Subscribe(W, a); EventCenter.Clear();
         Fire(4);
