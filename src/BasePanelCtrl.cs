@@ -49,7 +49,7 @@ public class BasePanelCtrl : MonoBehaviour
     /// <summary>
     /// Holds the panel's open flag. Show and Close check it, so a repeated call is ignored.
     /// </summary>
-    public bool EventBus
+    public bool IsOpen
     {
         get { return isOpen; }
         set { isOpen = value; }
@@ -131,8 +131,8 @@ public class BasePanelCtrl : MonoBehaviour
             }
         }
 
-        var inputFiedls = gameObject.GetComponentsInChildren<InputField>(true);
-        foreach (var inputField in inputFiedls)
+        var inputFields = gameObject.GetComponentsInChildren<InputField>(true);
+        foreach (var inputField in inputFields)
         {
             string tmpName = inputField.gameObject.name;
             //将物体名字作为字典的key,查找该物体上的控件，作为字典的value
@@ -243,7 +243,7 @@ public class BasePanelCtrl : MonoBehaviour
         if (isOpenByDefault)
         {
             // The initial state follows isOpenByDefault. A panel that starts open already has
-            // EventBus true, so a later Show returns early.
+            // IsOpen true, so a later Show returns early.
             OpenPanel();
         }
         else
@@ -265,13 +265,13 @@ public class BasePanelCtrl : MonoBehaviour
     protected void OpenPanel()
     {
         UnityExtensions.ActivateOthers(gameObject, "tip");
-        EventBus = true;
+        IsOpen = true;
     }
 
     protected void HidePanel()
     {
         UnityExtensions.DeactivateOthers(gameObject, "tip");
-        EventBus = false;
+        IsOpen = false;
     }
 
 
@@ -365,11 +365,11 @@ public class BasePanelCtrl : MonoBehaviour
     /// <summary>
     /// 查找物体下的所有组件，并添加到控件字典中
     /// </summary>
-    /// <param name="tempOb">检查游戏物体</param>
-    private void GetType<T>(GameObject tempOb) where T : Component
+    /// <param name="root">检查游戏物体</param>
+    private void AddControls<T>(GameObject root) where T : Component
     {
         //找到该物体上的所有的脚本或者组件
-        var components = tempOb.GetComponentsInChildren<T>(true);
+        var components = root.GetComponentsInChildren<T>(true);
         //遍历该自动化对象上的所有的脚本组件
         foreach (var c in components)
         {
@@ -390,11 +390,11 @@ public class BasePanelCtrl : MonoBehaviour
     /// <summary>
     /// 将物体下的所有组件从控件字典中移除
     /// </summary>
-    /// <param name="tempOb">检查游戏物体</param>
-    private void RemoveType<T>(GameObject tempOb) where T : Component
+    /// <param name="root">检查游戏物体</param>
+    private void RemoveControls<T>(GameObject root) where T : Component
     {
         //找到该物体上的所有的脚本或者组件
-        var components = tempOb.GetComponentsInChildren<T>(true);
+        var components = root.GetComponentsInChildren<T>(true);
         //遍历该自动化对象上的所有的脚本组件
         foreach (var c in components)
         {
@@ -515,7 +515,7 @@ public class BasePanelCtrl : MonoBehaviour
     /// <param name="isAnimShow">是否播放入场动画</param>
     public virtual void Show(bool isAnimShow = true)
     {
-        if (EventBus)
+        if (IsOpen)
             return;
 
         AttachInterceptMask(transform);
@@ -550,22 +550,22 @@ public class BasePanelCtrl : MonoBehaviour
     /// 有动画的 会插入动画的时间 影响隐藏时间
     /// </summary>
     /// <param name="isAnimClose">设置是否需要播放动画</param>
-    /// <param name="isDestory">是否销毁面板</param>
-    public virtual void Close(bool isAnimClose = true, bool isDestory = false)
+    /// <param name="isDestroy">是否销毁面板</param>
+    public virtual void Close(bool isAnimClose = true, bool isDestroy = false)
     {
-        // EventBus stays true until the fade ends; a Close during the fade is ignored.
-        if (!EventBus || isClosing)
+        // IsOpen stays true until the fade ends; a Close during the fade is ignored.
+        if (!IsOpen || isClosing)
             return;
         //根据关闭的方式来选择是否需要动画
         if (isAnimClose)
         {
             FadeOut();
-            isClosing = StartCoroutine(CloseRoutine(isDestory)) != null;
+            isClosing = StartCoroutine(CloseRoutine(isDestroy)) != null;
         }
         else
         {
             // Without animation the panel is hidden or destroyed at once.
-            FadeMaskFadeOutCallback(isDestory);
+            FadeMaskFadeOutCallback(isDestroy);
         }
     }
 
@@ -573,21 +573,21 @@ public class BasePanelCtrl : MonoBehaviour
     /// <summary>
     /// 用于淡出遮罩淡出后的回调
     /// </summary>
-    void FadeMaskFadeOutCallback(bool isDestory = false)
+    void FadeMaskFadeOutCallback(bool isDestroy = false)
     {
         // Destroying triggers OnDestroy, which removes the panel from PanelManager.
-        if (isDestory)
+        if (isDestroy)
             Destroy(this.gameObject);
         else
             HidePanel();
     }
 
-    System.Collections.IEnumerator CloseRoutine(bool isDestory = false)
+    System.Collections.IEnumerator CloseRoutine(bool isDestroy = false)
     {
         //等待面板的动画播放结束后，在执行关闭面板的操作
         yield return new WaitForSeconds(fadeDuration);
         isClosing = false;
-        FadeMaskFadeOutCallback(isDestory);
+        FadeMaskFadeOutCallback(isDestroy);
     }
     /// <summary>
     /// 切换panel时使用
@@ -625,7 +625,7 @@ public class BasePanelCtrl : MonoBehaviour
         go.transform.localScale = Vector3.one;
         // Indexes the new object's Transforms only, so FindChild<Button> does not see buttons
         // inside it.
-        GetType<Transform>(go);
+        AddControls<Transform>(go);
         return go;
     }
 
@@ -635,7 +635,7 @@ public class BasePanelCtrl : MonoBehaviour
     /// <param name="go">需要摧毁的物体</param>
     public virtual void RemoveChild(GameObject go)
     {
-        RemoveType<Transform>(go);
+        RemoveControls<Transform>(go);
         Destroy(go);
     }
 
@@ -648,9 +648,9 @@ public class BasePanelCtrl : MonoBehaviour
     {
         // The object passed as parent is the one replaced. Its own parent is read before the
         // destroy, and the new child goes there.
-        Transform tmpTrans = parent.parent;
+        Transform newParent = parent.parent;
         RemoveChild(parent.gameObject);
-        return InstantiateChild(cloneName, tmpTrans);
+        return InstantiateChild(cloneName, newParent);
     }
 
     public virtual void OnHidden()
