@@ -5,7 +5,7 @@ public class FlagState
     /// <summary>
     /// Bit set shared across the game; each flag has its own bit.
     /// </summary>
-    private static int debugTask = 0;
+    private static int flags = 0;
 
     public const int FlagNone = 0;
     public const int FlagOne = 1;
@@ -16,16 +16,16 @@ public class FlagState
 
     public static void AddFlag(int mask)
     {
-        debugTask |= mask;
+        flags |= mask;
     }
 
     public static void Clear(int mask)
     {
         // Clears only the bits in mask and keeps the others.
-        debugTask &= ~mask;
+        flags &= ~mask;
     }
 
-    public static bool IsEmpty => debugTask == 0;
-    public static bool HasFlagTwo => (debugTask & FlagTwo) == FlagTwo;
-    public static bool HasFlagOne => (debugTask & FlagOne) == FlagOne;
+    public static bool IsEmpty => flags == 0;
+    public static bool HasFlagTwo => (flags & FlagTwo) == FlagTwo;
+    public static bool HasFlagOne => (flags & FlagOne) == FlagOne;
 }

@@ -232,10 +232,7 @@ public class PuzzleBtnCOData
 		}
 	}
 
-	/// <summary>
-	/// Reads and writes the serialized vertIncLimit field.
-	/// </summary>
-	public float[] LinkStore
+	public float[] VertIncLimit
 	{
 		get
 		{
