@@ -49,7 +49,7 @@ public class BasePzlPanelCtrl : ProjBasePanelCtrl
     /// </summary>
     public void RestoreLayout()
     {
-        if (PuzzleUtil.ContainsItem(name))
+        if (PuzzleUtil.IsSolved(name))
         {
             PuzzleUtil.ApplyPuzzleType(this, name);
             return;

@@ -18,7 +18,7 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
     }
     public void HandleButtonPress(Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle, PuzzleBtnCOData btnData)
     {
-        int count = btnData.Phase;
+        int phase = btnData.Phase;
         bool skipCheck = puzzle.ManualCheck;
         // Pressing the current last button again is ignored, so a value is never appended twice in
         // a row.
@@ -46,7 +46,7 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
         state.LastButton = button;
         if (!skipCheck)
         {
-            ConfirmPuzzleStep(count, button, panel, puzzle);
+            ConfirmPuzzleStep(phase, button, panel, puzzle);
         }
     }
     /// <summary>
@@ -59,7 +59,7 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
         {
             return true;
         }
-        int index = btnData.InitValue;
+        int value = btnData.InitValue;
         string key = GameHelpers.JoinUnderscore(btnData.PanelName, state.LastButton.name);
         Singleton<PuzzleDataStore>.Instance.TryGetPuzzleBtn(key, out var lastBtn);
         string neighbours = PuzzleUtil.BuildSequenceString(lastBtn.InitValue, puzzle.ValueRange, puzzle.CountsPerRow);
@@ -69,7 +69,7 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
         }
         // This is a substring test on the concatenated neighbour values, so with multi-digit
         // values a partial match can count as adjacent.
-        if (neighbours.Contains(index.ToString()))
+        if (neighbours.Contains(value.ToString()))
         {
             return true;
         }
@@ -88,27 +88,23 @@ public class LinePuzzleHandler : Singleton<LinePuzzleHandler>, IPuzzleHandler
         lineRenderer.positionCount = linePoints.Count;
         lineRenderer.SetPositions(linePoints.ToArray());
     }
-    public void ConfirmPuzzleStep(int count, Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle)
+    public void ConfirmPuzzleStep(int phase, Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle)
     {
         if (CheckResult(puzzle, out bool wrong))
         {
-            state.Right(count, button, panel, puzzle);
+            state.Right(phase, button, panel, puzzle);
             ResetState();
         }
         else if (wrong)
         {
-            state.Wrong(count, button, panel, puzzle);
+            state.Wrong(phase, button, panel, puzzle);
         }
     }
     public bool CheckResult(PuzzleCOData puzzle, out bool wrong)
     {
-        string puzzleId = puzzle.Id;
-        string answer = puzzle.Answer;
-        string extraA = puzzle.RightTip;
-        string extraB = puzzle.WrongTip;
-        return CompareResult(puzzleId, answer, extraA, extraB, out wrong);
+        return CompareResult(puzzle.Id, puzzle.Answer, puzzle.RightTip, puzzle.WrongTip, out wrong);
     }
-    private bool CompareResult(string puzzleId, string answer, string extraA, string extraB, out bool wrong)
+    private bool CompareResult(string puzzleId, string answer, string rightTip, string wrongTip, out bool wrong)
     {
         // A shorter input is still in progress: it is neither right nor wrong yet, so nothing is
         // reset.

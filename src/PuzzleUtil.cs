@@ -140,7 +140,7 @@ public class PuzzleUtil
         {
             // Rotate types show the value by turning the first child in equal steps instead of
             // swapping the sprite. Example: 4 values, index 2 gives -180 degrees.
-            if (puzzleType == "103" || puzzleType == "103-2") // 旋转九宫格内的刚体2
+            if (puzzleType == PzlType.RotateValue || puzzleType == PzlType.RotateValue2) // 旋转九宫格内的刚体2
             {
                 float angle = 360f / values.Length; // 圆周360 / 刚体个数
                 button.transform.GetChild(0).eulerAngles = new Vector3(0f, 0f, -angle * curIndex);
@@ -164,10 +164,10 @@ public class PuzzleUtil
         button.GetComponent<Image>().sprite = sprite;
     }
     /// <summary>
-    /// newIdx receives the next value and newBtnIdx its position in values. Returns false if value
+    /// newValue receives the next value and newIndex its position in values. Returns false if value
     /// is not in values or the mode is unknown, and the caller then ignores the click.
     /// </summary>
-    public static bool AdvanceIndex(int value, int[] values, ref int newIdx, ref int newBtnIdx, string mode, ref bool isBackward, int clickCount)
+    public static bool AdvanceIndex(int value, int[] values, ref int newValue, ref int newIndex, string mode, ref bool isBackward, int clickCount)
     {
         for (int i = 0; i < values.Length; i++)
         {
@@ -179,26 +179,26 @@ public class PuzzleUtil
                     // that the button is finished.
                     if (i == values.Length - 1)
                     {
-                        newIdx = value;
-                        newBtnIdx = i;
+                        newValue = value;
+                        newIndex = i;
                     }
                     else
                     {
-                        newIdx = values[i + 1];
-                        newBtnIdx = i + 1;
+                        newValue = values[i + 1];
+                        newIndex = i + 1;
                     }
                 }
                 else if (mode == EnumExtensions.ToConfigKey(PuzzleMode.Loop))
                 {
                     if (i == values.Length - 1)
                     {
-                        newIdx = values[0];
-                        newBtnIdx = 0;
+                        newValue = values[0];
+                        newIndex = 0;
                     }
                     else
                     {
-                        newIdx = values[i + 1];
-                        newBtnIdx = i + 1;
+                        newValue = values[i + 1];
+                        newIndex = i + 1;
                     }
                 }
                 else if(mode == EnumExtensions.ToConfigKey(PuzzleMode.PingPong_Ring))
@@ -211,40 +211,40 @@ public class PuzzleUtil
                             // the number of values, then jumps to the last value and reverses.
                             if(clickCount < values.Length)
                             {
-                                newIdx = values[1];
-                                newBtnIdx = 1;
+                                newValue = values[1];
+                                newIndex = 1;
 
                             }
                             else
                             {
-                                newIdx = values[values.Length-1];
-                                newBtnIdx = values.Length - 1;
+                                newValue = values[values.Length-1];
+                                newIndex = values.Length - 1;
                                 isBackward = !isBackward;
                             }
                         }
                         else if (i == values.Length - 1)//如果点击到最后一个
                         {
-                            newIdx = values[0];
-                            newBtnIdx = 0;
+                            newValue = values[0];
+                            newIndex = 0;
                         }
                         else
                         {
-                            newIdx = values[i + 1];
-                            newBtnIdx = i + 1;
+                            newValue = values[i + 1];
+                            newIndex = i + 1;
                         }
                     }
                     else
                     {
                         if (i == 0)
                         {
-                            newIdx = values[1];
-                            newBtnIdx = 1;
+                            newValue = values[1];
+                            newIndex = 1;
                             isBackward = !isBackward;
                         }
                         else
                         {
-                            newIdx = values[i-1];
-                            newBtnIdx = i - 1;
+                            newValue = values[i-1];
+                            newIndex = i - 1;
                         }
                     }
                 }
@@ -256,14 +256,14 @@ public class PuzzleUtil
                         {
                             // At the end, the line bounces back one step; with a single value,
                             // values.Length - 2 is -1 and the index is out of range.
-                            newBtnIdx = values.Length - 2;
-                            newIdx = values[newBtnIdx];
+                            newIndex = values.Length - 2;
+                            newValue = values[newIndex];
                             isBackward = !isBackward;
                         }
                         else
                         {
-                            newIdx = values[i + 1];
-                            newBtnIdx = i + 1;
+                            newValue = values[i + 1];
+                            newIndex = i + 1;
                         }
                     }
                     else
@@ -272,14 +272,14 @@ public class PuzzleUtil
                         {
                             // At the start while going backward, it turns forward to position 1,
                             // which needs at least two values.
-                            newBtnIdx = 1;
-                            newIdx = values[newBtnIdx];
+                            newIndex = 1;
+                            newValue = values[newIndex];
                             isBackward = !isBackward;
                         }
                         else
                         {
-                            newIdx = values[i - 1];
-                            newBtnIdx = i - 1;
+                            newValue = values[i - 1];
+                            newIndex = i - 1;
                         }
                     }
                 }
@@ -303,37 +303,37 @@ public class PuzzleUtil
             return;
         }
         var type = puzzle.PzlType;
-        if (type == "101")
+        if (type == PzlType.ValueCombination)
         {
             ApplyValueCombination(panel, puzzle);
             return;
         }
-        if (type == "102")
+        if (type == PzlType.SwapValue)
         {
             ApplySwapValue(panel, puzzle);
             return;
         }
-        if (type == "103")
+        if (type == PzlType.RotateValue)
         {
             ApplyRotateValue(panel, puzzle);
             return;
         }
-        if (type == "103-2")
+        if (type == PzlType.RotateValue2)
         {
             ApplyRotateValue2(panel, puzzle);
             return;
         }
-        if (type == "201")
+        if (type == PzlType.OrderClick)
         {
             ApplyOrderClick(panel, puzzle);
             return;
         }
-        if (type == "202")
+        if (type == PzlType.LineConnect)
         {
             ApplyLineConnect(panel, puzzle);
             return;
         }
-        if (type == "203")
+        if (type == PzlType.OrderClickASwitchValue)
         {
             ApplyOrderClickSwitch(panel, puzzle);
             return;
@@ -346,10 +346,9 @@ public class PuzzleUtil
         List<Vector3> points = new List<Vector3>(9);
         // Draws a line through every button in data order and locks them, so a solved line puzzle
         // shows its full path.
-        LineRenderer lr = panel.transform.GetComponentInChildren<LineRenderer>();
-        lr.widthMultiplier = 50f;
-        string puzzleId = puzzle.Id;
-        Singleton<PuzzleDataStore>.Instance.GetPuzzleBtnsByPuzzle(puzzleId, out List<PuzzleBtnCOData> buttons);
+        LineRenderer line = panel.transform.GetComponentInChildren<LineRenderer>();
+        line.widthMultiplier = 50f;
+        Singleton<PuzzleDataStore>.Instance.GetPuzzleBtnsByPuzzle(puzzle.Id, out List<PuzzleBtnCOData> buttons);
         for (int i = 0; i < buttons.Count; i++)
         {
             PuzzleBtnCOData btnData = buttons[i];
@@ -357,8 +356,8 @@ public class PuzzleUtil
             points.Add(button.transform.position);
             button.interactable = false;
         }
-        lr.positionCount = points.Count;
-        lr.SetPositions(points.ToArray());
+        line.positionCount = points.Count;
+        line.SetPositions(points.ToArray());
     }
 
     private static void ApplyOrderClick(BasePzlPanelCtrl panel, PuzzleCOData puzzle)
@@ -400,32 +399,31 @@ public class PuzzleUtil
     /// </summary>
     public static void ApplyAllButtons(BasePzlPanelCtrl panel, PuzzleCOData puzzle)
     {
-        string[] obj = puzzle.Sprites;
+        string[] sprites = puzzle.Sprites;
         string dir = puzzle.SpriteDir;
-        int[] idxList = puzzle.ValueRange;
-        var puzzleId = puzzle.Id;
+        int[] values = puzzle.ValueRange;
         var type = puzzle.PzlType;
-        Singleton<PuzzleDataStore>.Instance.GetPuzzleBtnsByPuzzle(puzzleId, out List<PuzzleBtnCOData> list);
+        Singleton<PuzzleDataStore>.Instance.GetPuzzleBtnsByPuzzle(puzzle.Id, out List<PuzzleBtnCOData> list);
         for (int i = 0; i < list.Count; i++)
         {
             PuzzleBtnCOData puzzleBtnCoData = list[i];
             if (puzzleBtnCoData.ValueRange.Length != 0)
             {
-                idxList = puzzleBtnCoData.ValueRange;
+                values = puzzleBtnCoData.ValueRange;
             }
             if (puzzleBtnCoData.Sprites.Length != 0)
             {
                 dir = puzzleBtnCoData.SpriteDir;
-                obj = puzzleBtnCoData.Sprites;
+                sprites = puzzleBtnCoData.Sprites;
             }
             // 某个按钮的索引（0、1、2）
-            int idx = puzzleBtnCoData.RightValue;
+            int value = puzzleBtnCoData.RightValue;
             var btn = panel.FindChild<Button>(puzzleBtnCoData.BtnName);
             // Plain order-click buttons keep their images, and every button is locked afterwards.
             if (type != PzlType.OrderClick)
             { 
                 // 根据方向 更换图片
-                ApplyButtonVisual(btn, idx, idxList, dir, obj, type);
+                ApplyButtonVisual(btn, value, values, dir, sprites, type);
 
                 // 带其他属性的旋转玩法
                 if (type == PzlType.RotateValue2)
@@ -452,10 +450,10 @@ public class PuzzleUtil
         }
         // Moves the target by offset times steps. Example: offset (10, 0) with steps 2 moves it by
         // (20, 0).
-        transform.localPosition += new Vector3(offset[0], offset[1], 0f) * (float)steps;
+        transform.localPosition += new Vector3(offset[0], offset[1], 0f) * steps;
     }
 
-    internal static bool ContainsItem(string id)
+    internal static bool IsSolved(string id)
     {
         return GameData.GetSolvedPuzzles().Contains(id);
     }
@@ -463,8 +461,7 @@ public class PuzzleUtil
 
     public static void DisableButtons(ProjBasePanelCtrl panel, PuzzleCOData puzzle)
     {
-        string puzzleId = puzzle.Id;
-        Singleton<PuzzleDataStore>.Instance.GetPuzzleBtnsByPuzzle(puzzleId, out List<PuzzleBtnCOData> buttons);
+        Singleton<PuzzleDataStore>.Instance.GetPuzzleBtnsByPuzzle(puzzle.Id, out List<PuzzleBtnCOData> buttons);
         foreach (PuzzleBtnCOData btnData in buttons)
         {
             panel.FindChild<Button>(btnData.BtnName).interactable = false;

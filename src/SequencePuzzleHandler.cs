@@ -20,54 +20,50 @@ public class SequencePuzzleHandler : Singleton<SequencePuzzleHandler>, IPuzzleHa
         string key = GameHelpers.JoinUnderscore(panel.name, button.name);
         // The button's current value is kept in state under "panel_button", with the configured
         // btnData.InitValue as its starting value.
-        int idx = state.GetButtonValue(key, btnData.InitValue);
-        int direction = 0; // 方向
-        int newIdx = 0;
+        int value = state.GetButtonValue(key, btnData.InitValue);
+        int newIndex = 0;
+        int newValue = 0;
         int[] values = btnData.ValueRange;
         string mode = btnData.ValueLoopType;
-        int count = btnData.Phase;
+        int phase = btnData.Phase;
         bool skipCheck = puzzle.ManualCheck;
-        if (!PuzzleUtil.AdvanceIndex(idx, values, ref newIdx, ref direction, mode, ref btnData.IsBackward, btnData.ClickCount))
+        if (!PuzzleUtil.AdvanceIndex(value, values, ref newValue, ref newIndex, mode, ref btnData.IsBackward, btnData.ClickCount))
         {
             return;
         }
         // In Once mode, a button already on its final value yields no step, so extra clicks add
         // nothing to the answer.
-        if (btnData.ValueLoopType == PuzzleMode.Once.ToConfigKey() && newIdx == idx && direction == values.Length - 1)
+        if (btnData.ValueLoopType == PuzzleMode.Once.ToConfigKey() && newValue == value && newIndex == values.Length - 1)
         {
             return;
         }
-        state.SetButtonValue(key, newIdx);
+        state.SetButtonValue(key, newValue);
         // The new value is appended as text, so each value must be one character for lengths to
         // line up with the answer.
-        state.TypedAnswer += newIdx;
-        PuzzleUtil.SetButtonSprite(button, direction, btnData.SpriteDir, btnData.Sprites);
+        state.TypedAnswer += newValue;
+        PuzzleUtil.SetButtonSprite(button, newIndex, btnData.SpriteDir, btnData.Sprites);
         if (!skipCheck)
         {
-            ConfirmPuzzleStep(count, button, panel, puzzle);
+            ConfirmPuzzleStep(phase, button, panel, puzzle);
         }
     }
-    public void ConfirmPuzzleStep(int count, Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle)
+    public void ConfirmPuzzleStep(int phase, Button button, BasePzlPanelCtrl panel, PuzzleCOData puzzle)
     {
         if (CheckResult(puzzle, out bool wrong))
         {
-            state.Right(count, button, panel, puzzle);
+            state.Right(phase, button, panel, puzzle);
             ResetState();
         }
         else if (wrong)
         {
-            state.Wrong(count, button, panel, puzzle);
+            state.Wrong(phase, button, panel, puzzle);
         }
     }
     public bool CheckResult(PuzzleCOData puzzle, out bool wrong)
     {
-        string puzzleId = puzzle.Id;
-        string answer = puzzle.Answer;
-        string extraA = puzzle.RightTip;
-        string extraB = puzzle.WrongTip;
-        return CompareResult(puzzleId, answer, extraA, extraB, out wrong);
+        return CompareResult(puzzle.Id, puzzle.Answer, puzzle.RightTip, puzzle.WrongTip, out wrong);
     }
-    private bool CompareResult(string puzzleId, string answer, string extraA, string extraB, out bool wrong)
+    private bool CompareResult(string puzzleId, string answer, string rightTip, string wrongTip, out bool wrong)
     {
         wrong = false;
         if (state.TypedAnswer.Length < answer.Length)
@@ -101,8 +97,7 @@ public class SequencePuzzleHandler : Singleton<SequencePuzzleHandler>, IPuzzleHa
     public void ResetPuzzle(BasePzlPanelCtrl panel)
     {
         // The panel name is used as the puzzle id, so a panel must be named after its puzzle.
-        string name = panel.name;
-        LoadSequence(name);
+        LoadSequence(panel.name);
     }
     public void ResetState(BasePzlPanelCtrl panel = null)
     {
