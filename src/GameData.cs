@@ -18,8 +18,8 @@ public static class GameData
     {
         LoadBtnStateDict();
         LoadBtnValues();
-        LoadItems(ref luiItemIds, "Items");
-        LoadItems(ref solvePzlItemIds, "SolvePzls");
+        LoadItems(ref luiItemIds, SaveData.ItemsKey);
+        LoadItems(ref solvePzlItemIds, SaveData.SolvePzlsKey);
         LoadChangedObjs();
     }
 
@@ -27,7 +27,7 @@ public static class GameData
     {
         // A null result means no save; each loader swaps that for an empty collection so callers
         // never see null.
-        changedObjsByKey = SaveData.Load<Dictionary<string, Dictionary<string, string>>>("ChangedObjs", null);
+        changedObjsByKey = SaveData.Load<Dictionary<string, Dictionary<string, string>>>(SaveData.ChangedObjsKey, null);
         if (changedObjsByKey == null)
         {
             changedObjsByKey = new Dictionary<string, Dictionary<string, string>>();
@@ -35,18 +35,17 @@ public static class GameData
     }
     public static string GetLastStage()
     {
-        var default_rt_value = "";
         // An empty string is returned when no stage was saved.
-        return SaveData.Load("LastStage", default_rt_value);
+        return SaveData.Load(SaveData.LastStageKey, "");
     }
 
     public static void SetLastStage(string lastStage)
     {
-        SaveData.Save("LastStage", lastStage);
+        SaveData.Save(SaveData.LastStageKey, lastStage);
     }
     private static void LoadBtnStateDict()
     {
-        btnStateDict = SaveData.Load<Dictionary<string, int>>("BtnStates", null);
+        btnStateDict = SaveData.Load<Dictionary<string, int>>(SaveData.BtnStatesKey, null);
         if (btnStateDict == null)
         {
             btnStateDict = new Dictionary<string, int>();
@@ -55,7 +54,7 @@ public static class GameData
 
     private static void LoadBtnValues()
     {
-        btnValuesDict = SaveData.Load<Dictionary<string, int>>("BtnValues", null);
+        btnValuesDict = SaveData.Load<Dictionary<string, int>>(SaveData.BtnValuesKey, null);
         if (btnValuesDict == null)
         {
             btnValuesDict = new Dictionary<string, int>();
@@ -93,7 +92,7 @@ public static class GameData
     /// </summary>
     public static void SaveBtnStates()
     {
-        SaveData.Save("BtnStates", btnStateDict);
+        SaveData.Save(SaveData.BtnStatesKey, btnStateDict);
     }
 
     /// <summary>
@@ -114,7 +113,7 @@ public static class GameData
 
     public static void SaveBtnValues()
     {
-        SaveData.Save("BtnValues", btnValuesDict);
+        SaveData.Save(SaveData.BtnValuesKey, btnValuesDict);
     }
 
     /// <summary>
@@ -153,7 +152,7 @@ public static class GameData
             return;
         }
         luiItemIds.Add(luiId);
-        SaveData.Save("Items", luiItemIds);
+        SaveData.Save(SaveData.ItemsKey, luiItemIds);
     }
 
     public static void RemoveItem(string luiItem)
@@ -165,7 +164,7 @@ public static class GameData
         // Every change is written at once under the same key it is loaded from.
         luiItemIds.Remove(luiItem);
 
-        SaveData.Save("Items", luiItemIds);
+        SaveData.Save(SaveData.ItemsKey, luiItemIds);
     }
 
     /// <summary>
@@ -179,7 +178,7 @@ public static class GameData
 
         solvePzlItemIds.Add(pzlItem);
 
-        SaveData.Save("SolvePzls", solvePzlItemIds);
+        SaveData.Save(SaveData.SolvePzlsKey, solvePzlItemIds);
     }
 
     /// <summary>
@@ -200,7 +199,7 @@ public static class GameData
 
         objStates[goPath] = goState;
         // Saves the whole nested dictionary on every call.
-        SaveData.Save("ChangedObjs", changedObjsByKey);
+        SaveData.Save(SaveData.ChangedObjsKey, changedObjsByKey);
     }
 
     public static Dictionary<string, Dictionary<string, string>> GetChangedObjects()
@@ -215,7 +214,7 @@ public static class GameData
             // Returns null for an unknown key, unlike the loaders, which give empty collections.
             return null;
         }
-        return changedObjsByKey[key];
+        return objStates;
     }
 
     public static void ClearAll()
@@ -237,19 +236,19 @@ public static class GameData
     public static void SaveStamina()
     {
         // Written to both stores; loading takes the smaller of the two values.
-        SaveData.Save("Stamina", StaminaCtrl.Instance.Stamina);
+        SaveData.Save(SaveData.StaminaKey, StaminaCtrl.Instance.Stamina);
         // Depends on StaminaCtrl.Instance being set, which happens in its Start.
-        PlayerPrefs.SetInt("Stamina", StaminaCtrl.Instance.Stamina);
+        PlayerPrefs.SetInt(SaveData.StaminaKey, StaminaCtrl.Instance.Stamina);
 
     }
 
     public static int LoadStamina()
     {
-        var sminaFromPlayerPrefs = PlayerPrefs.GetInt("Stamina", -1);
-        var stminaFromCustomData = SaveData.Load("Stamina", -1);
+        var staminaFromPlayerPrefs = PlayerPrefs.GetInt(SaveData.StaminaKey, -1);
+        var staminaFromSaveData = SaveData.Load(SaveData.StaminaKey, -1);
         // Min of the two; if either is missing (-1) the result is -1 and stamina resets to max.
         // For example 5 and 8 give 5.
-        return sminaFromPlayerPrefs < stminaFromCustomData ? sminaFromPlayerPrefs : stminaFromCustomData;
+        return staminaFromPlayerPrefs < staminaFromSaveData ? staminaFromPlayerPrefs : staminaFromSaveData;
     }
     #endregion
 
@@ -257,12 +256,12 @@ public static class GameData
 
     public static void SetLui(string prePath)
     {
-        SaveData.Save("LUI", prePath);
+        SaveData.Save(SaveData.LuiKey, prePath);
     }
 
     public static string GetLui()
     {
-        return SaveData.Load<string>("LUI", default);
+        return SaveData.Load<string>(SaveData.LuiKey, default);
     }
 
     public static List<string> GetList(string key)
