@@ -21,7 +21,7 @@ public class AnimObjCtrl : MonoBehaviour
 
         if (isPlayOnce)
         {
-            PlayAudio();
+            DestroyPlayersAfterDelay();
         }
 
         // Sets reading on the enclosing panel and the nav panel; a timer clears both through
@@ -29,20 +29,20 @@ public class AnimObjCtrl : MonoBehaviour
         MayHintReading();
     }
 
-    void PlayAudio()
+    void DestroyPlayersAfterDelay()
     {
         // Removes only the playback components after the delay and keeps the GameObject, so the
         // effect stays in its final pose.
-        Animation ani = GetComponent<Animation>();
-        if (ani)
+        Animation animation = GetComponent<Animation>();
+        if (animation)
         {
-            MyDestroy(ani, delayTime);
+            MyDestroy(animation, delayTime);
         }
 
-        Animator ator = GetComponent<Animator>();
-        if (ator)
+        Animator animator = GetComponent<Animator>();
+        if (animator)
         {
-            MyDestroy(ator, delayTime);
+            MyDestroy(animator, delayTime);
         }
 
         AudioSource audioSrc = GetComponent<AudioSource>();
@@ -57,9 +57,7 @@ public class AnimObjCtrl : MonoBehaviour
         // Requires a ProjBasePanelCtrl above this object; without one this throws.
         ProjBasePanelCtrl panelCtrl = GetComponentInParent<ProjBasePanelCtrl>();
         panelCtrl.Reading();
-        var uimgr = Singleton<PanelManager>.Instance;
-
-        var navPanel = uimgr.GetPanelCtrl<NavPanelCtrl>(PanelLayer.Message);
+        var navPanel = Singleton<PanelManager>.Instance.GetPanelCtrl<NavPanelCtrl>(PanelLayer.Message);
         navPanel.Reading();
         ETimer.CreateTimer(delayTime, () => PlayOver(panelCtrl));
     }
@@ -68,8 +66,7 @@ public class AnimObjCtrl : MonoBehaviour
     {
         panelCtrl.RmReading();
         
-        var uimgr = Singleton<PanelManager>.Instance;
-        var navPanel = uimgr.GetPanelCtrl<NavPanelCtrl>(PanelLayer.Message);
+        var navPanel = Singleton<PanelManager>.Instance.GetPanelCtrl<NavPanelCtrl>(PanelLayer.Message);
         navPanel.RmReading();
     }
 
@@ -87,10 +84,10 @@ public class AnimObjCtrl : MonoBehaviour
             delayTime = 0;
             foreach (var ps in particles)
             {
-                float _time = ps.main.startLifetime.constantMax;
-                if (delayTime < _time)
+                float lifetime = ps.main.startLifetime.constantMax;
+                if (delayTime < lifetime)
                 {
-                    delayTime = _time;
+                    delayTime = lifetime;
                 }
             }
         }
@@ -117,10 +114,10 @@ public class AnimObjCtrl : MonoBehaviour
         {
             // Reads layer 0 only, as it is on the first frame; later states are not measured.
             AnimatorStateInfo stateInfo = animator.GetCurrentAnimatorStateInfo(0);
-            float _time = stateInfo.length;
-            if (delayTime < _time)
+            float length = stateInfo.length;
+            if (delayTime < length)
             {
-                delayTime = _time;
+                delayTime = length;
             }
         }
 
@@ -130,17 +127,16 @@ public class AnimObjCtrl : MonoBehaviour
 
     void MyDestroy(UnityEngine.Object obj, float time)
     {
-        var goJiance = GetComponentInParent<ProjBasePanelCtrl>();
+        var panelCtrl = GetComponentInParent<ProjBasePanelCtrl>();
         // Names are captured now because the timer callback may run after the object is gone.
-        var panelName = goJiance.name;
+        var panelName = panelCtrl.name;
         var curName = gameObject.name;
-        var panelCtrl = goJiance;
         Destroy(obj, time);
         
         ETimer.CreateTimer(time, () =>
         {
             // The record key is the panel name and the object name, with state "1".
-            GameData.SetChangedObject(panelName,curName,"1");
+            GameData.SetChangedObject(panelName,curName,NumericCodes.ValueOne);
             
             PlayOver(panelCtrl);
         });
@@ -154,11 +150,11 @@ public class AnimObjCtrl : MonoBehaviour
     public bool DestroyOnComplete;
     IEnumerator DelayDo()
     {
-        ParticleSystem[] ds = transform.GetComponentsInChildren<ParticleSystem>();
-        if (ds != null)
+        ParticleSystem[] particles = transform.GetComponentsInChildren<ParticleSystem>();
+        if (particles != null)
         {
             var wTime = new WaitForSeconds(0.05f);
-            foreach (var particleSystem in ds)
+            foreach (var particleSystem in particles)
             {
                 // Polls every 0.05 s and exits early if the particle system has been destroyed.
                 while (particleSystem && particleSystem.isPlaying)
