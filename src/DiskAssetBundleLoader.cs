@@ -15,32 +15,32 @@ public class DiskAssetBundleLoader : MonoBehaviour
     IEnumerator Start()
     {
         
-        AssetBundle myLoadedAssetBundle = AssetBundle.LoadFromFile(Path.Combine(new string[] { mBasePath + "cc" }));
-        GameObject cube = myLoadedAssetBundle.LoadAsset<GameObject>("cube");
-        StartCoroutine(UpdateCube(myLoadedAssetBundle, Instantiate(cube)));
-        AssetBundle myLoadedAssetBundle2 = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath, "StandaloneWindows"));
+        AssetBundle cubeBundle = AssetBundle.LoadFromFile(mBasePath + "cc");
+        GameObject cube = cubeBundle.LoadAsset<GameObject>("cube");
+        StartCoroutine(UpdateCube(cubeBundle, Instantiate(cube)));
+        AssetBundle manifestBundle = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath, "StandaloneWindows"));
         // The bundle named after the platform folder holds the AssetBundleManifest. Bundles that
         // "capsule" depends on are loaded first so its assets' references resolve when it is
         // instantiated.
-        AssetBundleManifest mainfest= myLoadedAssetBundle2.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
-        string[] arraydpence= mainfest.GetAllDependencies("capsule");
-        foreach (string strdpence in arraydpence)
+        AssetBundleManifest manifest= manifestBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
+        string[] dependencies= manifest.GetAllDependencies("capsule");
+        foreach (string dependency in dependencies)
         {
-            AssetBundle myLoadedAssetBundle3 = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath, strdpence));
-            Debug.Log("depencies of capsule: " + strdpence + ", ");
+            AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath, dependency));
+            Debug.Log("depencies of capsule: " + dependency + ", ");
         }
         // Loads an AssetBundle.
-        AssetBundle myLoadedAssetBundle4 = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath,"capsule"));
+        AssetBundle capsuleBundle = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath,"capsule"));
         // LoadFromFile returns null when the file cannot be loaded; stop here rather than read
         // assets from a null bundle.
-        if (myLoadedAssetBundle4 == null)
+        if (capsuleBundle == null)
         {
             Debug.Log("Failed to load AssetBundle!");
             yield break;
         }
 
         // Loads a GameObject from an AssetBundle.
-        Instantiate(myLoadedAssetBundle4.LoadAsset<GameObject>("capsule"));
+        Instantiate(capsuleBundle.LoadAsset<GameObject>("capsule"));
         // Every asset in this bundle must be a GameObject, or the cast below throws.
         var assets = AssetBundle.LoadFromFile(Path.Combine(Application.streamingAssetsPath, "plane.abc")).LoadAllAssets();
         foreach(var go in assets)
@@ -55,10 +55,10 @@ public class DiskAssetBundleLoader : MonoBehaviour
         // 执行切换cc换体
         bundle.Unload(true);
         Destroy(cube);
-        bundle = AssetBundle.LoadFromFile(Path.Combine(new string[] { mBasePath + "cc" }));
-        var goo = bundle.LoadAllAssets();
+        bundle = AssetBundle.LoadFromFile(mBasePath + "cc");
+        var assets = bundle.LoadAllAssets();
         // Assumes the reloaded bundle holds at least one asset; an empty array throws here.
-        Instantiate(goo[0],new Vector3(1,1,1), Quaternion.identity);
+        Instantiate(assets[0],new Vector3(1,1,1), Quaternion.identity);
         
     }
     // Update is called once per frame
