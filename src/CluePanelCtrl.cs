@@ -6,10 +6,10 @@ using UnityEngine.UI;
 public class CluePanelCtrl : ProjBasePanelCtrl
 {
     private readonly string clueButtonPrefix = "btnClue";
-    public UnityEngine.UI.Button[] btnItems;
-    private Dictionary<UnityEngine.UI.Button, int> clickCounts = new Dictionary<UnityEngine.UI.Button, int>();
-    private UnityEngine.Sprite previousSprite;
-    private UnityEngine.UI.Button selectedButton;
+    public Button[] btnItems;
+    private Dictionary<Button, int> clickCounts = new Dictionary<Button, int>();
+    private Sprite previousSprite;
+    private Button selectedButton;
     [Header("线索总个数")]
     public int TotalNum;
 
@@ -19,12 +19,10 @@ public class CluePanelCtrl : ProjBasePanelCtrl
     {
         // Clue slots are found by name prefix, and the slot count follows the scene's layout, not
         // the inspector value.
-        btnItems = UnityExtensions.FindChildComponentsByPrefix<UnityEngine.UI.Button>(base.transform, clueButtonPrefix).ToArray();
+        btnItems = UnityExtensions.FindChildComponentsByPrefix<Button>(transform, clueButtonPrefix).ToArray();
         TotalNum = btnItems.Length;
-        UnityEngine.UI.Button[] array = btnItems;
-        for (int i = 0; i < array.Length; i++)
+        foreach (Button button in btnItems)
         {
-            UnityEngine.UI.Button button = array[i];
             UnityExtensions.ReplaceListener(button.onClick, delegate ()
             {
                 OnClueClicked(button);
@@ -62,14 +60,14 @@ public class CluePanelCtrl : ProjBasePanelCtrl
         }
     }
 
-    private bool HasClue(UnityEngine.UI.Button button)
+    private bool HasClue(Button button)
     {
         return button.transform.GetChild(0).gameObject.activeInHierarchy;
     }
     /// <summary>
     /// 选中道具，道具变背景图
     /// </summary>
-    private void SelectButton(UnityEngine.UI.Button button)
+    private void SelectButton(Button button)
     {
         previousSprite = button.image.sprite;
         button.image.sprite = ItemBg;
@@ -86,11 +84,11 @@ public class CluePanelCtrl : ProjBasePanelCtrl
     }
 
 
-    private void ShowClue(UnityEngine.UI.Button button)
+    private void ShowClue(Button button)
     {
         button.transform.GetChild(0).gameObject.SetActive(true);
     }
-    private void HideClue(UnityEngine.UI.Button button)
+    private void HideClue(Button button)
     {
         button.transform.GetChild(0).gameObject.SetActive(false);
     }

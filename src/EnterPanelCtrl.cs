@@ -6,21 +6,21 @@ using UnityEngine.UI;
 public class EnterPanelCtrl : ProjBasePanelCtrl
 {
     private readonly string tip = "亲,您上次有尚未完成的进度，是否要从头开始进行游戏?";
-    private UnityEngine.UI.Button btnStart;
-    private UnityEngine.UI.Button btnContinue;
-    private UnityEngine.UI.Button btnSoundOn;
-    private UnityEngine.UI.Button btnSoundOff;
+    private Button btnStart;
+    private Button btnContinue;
+    private Button btnSoundOn;
+    private Button btnSoundOff;
 
     protected override void Awake()
     {
         base.Awake();
-        btnStart = this.FindChild<UnityEngine.UI.Button>("btnStart");
-        UnityExtensions.ReplaceListener(btnStart.onClick, new UnityEngine.Events.UnityAction(OnStartClicked));
-        btnContinue = this.FindChild<UnityEngine.UI.Button>("btnContinue");
-        UnityExtensions.ReplaceListener(btnContinue.onClick, new UnityEngine.Events.UnityAction(OnContinueClicked));
-        btnSoundOn = this.FindChild<UnityEngine.UI.Button>("btnSoundOn");
+        btnStart = this.FindChild<Button>("btnStart");
+        UnityExtensions.ReplaceListener(btnStart.onClick, OnStartClicked);
+        btnContinue = this.FindChild<Button>("btnContinue");
+        UnityExtensions.ReplaceListener(btnContinue.onClick, OnContinueClicked);
+        btnSoundOn = this.FindChild<Button>("btnSoundOn");
         UnityExtensions.ReplaceListener(btnSoundOn.onClick, () => { DisableSound(); });
-        btnSoundOff = this.FindChild<UnityEngine.UI.Button>("btnSoundOff");
+        btnSoundOff = this.FindChild<Button>("btnSoundOff");
         UnityExtensions.ReplaceListener(btnSoundOff.onClick, () => { EnableSound(); });
     }
 
@@ -61,13 +61,13 @@ public class EnterPanelCtrl : ProjBasePanelCtrl
     }
     private void OnContinueClicked()
     {
-        string text = GameData.GetLastStage();
-        if (string.IsNullOrEmpty(text))
+        string stage = GameData.GetLastStage();
+        if (string.IsNullOrEmpty(stage))
         {
             StartNewGame();
             return;
         }
-        ResumeGame(text);
+        ResumeGame(stage);
     }
     private void StartNewGame()
     {
@@ -112,12 +112,12 @@ public class EnterPanelCtrl : ProjBasePanelCtrl
         {
             Singleton<PanelManager>.Instance.GetPanelCtrl(panelName, PanelLayer.Message).RestoreChangedObjects();
         }
-        foreach (PuzzleCOData puzzleCOData in Singleton<PuzzleDataStore>.Instance.GetPuzzleMap().Values)
+        foreach (PuzzleCOData puzzle in Singleton<PuzzleDataStore>.Instance.GetPuzzleMap().Values)
         {
-            ProjBasePanelCtrl projBasePanelCtrl = Singleton<PanelManager>.Instance.GetPanelCtrl(puzzleCOData.PanelName, PanelLayer.Message);
-            if (!(projBasePanelCtrl == null) && projBasePanelCtrl is BasePzlPanelCtrl)
+            ProjBasePanelCtrl panel = Singleton<PanelManager>.Instance.GetPanelCtrl(puzzle.PanelName, PanelLayer.Message);
+            if (panel != null && panel is BasePzlPanelCtrl puzzlePanel)
             {
-                (projBasePanelCtrl as BasePzlPanelCtrl).RestoreLayout();
+                puzzlePanel.RestoreLayout();
             }
         }
     }
