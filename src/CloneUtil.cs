@@ -21,7 +21,7 @@ public class CloneUtil : MonoBehaviour
         //如果是字符串或值类型则直接返回
         if (type.IsValueType || type == typeof(string))
         {
-            res = (object)obj;
+            res = obj;
         }
         else
         {
@@ -77,10 +77,10 @@ public class CloneUtil : MonoBehaviour
     /// 克隆。有相同名称和类型都会克隆
     /// </summary>
     /// <param name="obj">克隆对象</param>
-    /// <param name="obj1">克隆的对象</param>
-    public static void CopyMembers(object obj, object obj1)
+    /// <param name="target">克隆的对象</param>
+    public static void CopyMembers(object obj, object target)
     {
-        Type type = obj1.GetType();
+        Type type = target.GetType();
         if (type == null)
         {
             type = obj.GetType();
@@ -88,7 +88,7 @@ public class CloneUtil : MonoBehaviour
         //如果是字符串或值类型则直接返回
         if (type.IsValueType)
         {
-            obj1 = (object)obj;
+            target = obj;
             return;
         }
         if (obj == null)
@@ -105,11 +105,11 @@ public class CloneUtil : MonoBehaviour
                 object val = fi.GetValue(obj);
                 if (val is ICloneable)
                 {
-                    to.SetValue(obj1, ((ICloneable)val).Clone());
+                    to.SetValue(target, ((ICloneable)val).Clone());
                 }
                 else
                 {
-                    to.SetValue(obj1, CloneObject(val));
+                    to.SetValue(target, CloneObject(val));
                 }
             }
             else if (mi.MemberType == MemberTypes.Property)
@@ -121,11 +121,11 @@ public class CloneUtil : MonoBehaviour
                     object val = pi.GetValue(obj, null);
                     if (val is ICloneable)
                     {
-                        to.SetValue(obj1, ((ICloneable)val).Clone(), null);
+                        to.SetValue(target, ((ICloneable)val).Clone(), null);
                     }
                     else
                     {
-                        to.SetValue(obj1, CloneObject(val), null);
+                        to.SetValue(target, CloneObject(val), null);
                     }
                 }
             }

@@ -17,15 +17,13 @@ public class DesCrypto
         {
             Byte[] keyBytes = System.Text.Encoding.UTF8.GetBytes(key.Substring(0, 8));
 
-            Byte[] ivBytes = IV;
-
             Byte[] data = System.Text.Encoding.UTF8.GetBytes(str);
 
             DESCryptoServiceProvider provider = new DESCryptoServiceProvider();
 
             MemoryStream encryptStream = new MemoryStream();
 
-            CryptoStream encStream = new CryptoStream(encryptStream, provider.CreateEncryptor(keyBytes, ivBytes), CryptoStreamMode.Write);
+            CryptoStream encStream = new CryptoStream(encryptStream, provider.CreateEncryptor(keyBytes, IV), CryptoStreamMode.Write);
             encStream.Write(data, 0, data.Length);
             encStream.FlushFinalBlock();
 
@@ -47,13 +45,11 @@ public class DesCrypto
         {
             Byte[] keyBytes = System.Text.Encoding.UTF8.GetBytes(key.Substring(0, 8));
 
-            Byte[] ivBytes = IV;
-
             Byte[] data = System.Convert.FromBase64String(str);
 
             DESCryptoServiceProvider provider = new DESCryptoServiceProvider();
             MemoryStream decryptStream = new MemoryStream();
-            CryptoStream decStream = new CryptoStream(decryptStream, provider.CreateDecryptor(keyBytes, ivBytes), CryptoStreamMode.Write);
+            CryptoStream decStream = new CryptoStream(decryptStream, provider.CreateDecryptor(keyBytes, IV), CryptoStreamMode.Write);
             decStream.Write(data, 0, data.Length);
             decStream.FlushFinalBlock();
 
@@ -77,8 +73,8 @@ public class DesCrypto
         using FileStream encryptStream = new FileStream(encryptFile, FileMode.OpenOrCreate, FileAccess.Write);
         encryptStream.SetLength(0);
         //创建文本长度缓存
-        Byte[] bytearrayinput = new byte[100];
-        long lStreamSize = 0;
+        Byte[] buffer = new byte[100];
+        long done = 0;
         long total = originStream.Length;
         int n;
 
@@ -86,11 +82,11 @@ public class DesCrypto
         DES des = new DESCryptoServiceProvider();
         CryptoStream encStream = new CryptoStream(encryptStream,
             des.CreateEncryptor(keyBytes, ivBytes), CryptoStreamMode.Write);
-        while (lStreamSize < total)
+        while (done < total)
         {
-            n = originStream.Read(bytearrayinput, 0, 100);
-            encStream.Write(bytearrayinput, 0, n);
-            lStreamSize += n;
+            n = originStream.Read(buffer, 0, 100);
+            encStream.Write(buffer, 0, n);
+            done += n;
         }
         encStream.Close();
         encryptStream.Close();
@@ -109,8 +105,8 @@ public class DesCrypto
         using FileStream decryptStream = new FileStream(decryptFile, FileMode.OpenOrCreate, FileAccess.Write);
         decryptStream.SetLength(0);
         //创建文本长度缓存
-        Byte[] bytearrayinput = new byte[100];
-        long lStreamSize = 0;
+        Byte[] buffer = new byte[100];
+        long done = 0;
         long total = encryptStream.Length;
         int n;
 
@@ -119,11 +115,11 @@ public class DesCrypto
         CryptoStream encStream = new CryptoStream(decryptStream,
             des.CreateDecryptor(keyBytes, ivBytes), CryptoStreamMode.Write);
 
-        while (lStreamSize < total)
+        while (done < total)
         {
-            n = encryptStream.Read(bytearrayinput, 0, 100);
-            encStream.Write(bytearrayinput, 0, n);
-            lStreamSize += n;
+            n = encryptStream.Read(buffer, 0, 100);
+            encStream.Write(buffer, 0, n);
+            done += n;
         }
         encStream.Close();
         decryptStream.Close();

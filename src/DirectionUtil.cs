@@ -35,9 +35,8 @@ public class DirectionUtil
     /// <returns></returns>
     public static Quaternion GetIndicatorRotation(Vector3 pos1, Vector3 pos2)
     {
-        GameObject go = DirectionIndicater;
-        go.transform.up = GetFlatDirection(pos2, pos1);
-        return go.transform.rotation;
+        DirectionIndicater.transform.up = GetFlatDirection(pos2, pos1);
+        return DirectionIndicater.transform.rotation;
     }
 
     /// <summary>

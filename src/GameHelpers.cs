@@ -74,7 +74,6 @@ public class GameHelpers
         else
         {
             var arr = path.Split('.');
-            var staticPanelName = arr.Length;
             triggPanelName = arr[0];
             triggerGoName = arr[1];
             return;
@@ -83,16 +82,16 @@ public class GameHelpers
 
     public static string[] GetStartItemIds()
     {
-        // ico comes from the lookup's out parameter; if the lookup leaves it null, the next line
+        // item comes from the lookup's out parameter; if the lookup leaves it null, the next line
         // throws.
-        Singleton<PuzzleDataStore>.Instance.TryGetItem(Singleton<ConstDT>.Instance.luiItem, out ItemCOData ico);
-        return ico.RelatedObjs;
+        Singleton<PuzzleDataStore>.Instance.TryGetItem(Singleton<ConstDT>.Instance.luiItem, out ItemCOData item);
+        return item.RelatedObjs;
     }
 
     public static string[] GetAlternateItemIds()
     {
-        Singleton<PuzzleDataStore>.Instance.TryGetItem(Singleton<ConstDT>.Instance.asmbItem, out ItemCOData ico);
-        return ico.RelatedObjs;
+        Singleton<PuzzleDataStore>.Instance.TryGetItem(Singleton<ConstDT>.Instance.asmbItem, out ItemCOData item);
+        return item.RelatedObjs;
     }
     /// <summary>
     /// 返回 : readedLuiId + "_" + path
@@ -100,8 +99,7 @@ public class GameHelpers
     public static string JoinUnderscore(string readedLuiId, string path)
     {
         // For example "L3" and "box" give "L3_box".
-        readedLuiId += "_" + path;
-        return readedLuiId;
+        return readedLuiId + "_" + path;
     }
 
     public static string JoinDot(string staticPanelName, string varName)

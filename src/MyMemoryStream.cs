@@ -13,7 +13,7 @@ public class MyMemoryStream : MemoryStream
 
     }
 
-    public MyMemoryStream(byte[] a):base(a)
+    public MyMemoryStream(byte[] buffer):base(buffer)
     {
 
     }
@@ -54,9 +54,9 @@ public class MyMemoryStream : MemoryStream
         return System.BitConverter.ToInt32(arr, 0);
     }
 
-    public void WriteInt32(int a)
+    public void WriteInt32(int data)
     {
-        byte[] arr = System.BitConverter.GetBytes(a);
+        byte[] arr = System.BitConverter.GetBytes(data);
         Write(arr, 0, arr.Length);
     }
 

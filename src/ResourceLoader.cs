@@ -94,26 +94,26 @@ public class ResourceLoader : Singleton<ResourceLoader>
     IEnumerator ReallyLoadAsync<T>(string name, UnityAction<T> callBack = null) where T : Object
     {
         //即便是通过异步加载 但是 也需要用一个对象来接受他
-        ResourceRequest r = Resources.LoadAsync<T>(name);
+        ResourceRequest request = Resources.LoadAsync<T>(name);
         //等待异步加载完成 会把加载完成得资源放到请求对象的asset属性中
-        yield return r;
+        yield return request;
         //再通过请求对象属性获取加载到的资源并且传入外部委托函数中
         {
             // A failed load ends quietly and the callback never fires, so a caller waiting on it
             // gets nothing.
-            if (!r.asset)
+            if (!request.asset)
             {
                 yield break;
             }
-            if (r.asset is GameObject)
+            if (request.asset is GameObject)
             {
                 // Prefabs are cloned before the handoff; any other type, such as a texture, is
                 // passed as the shared asset.
-                callBack?.Invoke(Object.Instantiate(r.asset) as T);
+                callBack?.Invoke(Object.Instantiate(request.asset) as T);
             }
             else
             {
-                callBack?.Invoke(r.asset as T);
+                callBack?.Invoke(request.asset as T);
             }
            
         }
