@@ -16,7 +16,7 @@ public class EngineManager : Singleton<EngineManager>
         {
             m_GameEngine = new GameObject("GameEngine");
             GameObject.DontDestroyOnLoad(m_GameEngine); // 保持管理器不会被删除
-            var engine = m_GameEngine.AddComponent<GameEngine>();
+            m_GameEngine.AddComponent<GameEngine>();
         }
 
         Singleton<PanelManager>.Instance.Init();

@@ -40,8 +40,7 @@ public class PuzzleDataStore : Singleton<PuzzleDataStore>
 	{
 		OnceEffectCOData[] dataArray = Singleton<ResourceLoader>.Instance.LoadResource<OnceEffectCO> ("Config/OnceEffectCO").dataArray;
 		foreach (OnceEffectCOData onceEffectCOData in dataArray) {
-			string item = GameHelpers.JoinUnderscore (onceEffectCOData.PanelName, onceEffectCOData.ObjName);
-			onceEffectKeys.Add (item);
+			onceEffectKeys.Add (GameHelpers.JoinUnderscore (onceEffectCOData.PanelName, onceEffectCOData.ObjName));
 		}
 	}
 
@@ -63,8 +62,7 @@ public class PuzzleDataStore : Singleton<PuzzleDataStore>
 			// A null SpriteDir throws here. The trailing slash lets sprite names be appended
 			// directly, e.g. "Pzl/Dial" becomes "Pzl/Dial/".
 			if (!val.SpriteDir.EndsWith ("/")) {
-				PuzzleBtnCOData obj = val;
-				obj.SpriteDir += "/";
+				val.SpriteDir += "/";
 			}
 		}
 	}
@@ -75,8 +73,7 @@ public class PuzzleDataStore : Singleton<PuzzleDataStore>
 		foreach (PuzzleCOData val in dataArray) {
 			puzzles.Add (val.Id, val);
 			if (!val.SpriteDir.EndsWith ("/")) {
-				PuzzleCOData obj = val;
-				obj.SpriteDir += "/";
+				val.SpriteDir += "/";
 			}
 			// Every puzzle starts in phase 1.
 			val.CurrPhase = 1;

@@ -1,14 +1,14 @@
 using UnityEngine;
 /// <summary>
 /// 单例基类，继承自MonoBehaviour；具有单例模式的属性，但支持：
-///     , 全局性访问：isGolbal属性；支持在as相应的Awake方法里， 初始化 isGolbal为true 或者false
+///     , 全局性访问：isGlobal属性；支持在as相应的Awake方法里， 初始化 isGlobal为true 或者false
 /// </summary>
 public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
 {
     private static T _instance;
 
-    // 是否全局；支持在as相应的Awake方法里， 初始化 isGolbal为true 或者false
-    protected static bool isGolbal = true;
+    // 是否全局；支持在as相应的Awake方法里， 初始化 isGlobal为true 或者false
+    protected static bool isGlobal = true;
 
     /// <summary>
     /// init 点用于初始化
@@ -52,7 +52,7 @@ public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
                     _instance = singleton.AddComponent<T>();
                     singleton.name = "(singleton) " + typeof(T);
 
-                    if (isGolbal && Application.isPlaying)
+                    if (isGlobal && Application.isPlaying)
                     {
                         DontDestroyOnLoad(singleton);
                     }

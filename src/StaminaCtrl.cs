@@ -206,15 +206,15 @@ public class StaminaCtrl : ProjBasePanelCtrl
 	/// <summary>
 	/// 增加体力
 	/// </summary>
-	/// <param name="viewAmount"></param>
-	public void ChangeStamina(int viewAmount)
+	/// <param name="amount"></param>
+	public void ChangeStamina(int amount)
 	{
 		if (!isEnable) return;
 		// Zero or a clamped no-op skips the UI update and the save.
-		if (viewAmount == 0) return;
+		if (amount == 0) return;
 		//1 计算出当前体力值
-		var stamina = Stamina;
-		Stamina += viewAmount;
+		var previousStamina = Stamina;
+		Stamina += amount;
 
 
 		if (Stamina > MaxStamina)
@@ -227,7 +227,7 @@ public class StaminaCtrl : ProjBasePanelCtrl
 			Stamina = 0;
 		}
 
-		if (Stamina == stamina)
+		if (Stamina == previousStamina)
 		{
 			//没变化的话
 			return;
@@ -276,12 +276,12 @@ public class StaminaCtrl : ProjBasePanelCtrl
 	public GameObject tip;
 	public override void Reading()
 	{
-		tip.gameObject.SetActive(true);
+		tip.SetActive(true);
 		
 	}
 
 	public override void RmReading()
 	{
-		tip.gameObject.SetActive(false);
+		tip.SetActive(false);
 	}
 }

@@ -37,8 +37,7 @@ public class TickManager : Singleton<TickManager>
         // and a removal can skip the next listener.
         for(int i = 0; i < Listeners.Count; i++)
         {
-            var item = Listeners[i];
-            item?.Tick(args);
+            Listeners[i]?.Tick(args);
         }
     }
 

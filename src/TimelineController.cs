@@ -26,8 +26,7 @@ public class TimelineController : MonoBehaviour
             return;
         }
         else EventCenter.Subscribe(GameEvent.BossOn, OnBossOn);
-        Vector3 tempV = Vector3.zero;
-        transform.position = new Vector3(tempV.x,transform.position.y,tempV.z);
+        transform.position = new Vector3(0, transform.position.y, 0);
     }
 
     void OnDestroy()
