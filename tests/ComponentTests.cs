@@ -49,7 +49,6 @@ public class ComponentTests : IDisposable
         return fx;
     }
 
-    // Job 10
     [Fact]
     public void Effect_WaitsForLongestOfClipAndParticle_KeepsTipsThenRecordsAndRemovesPlayers()
     {
@@ -105,7 +104,6 @@ public class ComponentTests : IDisposable
         Assert.True(fx.GetComponent<Animation>() && GameData.GetChangedObject("FxPanel3") == null);
     }
 
-    // Job 11
     [Fact]
     public void Tweens_MoveTurnScaleOverTime_RecordEndState_RestoredOnFreshPanel()
     {
@@ -158,7 +156,6 @@ public class ComponentTests : IDisposable
         Assert.Equal(20f, door.localPosition.x);
     }
 
-    // Job 12
     [Fact]
     public void ErrorConsole_ErrorOpensWindowListingIt_ClearEmpties_CloseHides()
     {
@@ -201,7 +198,6 @@ public class ComponentTests : IDisposable
         Assert.Contains(GUI.Drawn, l => l.StartsWith("TextArea: ") && l.Contains("bad start"));
     }
 
-    // Job 13
     [Fact]
     public void FpsLabel_ShowsFramesPerSecond()
     {
@@ -250,7 +246,6 @@ public class ComponentTests : IDisposable
         Assert.Equal((0, 4), (empty.vertexCount, image.vertexCount));
     }
 
-    // Job 14
     static SplashTexture Splash(string name, bool allowSkip, params bool[] canSkip)
     {
         var go = new GameObject(name, typeof(RectTransform));
@@ -309,7 +304,6 @@ public class ComponentTests : IDisposable
         Assert.False(perSprite.IsPlaying);
     }
 
-    // Job 15
     static TimelineController Cut(string name, bool opening, GameObject boss = null)
     {
         var go = new GameObject(name);
@@ -362,7 +356,6 @@ public class ComponentTests : IDisposable
         Assert.Equal(1f, Time.timeScale);
     }
 
-    // Job 16
     [Fact]
     public void TouchExt_DragTurnsTargetByMinusDx_DownUpHandlersCalled()
     {
@@ -382,7 +375,6 @@ public class ComponentTests : IDisposable
         Assert.Equal(new[] { "down", "up", "down", "up" }, calls);
     }
 
-    // Job 17
     static GameObject Bg(Transform root, string name) =>
         Object.Instantiate(Resources.Load<GameObject>("Prefabs/Scenes/Scene03/bg/" + name), root);
 
@@ -438,7 +430,6 @@ public class ComponentTests : IDisposable
         Assert.Empty(Errors);
     }
 
-    // Job 18
     [Fact]
     public void AssetBundles_InstantiatedDependenciesFirst_CubeSwappedAfterTwoSeconds()
     {
@@ -460,7 +451,6 @@ public class ComponentTests : IDisposable
         Assert.Single(cubes);
     }
 
-    // Job 19
     [Fact]
     public void Input_WhenEnabled_Fire1AndWPublishTheirEvents_OncePerPress()
     {
