@@ -9,7 +9,7 @@ using UnityEngine;
 public class AudioManager : Singleton<AudioManager>
 {
     private GameObject bgmGo; // BGM载体
-    private GameObject sEGo; // SE载体
+    private GameObject seGo; // SE载体
     private AudioSource BGM; // BGM音源
 
     private float bgmVolume; // 背景音乐音量
@@ -32,11 +32,11 @@ public class AudioManager : Singleton<AudioManager>
             this.BGM.playOnAwake = false;
         }
 
-        if (sEGo == null)
+        if (seGo == null)
         {
-            sEGo = new GameObject("SE");
-            GameObject.DontDestroyOnLoad(sEGo); // 保持管理器不会被删除
-            sEGo.AddComponent<AudioSource>();
+            seGo = new GameObject("SE");
+            GameObject.DontDestroyOnLoad(seGo); // 保持管理器不会被删除
+            seGo.AddComponent<AudioSource>();
         }
 
         // 声音音量初始化
@@ -86,19 +86,18 @@ public class AudioManager : Singleton<AudioManager>
     private AudioSource GetIdleSource()
     {
         // A source that is idle is reused before a new one is added.
-        var sources = sEGo.GetComponents<AudioSource>();
+        var sources = seGo.GetComponents<AudioSource>();
         foreach (var item in sources)
         {
             if (!item.isPlaying)
                 return item;
         }
 
-        int curAudioCnt = sources.Length;
-        if (curAudioCnt < seChannelCount)
+        if (sources.Length < seChannelCount)
         {
-            return sEGo.AddComponent<AudioSource>();
+            return seGo.AddComponent<AudioSource>();
         }
-        return sEGo.AddComponent<AudioSource>();
+        return seGo.AddComponent<AudioSource>();
     }
 
     /// <summary>

@@ -81,9 +81,9 @@ public class ConfigTable<T1, T2> : Singleton<T2> where T1 : ConfigRow, new() whe
     /// Values are matched to fields by column position. There is no quote handling, so a value must
     /// not contain a comma.
     /// </summary>
-    protected virtual void ParseObj(T1 obj,FieldInfo[] info, string c)
+    protected virtual void ParseObj(T1 obj,FieldInfo[] info, string line)
     {
-        string[] propStrs = c.Split(',');
+        string[] propStrs = line.Split(',');
         for (int i = 0; i < propStrs.Length; i++)
         {
             // A line with more values than header columns runs past the info array.

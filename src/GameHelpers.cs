@@ -12,10 +12,10 @@ public class GameHelpers
     /// param is empty, "element" in thisPanel, or "Panel.element" in a Message-layer panel; with an
     /// empty param the sender button's transform is the target.
     /// </summary>
-    public static void ResolveTarget(ProjBasePanelCtrl thisPanel, Button btnSender, string param, out ProjBasePanelCtrl triggPanel, out Transform triggerTrans)
+    public static void ResolveTarget(ProjBasePanelCtrl thisPanel, Button btnSender, string param, out ProjBasePanelCtrl triggerPanel, out Transform triggerTrans)
     {
         param = param.Trim();
-        triggPanel = thisPanel;
+        triggerPanel = thisPanel;
         triggerTrans = null;
         if (btnSender)
         {
@@ -29,7 +29,7 @@ public class GameHelpers
         if (!param.Contains("."))
         {
             // Looks the element up by name in the current panel.
-            triggerTrans = triggPanel.FindChild<Transform>(param);
+            triggerTrans = triggerPanel.FindChild<Transform>(param);
             return;
         }
         else
@@ -38,8 +38,8 @@ public class GameHelpers
             var arr = param.Split('.');
             var staticPanelName = arr[0];
             var staticElmName = arr[1];
-            triggPanel = Singleton<PanelManager>.Instance.GetPanelCtrl(staticPanelName, PanelLayer.Message);
-            triggerTrans = triggPanel.FindChild<Transform>(staticElmName);
+            triggerPanel = Singleton<PanelManager>.Instance.GetPanelCtrl(staticPanelName, PanelLayer.Message);
+            triggerTrans = triggerPanel.FindChild<Transform>(staticElmName);
             return;
         }
     }
@@ -56,10 +56,10 @@ public class GameHelpers
     /// <summary>
     /// 获取目标路径格式: GoPath.GoName   路径.Go名字
     /// </summary>
-    public static void SplitPath(string thisPanelName, string thisGoName, string path, out string triggPanelName, out string triggerGoName)
+    public static void SplitPath(string thisPanelName, string thisGoName, string path, out string triggerPanelName, out string triggerGoName)
     {
         path = path.Trim();
-        triggPanelName = thisPanelName;
+        triggerPanelName = thisPanelName;
         triggerGoName = thisGoName;
         if (string.IsNullOrEmpty(path))
         {
@@ -74,7 +74,7 @@ public class GameHelpers
         else
         {
             var arr = path.Split('.');
-            triggPanelName = arr[0];
+            triggerPanelName = arr[0];
             triggerGoName = arr[1];
             return;
         }

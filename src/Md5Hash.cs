@@ -331,10 +331,10 @@ public class Md5Hash
         return "\r\nMD5 (\"" + str + "\") = " + HashString(str);
     }
 
-    public static bool VerifyHash(string StrMd5, string Url, string strkey)
+    public static bool VerifyHash(string expected, string url, string key)
     {
-        string _StrMd5 = HashString(Url + strkey);
-        if (string.Equals(_StrMd5, StrMd5))
+        string actual = HashString(url + key);
+        if (string.Equals(actual, expected))
         {
             return true;
         }

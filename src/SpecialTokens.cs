@@ -16,7 +16,7 @@ public class SpecialTokens
     public static bool TryGetSpecialValues(string luiPath, out string[] allLuiIdList)
     {
         // A wildcard or the lui marker expands to the start item ids.
-        if (luiPath.Contains("?") || luiPath.Contains(SpecialTokens.LuiMarker))
+        if (luiPath.Contains(Wildcard) || luiPath.Contains(LuiMarker))
         {
             allLuiIdList = GameHelpers.GetStartItemIds();
             return true;

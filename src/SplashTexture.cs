@@ -76,11 +76,11 @@ public class SplashTexture : MonoBehaviour
     /// <summary>
     /// #R 当前图片是否可以跳过
     /// </summary>
-    /// <param name="mSplashInfo"></param>
+    /// <param name="info"></param>
     /// <returns></returns>
-    protected bool CanSkip(SplashTexturInfo mSplashInfo)
+    protected bool CanSkip(SplashTexturInfo info)
     {
-        return isClick && (mSplashInfo.m_CanSkip || m_AllowSkip);
+        return isClick && (info.m_CanSkip || m_AllowSkip);
     }
 
 	/// <summary>
@@ -114,38 +114,38 @@ public class SplashTexture : MonoBehaviour
 	IEnumerator SplashSequence()//#R
     {
         //开始状态准备
-        SplashTexturInfo mSplashInfo = null;
+        SplashTexturInfo info = null;
         IsPlaying = true;
 
         TargetImage.CrossFadeAlpha(0f, 0f, true);
         for (int i=0; i<m_SplashInfo.Length; ++i)
         {
-            mSplashInfo = m_SplashInfo[i];
+            info = m_SplashInfo[i];
 
-            if (mSplashInfo.m_Sprite)
+            if (info.m_Sprite)
             {
-                TargetImage.sprite = mSplashInfo.m_Sprite;
+                TargetImage.sprite = info.m_Sprite;
                 TargetImage.SetNativeSize();
-                TargetImage.CrossFadeAlpha(1f, mSplashInfo.m_FadeIn, true);
+                TargetImage.CrossFadeAlpha(1f, info.m_FadeIn, true);
 				
 				
-				for(float t=0f;t<mSplashInfo.m_FadeIn; t +=Time.deltaTime)
+				for(float t=0f;t<info.m_FadeIn; t +=Time.deltaTime)
 				{
-					if (CanSkip(mSplashInfo))
+					if (CanSkip(info))
 						break;
 					yield return null;
 				}
             }
 
-            for (float t=0f;t<mSplashInfo.m_Duration; t +=Time.deltaTime)
+            for (float t=0f;t<info.m_Duration; t +=Time.deltaTime)
 				{
-					if (CanSkip(mSplashInfo))
+					if (CanSkip(info))
 						break;
 				    yield return null;
 				}
 
-            TargetImage.CrossFadeAlpha(0f, mSplashInfo.m_FadeOut, true);
-            yield return new WaitForSeconds(mSplashInfo.m_FadeOut);
+            TargetImage.CrossFadeAlpha(0f, info.m_FadeOut, true);
+            yield return new WaitForSeconds(info.m_FadeOut);
         }
 
         if (CanSkipAll)
